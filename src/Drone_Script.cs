@@ -272,7 +272,7 @@ public class Drone_Script : MonoBehaviour
                                         frozen = true;
                                     }
 
-                                    if (e.customIdleState == Enemy_AI.customIdle.Sniping)
+                                    if (e.customIdleState == (int)Enemy_AI.customIdle.Sniping)
                                         n--;
 
                                 }

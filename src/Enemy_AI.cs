@@ -82,6 +82,7 @@ public class Enemy_AI : MonoBehaviour {
 	public behaviours idleBehaviour;
 	[Tooltip("3 => call\n4 => endCall\n5 => hostage\n6 => captor\n7 => Captor Idle\n8 => Rope\n9 => Fuse_BOX\n10 => Praying\n11 => Dancing")]
 	public int customIdleState;
+	public enum customIdle { none, call = 3, endCall, hostage, captor, captorIdle, rope, fuseBox, praying, dancing, Sniping }
 	[Tooltip("Capured , Standing or Sitting")]
 	public string hostageType;
 	private float sTimer = 10f;
@@ -1629,11 +1630,11 @@ public class Enemy_AI : MonoBehaviour {
 	}
 
 	private void IncreaseEscapePoint(){
-		// The node just reached decides ladder state: trigger none starts climbing, and
+		// The node just reached decides ladder state: startClimbLadder starts climbing, and
 		// stopClimbLadder returns to running.
 		if(escapePath[currentEscapeIndex].GetComponent<Node_Behaviour>()!=null){
 			Node_Behaviour cN = escapePath[currentEscapeIndex].GetComponent<Node_Behaviour>();
-			if(cN.trigger == Node_Behaviour.customTrigger.none){
+			if(cN.trigger == Node_Behaviour.customTrigger.startClimbLadder){
 				enemyAnime.Play("Climbing_Ladder");
 				updateYMotion = true;
 			}else if(cN.trigger == Node_Behaviour.customTrigger.stopClimbLadder){

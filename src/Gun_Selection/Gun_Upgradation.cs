@@ -581,7 +581,7 @@ namespace Gun_Selection
                             theMM.ShowIAPScreen(true);
                         }
                     }
-                    else if (theGC.currentGunUpgrades.currentGripPrice.amountType == Currency.currencyType.Diamonds)
+                    else if (theGC.currentGunUpgrades.currentGripPrice.amountType == Currency.currencyType.Diamond)
                     {
                         if (theGC.currentGunUpgrades.currentGripPrice.amount <= playerWallet.diamonds)
                         {
@@ -638,7 +638,7 @@ namespace Gun_Selection
                             theMM.ShowIAPScreen(true);
                         }
                     }
-                    else if (theGC.currentGunUpgrades.currentMuzzlePrice.amountType == Currency.currencyType.Diamonds)
+                    else if (theGC.currentGunUpgrades.currentMuzzlePrice.amountType == Currency.currencyType.Diamond)
                     {
                         if (theGC.currentGunUpgrades.currentMuzzlePrice.amount <= playerWallet.diamonds)
                         {
@@ -695,7 +695,7 @@ namespace Gun_Selection
                             theMM.ShowIAPScreen(true);
                         }
                     }
-                    else if (theGC.currentGunUpgrades.currentScopePrice.amountType == Currency.currencyType.Diamonds)
+                    else if (theGC.currentGunUpgrades.currentScopePrice.amountType == Currency.currencyType.Diamond)
                     {
                         if (theGC.currentGunUpgrades.currentScopePrice.amount <= playerWallet.diamonds)
                         {
@@ -751,7 +751,7 @@ namespace Gun_Selection
                             theMM.ShowIAPScreen(true);
                         }
                     }
-                    else if (theGC.currentGunUpgrades.currentBodyPrice.amountType == Currency.currencyType.Diamonds)
+                    else if (theGC.currentGunUpgrades.currentBodyPrice.amountType == Currency.currencyType.Diamond)
                     {
                         if (theGC.currentGunUpgrades.currentBodyPrice.amount <= playerWallet.diamonds)
                         {
@@ -807,7 +807,7 @@ namespace Gun_Selection
                             theMM.ShowIAPScreen(true);
                         }
                     }
-                    else if (theGC.currentGunUpgrades.currentMagPrice.amountType == Currency.currencyType.Diamonds)
+                    else if (theGC.currentGunUpgrades.currentMagPrice.amountType == Currency.currencyType.Diamond)
                     {
                         if (theGC.currentGunUpgrades.currentMagPrice.amount <= playerWallet.diamonds)
                         {

@@ -1,0 +1,130 @@
+// Stand-in for the Unity engine's Input and SceneManager: input is what the host sets for a frame;
+// scenes are built by the host's registered builders when they are loaded.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum KeyCode { None, Escape, Space, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position, deltaPosition;
+        public TouchPhase phase;
+        public int tapCount;
+    }
+
+    public static class Input
+    {
+        /// <summary>Set by the host for the coming frame.</summary>
+        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        public static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        public static Vector3 mousePosition;
+        public static Vector3 acceleration;
+        public static Touch[] touches = new Touch[0];
+        public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        public static bool multiTouchEnabled = true;
+
+        public static int touchCount => touches.Length;
+        public static Touch GetTouch(int i) => touches[i];
+        public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
+        public static bool GetKey(KeyCode k) => keysHeld.Contains(k) || keysDown.Contains(k);
+        public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k);
+        public static bool GetMouseButton(int b) => mouseHeld[b];
+        public static bool GetMouseButtonDown(int b) => mouseDown[b];
+        public static bool GetMouseButtonUp(int b) => mouseUp[b];
+        public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
+        public static float GetAxisRaw(string name) => GetAxis(name);
+
+        /// <summary>Called by the host after a frame: one-frame presses end.</summary>
+        public static void EndFrame()
+        {
+            keysDown.Clear(); keysUp.Clear();
+            Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
+        }
+        internal static void Clear()
+        {
+            EndFrame(); keysHeld.Clear(); Array.Clear(mouseHeld, 0, 3); touches = new Touch[0]; axes.Clear();
+            acceleration = Vector3.zero;
+        }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name;
+        public int buildIndex;
+        public bool IsValid() => name != null;
+    }
+
+    public enum LoadSceneMode { Single, Additive }
+
+    public static class SceneManager
+    {
+        /// <summary>The host's scenes in build order, each built in code when it is loaded.</summary>
+        public static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
+        static Scene active;
+        static (int index, AsyncOperation op)? pending;
+        static AsyncOperation asyncOp;
+        static int asyncIndex;
+
+        public static int sceneCountInBuildSettings => scenes.Count;
+        public static Scene GetActiveScene() => active;
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        static int IndexOf(string name)
+        {
+            int i = scenes.FindIndex(s => s.name == name);
+            if (i < 0) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+            return i;
+        }
+
+        /// <summary>Takes effect at the end of the frame.</summary>
+        public static void LoadScene(string name) => LoadScene(IndexOf(name));
+        public static void LoadScene(int index) { pending = (index, null); }
+
+        /// <summary>Progress rises over frames to 0.9; the scene loads once activation is allowed.</summary>
+        public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(IndexOf(name));
+        public static AsyncOperation LoadSceneAsync(int index)
+        {
+            asyncOp = new AsyncOperation();
+            asyncIndex = index;
+            return asyncOp;
+        }
+
+        internal static void Reset() { pending = null; asyncOp = null; active = default(Scene); sceneLoaded = null; }
+
+        internal static void LoadPending()
+        {
+            if (asyncOp != null && pending == null)
+            {
+                asyncOp.progress = Math.Min(0.9f, asyncOp.progress + 0.3f);
+                if (asyncOp.progress >= 0.9f && asyncOp.allowSceneActivation) { pending = (asyncIndex, asyncOp); asyncOp = null; }
+            }
+            if (pending == null) return;
+            var (index, op) = pending.Value;
+            pending = null;
+            Load(index);
+            if (op != null) { op.progress = 1; op.isDone = true; }
+        }
+
+        /// <summary>Destroys the scene's objects but those kept on load, and builds the scene.</summary>
+        public static void Load(int index)
+        {
+            foreach (GameObject go in Engine.objects.ToArray())
+                if (go.transform.parent == null && !go.keptOnLoad) Engine.DestroyNow(go);
+            Engine.pendingDestroys.RemoveAll(d => d.obj.destroyed);
+            active = new Scene { name = scenes[index].name, buildIndex = index };
+            Time.levelLoadTime = Time.time;
+            Engine.loading = true;
+            try { scenes[index].build(); }
+            finally { Engine.AwakenAll(); }
+            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+        }
+    }
+}

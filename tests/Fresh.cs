@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A new start of the program for each test: no objects, and PlayerPrefs in a file of
+/// the test's own.</summary>
+public abstract class Fresh : IDisposable
+{
+    protected readonly string prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+    protected Fresh()
+    {
+        Engine.Reset();
+        PlayerPrefs.path = prefsPath;
+        UnityEngine.Debug.logger = null;
+    }
+
+    /// <summary>Leaves the program and starts it again on the same stored PlayerPrefs.</summary>
+    protected void Restart()
+    {
+        PlayerPrefs.Save();
+        Engine.Reset();
+        PlayerPrefs.path = prefsPath;
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        File.Delete(prefsPath);
+    }
+}
