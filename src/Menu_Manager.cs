@@ -10,6 +10,7 @@ public class Menu_Manager : MonoBehaviour {
     public GameObject mainMenuUI;
     public GameObject weaponScreenUI;
     public GameObject iapScreenUI;
+    public GameObject energyScreenUI;
 
     [Header("Level Up")]
     public Text levelUpLevelText;
@@ -22,11 +23,99 @@ public class Menu_Manager : MonoBehaviour {
     [Tooltip("Shown on the hub's weapon button while the browsed mission asks for an upgrade")]
     public GameObject upgradeNeededBadge;
 
+    [Header("Starting A Mission")]
+    [Tooltip("The scene at build index 1")]
+    public string missionSceneName;
+    public Loading_Manager theLM;
+
     public Mission_Selection_Manager theMSM;
     public Player_Level_Manager thePLM;
+    public Resource_Manager theRM;
+    public Gun_Selection.Gun_Upgradation theGU;
 
     public AudioSource forwardTap;
     public AudioSource backTap;
+
+    private void Start()
+    {
+        // After every Start of the frame, so the shop's current gun is known.
+        Invoke("OpenStartingScreen", 0f);
+    }
+
+    /// <summary>
+    /// The missions screen is set up open and closed once it has started; then the screen the
+    /// mission scene asked for on its way home opens.
+    /// </summary>
+    void OpenStartingScreen()
+    {
+        theMSM.CloseMissionSelection();
+        Info_Prompter ip = Info_Prompter.Instance;
+        if (ip == null)
+        {
+            return;
+        }
+        if (ip.goToMissionScreenDirectly)
+        {
+            ShowMissionsScreen();
+        }
+        else if (ip.goToUpgradeScreenDirectly)
+        {
+            OpenWeaponScreen();
+            theGU.OpenUpgradeUI();
+        }
+        else if (ip.goToMaintenanceScreenDirectly)
+        {
+            OpenWeaponScreen();
+            theGU.OpenMaintenanceUI();
+        }
+        else if (ip.goToEnergyScreenDirectly)
+        {
+            energyScreenUI.SetActive(true);
+        }
+        ip.goToMissionScreenDirectly = false;
+        ip.goToUpgradeScreenDirectly = false;
+        ip.goToMaintenanceScreenDirectly = false;
+        ip.goToEnergyScreenDirectly = false;
+    }
+
+    /// <summary>
+    /// The start button: a locked mission does not start, and one that asks for an upgrade shows
+    /// the upgrade panel first.
+    /// </summary>
+    public void StartMission()
+    {
+        if (theMSM.MissionlockedBTN.gameObject.activeSelf)
+        {
+            return;
+        }
+        if (theMSM.requireUpgrade)
+        {
+            theMSM.ShowUpgradeUI(true);
+            return;
+        }
+        LoadSelectedMission();
+    }
+
+    /// <summary>
+    /// Spends the mission's energy and loads the mission scene on the browsed mission with the
+    /// equipped gun; with too little energy the energy screen opens instead.
+    /// </summary>
+    public void LoadSelectedMission()
+    {
+        int cost = theMSM.currentLevelData.requiredEnergy;
+        if (theRM.energy < cost)
+        {
+            theMSM.ShowUpgradeUI(false);
+            energyScreenUI.SetActive(true);
+            return;
+        }
+        forwardTap.Play();
+        theRM.UpdateEnergy(theRM.energy - cost);
+        Info_Prompter.Instance.currentlySelectedMode = theMSM.currentlySelectedTab;
+        Info_Prompter.Instance.currentlySelectedMissionIndex = theMSM.currentMissionIndex;
+        Info_Prompter.Instance.currentlySelectedWeapon = theMSM.theGC.currentlySelectedGunIndex;
+        theLM.StartLoadingScene(missionSceneName);
+    }
 
     public void ShowMissionsScreen()
     {

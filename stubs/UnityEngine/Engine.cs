@@ -30,6 +30,7 @@ namespace UnityEngine
             fixedAccumulator = 0;
             Time.Reset();
             Input.Clear();
+            Debug.exceptions.Clear();
             SceneManagement.SceneManager.Reset();
         }
 
@@ -363,7 +364,9 @@ namespace UnityEngine
         public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
-        public static void LogException(Exception e) => Log(e.ToString());
+        /// <summary>Exceptions that scripts threw, logged and passed over as the engine does.</summary>
+        public static readonly List<Exception> exceptions = new List<Exception>();
+        public static void LogException(Exception e) { exceptions.Add(e); Log(e.ToString()); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
     }
