@@ -49,6 +49,10 @@ public static class Kit
     }
 
     static readonly Assembly game = typeof(Player_Wallet).Assembly;
+    static readonly HashSet<Component> asBuilt = new HashSet<Component>();
+
+    /// <summary>Leaves the unset references of <paramref name="c"/> unset: its script checks them.</summary>
+    public static T AsBuilt<T>(T c) where T : Component { asBuilt.Add(c); return c; }
 
     /// <summary>Fills every unset reference of the scene's own scripts; run at the end of a build.</summary>
     public static void Complete()
@@ -56,8 +60,9 @@ public static class Kit
         var all = Engine.objects.ToList();
         var byType = all.SelectMany(g => g.GetComponents<Component>()).GroupBy(c => c.GetType()).ToDictionary(g => g.Key, g => g.ToList());
         foreach (GameObject go in all)
-            foreach (Component c in go.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == game))
+            foreach (Component c in go.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == game && !asBuilt.Contains(m)))
                 Fill(c, byType);
+        asBuilt.Clear();
     }
 
     static void Fill(Component c, Dictionary<Type, List<Component>> byType)

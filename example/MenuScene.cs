@@ -140,7 +140,7 @@ public static partial class Scenes
         Btn("TasksButton", hub.transform, () => tm.tasksUI.SetActive(true));
         var tasks = new[] {
             ("Kill 10 enemies", "PF_Total_Kills", 10, Task_Manager.transitionTypes.missionsScreenDefault),
-            ("Make 5 head shots", "PF_Total_HeadShots", 5, Task_Manager.transitionTypes.missionsScreenCustomTab),
+            ("Make 5 head shots", "PF_Total_Headshots", 5, Task_Manager.transitionTypes.missionsScreenCustomTab),
             ("Buy a gun", "PF_BuyGunOnce", 1, Task_Manager.transitionTypes.weaponScreenRifles),
             ("Upgrade a gun to the top", "PF_MaxUpgradedOnce", 1, Task_Manager.transitionTypes.weaponScreenUpgrade),
             ("Buy a gun-care item", "PF_BuyMaintenanceOnce", 1, Task_Manager.transitionTypes.weaponScreenMaintenance),

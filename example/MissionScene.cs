@@ -1,10 +1,284 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 using static Kit;
 
 public static partial class Scenes
 {
+    /// <summary>Layers the mission scene uses: body parts answer the scope's second ray.</summary>
+    public const int BodyPartLayer = 8;
+
+    /// <summary>The mission scene: the player, the level managers with their levels, and the
+    /// sound, time and weather managers.</summary>
     static void MissionScene()
     {
+        Transform canvas = Obj("Canvas").transform;
+        Game_Time_Manager gtm = Obj("Game_Time_Manager").AddComponent<Game_Time_Manager>();
+        Music_Manager music = Obj("Music_Manager").AddComponent<Music_Manager>();
+        music.gtm = gtm;
+        Transform musics = Obj("BG_Musics", music.transform).transform, sounds = Obj("Sound_Effects", music.transform).transform, timeless = Obj("Time_Indi_Sounds", music.transform).transform;
+        Sound("BG_1", musics).loop = true;
+        foreach (string s in new[] { "Gun_Fire", "Explosion", "Thunder" }) Sound(s, sounds);
+        foreach (string s in new[] { "Level_Failed", "Level_Complete", "Before_Hit" }) Sound(s, timeless);
+        music.ReInitialize();
+        music.allSounds = sounds.GetComponentsInChildren<AudioSource>(true);
+        Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+        GameObject.Find("Ground").transform.position = new Vector3(0, -0.5f, 0);
+
+        // The player.
+        GameObject player = Obj("Player");
+        player.tag = "Player";
+        Player_UI pui = player.AddComponent<Player_UI>();
+        Player_Fire pf = player.AddComponent<Player_Fire>();
+        Player_Scoping ps = player.AddComponent<Player_Scoping>();
+        Player_Scope_Movement psm = player.AddComponent<Player_Scope_Movement>();
+        Player_Guns pg = player.AddComponent<Player_Guns>();
+        Player_Enemy_Stats pes = player.AddComponent<Player_Enemy_Stats>();
+        player.AddComponent<Reloading_Script>();
+        pf.theMM = pui.theMM = music;
+        pf.theGTM = gtm;
+        pui.forwardTap = Sound("forwardTap", player.transform);
+        pui.backTap = Sound("backTap", player.transform);
+        ps.scopeClick = Sound("scopeClick", player.transform);
+
+        Transform body = Obj("PlayerBody", player.transform).transform;
+        body.localPosition = new Vector3(0, 1.6f, 0);
+        psm.currentPlayerMovableTransform = body;
+        Camera scopeCam = Make<Camera>("ScopeCamera", player.transform);
+        scopeCam.transform.localPosition = body.localPosition;
+        Camera third = Make<Camera>("ThirdPersonCamera", player.transform);
+        third.tag = "MainCamera";
+        psm.scopeCam = scopeCam.transform;
+        psm.thirdPersonCam = third.transform;
+        ps.scopeCam = pui.scopeCamera = scopeCam;
+        ps.thirdPersonCam = pui.thirdPersonCam = third;
+        pf.bulletCam = Make<Camera>("BulletCamera", player.transform);
+        pf.theFollower = AsBuilt(Make<Simple_Follow>("BulletFollower", player.transform));
+        pf.theFollower.observer = pf.bulletCam.transform;
+        pf.bulletCamInit = Obj("BulletCamInit", body).transform;
+        pf.iEs = pf.bulletCam.gameObject.AddComponent<MotionBlur>();
+        pui.theSSC = pf.bulletCam.gameObject.AddComponent<Screenshot_Camera>();
+        pf.playerMesh = Obj("PlayerMesh", player.transform, false);
+        pf.bulletPrefab = Bullet();
+        pf.headBloods = new[] { Obj("HeadBlood").AsPrefab() };
+        pf.bodyBloods = new[] { Obj("BodyBlood").AsPrefab() };
+        pf.nullBloods = new[] { Obj("Blood").AsPrefab() };
+        pf.enemyBlood = pf.nullBloods[0];
+        foreach (string effect in new[] { "bulletMark", "bloodDecal", "explosionObj", "fireObj", "suckObj", "gravityObj", "decoyMine" })
+            typeof(Player_Fire).GetField(effect).SetValue(pf, Obj(effect).AsPrefab());
+        pg.bulletCamInitPoints = new[] { pf.bulletCamInit };
+        pg.allAbilities = Abilities();
+        pg.correspondingPFNames = AbilityKeys;
+        ps.zoomMethod = Player_Scoping.zoomType.Slider;
+        ps.shootDetectionLayer = Physics.DefaultRaycastLayers & ~(1 << BodyPartLayer);
+        ps.enemBodyPartLayer = 1 << BodyPartLayer;
+        ps.antiBullet = 0;
+
+        // The guns, with the shop's upgrade tables.
+        pg.allGuns = new Gun_Script[GunNames.Length];
+        for (int i = 0; i < GunNames.Length; i++)
+        {
+            GameObject gunObj = Obj("Gun_" + i, body);
+            Gun_Script gun = gunObj.AddComponent<Gun_Script>();
+            gun.maxZoom = GunUpgrades(gunObj, i, false).GetComponent<Upgradation_Info>().initialZoom;
+            gun.minZoom = 1;
+            gun.gunStats = new Gun_Script.Stats { muzzleVelocity = 300, reloadAnimationDuration = 2f, timeBetweenShots = 0.8f };
+            gun.gunScopePoint = Obj("ScopePoint", gunObj.transform).transform;
+            gun.gunSpawnPoint = Obj("SpawnPoint", gunObj.transform).transform;
+            gun.gunSpawnPoint.localPosition = new Vector3(0, 0, 1);
+            gun.thirdCamPoint = Obj("ThirdCamPoint", gunObj.transform).transform;
+            gun.thirdCamPoint.localPosition = new Vector3(0.5f, 0.3f, -1.5f);
+            gun.fireSound = Sound("FireSound", gunObj.transform);
+            gun.reloadSound = Sound("ReloadSound", gunObj.transform);
+            gun.fireLight = Make<Light>("FireLight", gunObj.transform);
+            gun.theRS = player.GetComponent<Reloading_Script>();
+            pg.allGuns[i] = gun;
+        }
+
+        // The on-screen controls.
+        Transform hud = Obj("HUD", canvas).transform;
+        Slider_Interacted slider = Make<Slider_Interacted>("ZoomSlider", hud);
+        slider.maxValue = 5;
+        slider.handleRect = (RectTransform)Obj("ZoomHandle", slider.transform).transform;
+        ps.zoomSlider = pui.scopeZoomSlider = slider;
+        Movement_Pad pad = Make<Movement_Pad>("MovePad", hud);
+        pad.thePS = ps;
+        pad.zoomSlider = slider;
+        psm.theMP = pad;
+        pui.shootBTN = (RectTransform)Btn("ShootButton", hud, pf.Shoot).transform;
+        pui.reloadBTN = (RectTransform)Btn("ReloadButton", hud, pui.Reload).transform;
+        Btn("ScopeButton", hud, ps.Scope);
+        Btn("PauseButton", hud, pui.Pause);
+        Btn("QualityButton", hud, pui.ChangeQualitySettings);
+        pui.bulletsRemainingText = Label("BulletsText", hud);
+        pui.enemyDistanceText = Label("DistanceText", hud);
+        pui.fpsText = Label("FPSText", hud);
+        pui.qualityLevelTxt = Label("QualityText", hud);
+        pui.missionNumberTxt = Label("MissionNumberText", hud);
+        pui.currentMissionTxt = Label("CurrentMissionText", hud);
+        ps.scopeUI = Obj("ScopeUI", hud);
+        ps.crosshairIMG = Make<Image>("Crosshair", ps.scopeUI.transform);
+        ps.currentZoomTxt = Label("ZoomText", ps.scopeUI.transform);
+        pui.scopeShine = Make<Image>("ScopeShine", ps.scopeUI.transform);
+        ps.nonScopeUI = Obj("NonScopeUI", hud);
+        pui.allOtherUI = new[] { hud.gameObject };
+        pui.gameTimer = Obj("GameTimer", canvas);
+        Label("GameTimerText", pui.gameTimer.transform);
+        pui.zombieKillsCounter = Obj("ZombieKills", canvas);
+        Label("ZombieKillsText", pui.zombieKillsCounter.transform);
+
+        // Briefing, win, loss, no energy, pause.
+        pui.beforeMissionScreen = Obj("BriefingScreen", canvas);
+        pui.beforeMissionScreenLevelTitleTxt = Label("BriefingTitle", pui.beforeMissionScreen.transform);
+        pui.beforeMissionScreenLevelDescTxt = Label("BriefingText", pui.beforeMissionScreen.transform);
+        Btn("StartMissionButton", pui.beforeMissionScreen.transform, pui.StartGame);
+        pui.missionCompleteScreen = Obj("MissionCompleteScreen", canvas);
+        pui.missionCompletionBonusTxt = Label("CompletionBonus", pui.missionCompleteScreen.transform);
+        pui.headshotsBonusTxt = Label("HeadshotBonus", pui.missionCompleteScreen.transform);
+        pui.accuracyBonusTxt = Label("AccuracyBonus", pui.missionCompleteScreen.transform);
+        pui.totalAmountText = Label("TotalReward", pui.missionCompleteScreen.transform);
+        pui.missionCompleteSS_IMG = Make<Image>("Screenshot", pui.missionCompleteScreen.transform);
+        Btn("NextButton", pui.missionCompleteScreen.transform, pui.NextLevel);
+        Btn("LevelsButton", pui.missionCompleteScreen.transform, pui.Levels);
+        Btn("UpgradeWeaponButton", pui.missionCompleteScreen.transform, pui.OpenUpgradeWeapon);
+        Btn("MaintenanceButton", pui.missionCompleteScreen.transform, pui.OpenMaintenanceMenu);
+        pui.missionCompleteScreenZombies = Obj("ZombiesCompleteScreen", canvas);
+        pui.zombiesKilledText = Label("ZombiesKilled", pui.missionCompleteScreenZombies.transform);
+        pui.zombiesRewardText = Label("ZombiesReward", pui.missionCompleteScreenZombies.transform);
+        Btn("ZombiesHomeButton", pui.missionCompleteScreenZombies.transform, pui.Levels);
+        pui.missionFailScreen = Obj("MissionFailScreen", canvas);
+        pui.gameOverText = Label("FailText", pui.missionFailScreen.transform);
+        Btn("RetryButton", pui.missionFailScreen.transform, pui.Reset);
+        Btn("HomeButton", pui.missionFailScreen.transform, pui.Home);
+        pui.noEnergyOnMissionComplete = Obj("NoEnergyScreen", canvas, false);
+        Btn("BuyEnergyButton", pui.noEnergyOnMissionComplete.transform, pui.BuyEnergy);
+        Btn("CloseNoEnergyButton", pui.noEnergyOnMissionComplete.transform, pui.HideNoEnergyScreen);
+        pui.gameCompleteUI = Obj("GameCompleteUI", canvas);
+        pui.pauseScreen = Obj("PauseScreen", canvas);
+        Pause_Manager pm = Make<Pause_Manager>("Pause_Manager", pui.pauseScreen.transform);
+        pui.thePM = pm;
+        Btn("ResumeButton", pui.pauseScreen.transform, pui.Pause);
+        Btn("MusicToggle", pui.pauseScreen.transform, pui.toggleMusicPause);
+        Btn("SoundsToggle", pui.pauseScreen.transform, pui.toggleSoundsPause);
+        Btn("HandToggle", pui.pauseScreen.transform, pui.SwapControlsPause);
+        Btn("PauseHomeButton", pui.pauseScreen.transform, pui.Home);
+        pui.maintenanceUI = Obj("MaintenanceItemsUI", canvas);
+        pui.taggingUI = Obj("TaggingUI", canvas);
+        Loading_Manager lm = Obj("Loading_Manager").AddComponent<Loading_Manager>();
+        lm.allUI = Obj("LoadingUI", canvas);
+        lm.fillImage = Make<Image>("LoadingBar", lm.allUI.transform);
+
+        // One level manager a mission tab, as the menu's tabs are numbered, and the tutorial's.
+        string[] managerNames = { "Secondary", "Primary", "Zombie", "Tutorial" };
+        pui.allManagers = new Level_Stats[managerNames.Length];
+        for (int m = 0; m < managerNames.Length; m++)
+        {
+            GameObject holder = Obj(managerNames[m] + "_Levels", null, m == 0);
+            Level_Stats ls = Obj(managerNames[m] + "_Manager", holder.transform).AddComponent<Level_Stats>();
+            ls.managerName = managerNames[m];
+            ls.player = player;
+            ls.selectedLevel = 1;
+            Start_Cinematics sc = ls.gameObject.AddComponent<Start_Cinematics>();
+            sc.thePUI = pui;
+            sc.thirdPersonCam = third;
+            sc.cinematicsCamera = Make<Camera>("CinematicsCamera", ls.transform);
+            sc.cinematicsCamera.gameObject.AddComponent<ScreenOverlay>();
+            sc.cinematicsCamera.gameObject.SetActive(false);
+            sc.skipButton = Btn("SkipButton", canvas, sc.DisableCinematicBehaviour).gameObject;
+            string[] titles = m < MissionTitles.Length ? MissionTitles[m] : new[] { "Basic Training" };
+            var levels = new List<Level_Stats.levelInfo>();
+            for (int l = 0; l < titles.Length; l++) levels.Add(Level(holder.transform, managerNames[m], l, titles[l], pui));
+            ls.allClasses = new[] { new Level_Stats.classInfo { name = managerNames[m], allLevels = levels.ToArray() } };
+            pui.allManagers[m] = ls;
+        }
+        pui.theLS = pui.allManagers[0];
+        ps.theSC = pui.theLS.GetComponent<Start_Cinematics>();
+        pui.zombieManager = pui.allManagers[2];
+
         Complete();
+    }
+
+    /// <summary>The bullet the gun fires: it flies, and its trigger tells what it hit.</summary>
+    static GameObject Bullet()
+    {
+        GameObject b = Obj("Bullet");
+        b.tag = "Bullet";
+        bulletScript bs = b.AddComponent<bulletScript>();
+        bs.bulletObj = Obj("BulletModel", b.transform).transform;
+        bs.bulletParticles = Obj("BulletParticles", b.transform);
+        Rigidbody rb = b.AddComponent<Rigidbody>();
+        rb.isKinematic = true;
+        rb.useGravity = false;
+        SphereCollider c = b.AddComponent<SphereCollider>();
+        c.radius = 0.1f;
+        c.isTrigger = true;
+        b.layer = 2;
+        return b.AsPrefab();
+    }
+
+    /// <summary>A level: where the player stands, two cinematic points, and its people.</summary>
+    static Level_Stats.levelInfo Level(Transform holder, string manager, int index, string title, Player_UI pui)
+    {
+        GameObject res = Obj(manager + "_Level_" + (index + 1), holder, false);
+        Transform start = Obj("StartPos", res.transform).transform;
+        Transform[] points = { Obj("CinePoint1", res.transform).transform, Obj("CinePoint2", res.transform).transform };
+        points[0].position = new Vector3(20, 10, 0);
+        points[1].position = new Vector3(-20, 10, 30);
+        bool zombies = manager == "Zombie";
+        Npc(res.transform, "Enemy_1", zombies ? "Zombie" : "Enemy", new Vector3(0, 0, 40), pui);
+        Npc(res.transform, "Enemy_2", zombies ? "Zombie" : "Enemy", new Vector3(12, 0, 45), pui);
+        Npc(res.transform, "Civilian", "Civilian", new Vector3(-10, 0, 40), pui);
+        return new Level_Stats.levelInfo {
+            name = title, startPos = start, shortDescription = title, levelDescription = "Eliminate the targets. Do not harm civilians.",
+            enemyHealth = 50 + 20 * index, completionAmount = 200 + 100 * index, headShotAmount = 50, accuracyAmount = 100,
+            levelCompletionTime = zombies ? 60 : 0, levelResources = res, energyCost = 1, cinematicPoints = points };
+    }
+
+    /// <summary>A person: the AI on a capsule, a ragdoll model with body parts, standing idle.</summary>
+    public static Enemy_AI Npc(Transform parent, string name, string tag, Vector3 position, Player_UI pui)
+    {
+        GameObject root = Obj(name, parent);
+        root.tag = tag == "Zombie" ? "Enemy" : tag;
+        root.transform.localPosition = position;
+        root.transform.localEulerAngles = new Vector3(0, 180, 0);
+        CapsuleCollider capsule = root.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0, 1, 0);
+        capsule.radius = 0.4f;
+        Enemy_AI ai = AsBuilt(root.AddComponent<Enemy_AI>());
+        Enemy_Script es = AsBuilt(root.AddComponent<Enemy_Script>());
+        ai.thePUI = pui;
+        ai.enemyMood = Enemy_AI.mood.Idle;
+        ai.idleBehaviour = Enemy_AI.behaviours.stand;
+        ai.inZombieMode = tag == "Zombie";
+        GameObject model = Obj("Model", root.transform);
+        Animator anim = model.AddComponent<Animator>();
+        anim.startState = "Idle_Blend_Tree";
+        ai.enemyAnime = es.playerAnime = anim;
+        Rigidbody modelBody = model.AddComponent<Rigidbody>();
+        modelBody.isKinematic = true;
+        model.AddComponent<Ragdoll_Script>();
+        es.completeBody = Part(model.transform, "spine", root.tag, new Vector3(0, 1.1f, 0), new Vector3(0.5f, 0.7f, 0.3f)).transform;
+        es.head = Part(model.transform, "head", root.tag, new Vector3(0, 1.7f, 0), new Vector3(0.3f, 0.3f, 0.3f)).transform;
+        foreach (var (part, at) in new[] { ("L_Thigh", new Vector3(-0.15f, 0.6f, 0)), ("R_Thigh", new Vector3(0.15f, 0.6f, 0)), ("L_Arm", new Vector3(-0.35f, 1.2f, 0)), ("R_Arm", new Vector3(0.35f, 1.2f, 0)) })
+            Part(model.transform, part, root.tag, at, new Vector3(0.15f, 0.5f, 0.15f));
+        es.attachableBody = es.completeBody.gameObject;
+        es.theSMR = Make<SkinnedMeshRenderer>("Mesh", model.transform);
+        GameObject skull = Obj("TaggedSkull");
+        skull.AddComponent<Look_At_Exact>();
+        es.taggedSkull = skull.AsPrefab();
+        return ai;
+    }
+
+    static GameObject Part(Transform model, string name, string tag, Vector3 at, Vector3 size)
+    {
+        GameObject p = Obj(name, model);
+        p.tag = tag;
+        p.layer = BodyPartLayer;
+        p.transform.localPosition = at;
+        p.AddComponent<BoxCollider>().size = size;
+        p.AddComponent<Rigidbody>().isKinematic = true;
+        return p;
     }
 }

@@ -12,6 +12,7 @@ public static class Program
         bool verbose = args.Contains("--log");
         if (!verbose) UnityEngine.Debug.logger = null;
         string scene = args.FirstOrDefault(a => !a.StartsWith("--"));
+        Scenes.Register();
         var host = new Host(Console.Out, scene == null ? 0 : Scenes.IndexOf(scene));
         host.Run(Console.In);
         UnityEngine.PlayerPrefs.Save();

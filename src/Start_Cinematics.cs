@@ -27,6 +27,8 @@ public class Start_Cinematics : MonoBehaviour {
 	void Start () {
 		theLS = GetComponent<Level_Stats> ();
 		thePF = thePUI.GetComponent<Player_Fire> ();
+		// The sweep ends where the third-person camera takes over.
+		playerEnd = thirdPersonCam.transform;
 		// Holds the player's timer for the whole sweep; DisableCinematicBehaviour is the only
 		// place here that releases it.
 		thePF.stopTimer = true;
@@ -77,9 +79,8 @@ public class Start_Cinematics : MonoBehaviour {
 	}
 	public void DisableCinematicBehaviour(){
 		Debug.Log ("Desabling Cinematic Behaviour");
-		// Only the fake scale is reset to 1 here; Time.timeScale stays at whatever
-		// EnableCinematicBehaviour set.
-		Game_Time_Manager._instance.fakeTimeScale = 1f;
+		// Both the fake scale and Time.timeScale go back to normal speed.
+		Time.timeScale = 1f;
 		Game_Time_Manager._instance.fakeTimeScale = 1f;
 		thePF.stopTimer = false;
 		cinematicsCamera.gameObject.SetActive (false);
@@ -116,8 +117,6 @@ public class Start_Cinematics : MonoBehaviour {
 					}
 				}
 			} else {
-				// playerEnd must be assigned before the glide phase, as it is dereferenced every
-				// frame.
 				float t = Vector3.Distance (cinematicsCamera.transform.position, playerEnd.position);
 				// Widens the view to 120 while far from the player and narrows back to 60 within 5
 				// units, fading the screen overlay out at the same time.

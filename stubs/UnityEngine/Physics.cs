@@ -246,7 +246,8 @@ namespace UnityEngine
         static Vector3 Closest(Bounds b, Vector3 p) => new Vector3(Mathf.Clamp(p.x, b.min.x, b.max.x), Mathf.Clamp(p.y, b.min.y, b.max.y), Mathf.Clamp(p.z, b.min.z, b.max.z));
 
         /// <summary>One fixed step: bodies move, and each collider of a moved body that comes to
-        /// overlap another, or passed through it, sends OnTriggerEnter or OnCollisionEnter to both.</summary>
+        /// overlap another, or passed through it, sends OnTriggerEnter or OnCollisionEnter to both;
+        /// a body's parts within one hierarchy do not meet.</summary>
         internal static void Simulate(float dt)
         {
             Collider[] all = Colliders().ToArray();
@@ -258,7 +259,7 @@ namespace UnityEngine
                 rb.Integrate(dt);
                 Vector3 to = rb.position;
                 rb.lastPosition = to;
-                if (!rb.detectCollisions) continue;
+                if (!rb.detectCollisions || (rb.isKinematic && from == to)) continue;
                 Collider[] own = rb.GetComponentsInChildren<Collider>().Where(c => c.enabled).ToArray();
                 var now = new HashSet<Collider>();
                 foreach (Collider mine in own)
@@ -267,7 +268,7 @@ namespace UnityEngine
                     Vector3 move = to - from;
                     foreach (Collider other in all)
                     {
-                        if (own.Contains(other) || other.destroyed) continue;
+                        if (own.Contains(other) || other.destroyed || other.transform.root == mine.transform.root) continue;
                         bool hit = b.Intersects(other.bounds);
                         if (!hit && move.magnitude > 1e-4f)
                             hit = other.Raycast(new Ray(b.center - move, move), out RaycastHit _, move.magnitude);
