@@ -173,16 +173,18 @@ public static partial class Scenes
 
     static Mission_Selection_Manager Missions(Transform canvas, Menu_Manager mm, Tutorial_Manager tut)
     {
-        Mission_Selection_Manager msm = Obj("Mission_Selection_Manager").AddComponent<Mission_Selection_Manager>();
+        // The manager sits on its screen, so it runs only while the screen shows.
+        GameObject ui = Obj("MissionSelectionUI", canvas);
+        Mission_Selection_Manager msm = ui.AddComponent<Mission_Selection_Manager>();
         mm.theMSM = msm;
         msm.theTM = tut;
         msm.tabPPf = "Mission_Tab";
         msm.selectedDimensions = new Vector2(300, 120);
-        GameObject ui = Obj("MissionSelectionUI", canvas);
         msm.missionSelectionUI = ui;
         msm.forwardTap = mm.forwardTap;
         msm.backTap = mm.backTap;
         string[] tabNames = { "Secondary", "Primary", "Zombie" };
+        string[] progressKeys = { "_secondaryMissionsIndex", "_primaryMissionsIndex", "_zombieMissionsIndex" };
         msm.allTabs = new Button[3];
         for (int t = 0; t < 3; t++)
         {
@@ -199,7 +201,7 @@ public static partial class Scenes
                     recommendedDamage = 40 + 10 * m + 20 * t, recommendedZoom = 4 + m, recommendedMagazineSize = 3, recommendedStability = 40,
                     unlockIndexSecondary = t == 1 ? m + 2 : 0, energyCost = 1 + t });
             msm.allMissionsPossible.Add(new Mission_Selection_Manager.typesOfMissions {
-                name = tabNames[t], Missions = missions, indexInButtons = t, playerPrefStorageName = tabNames[t] + "_Progress" });
+                name = tabNames[t], Missions = missions, indexInButtons = t, playerPrefStorageName = progressKeys[t] });
         }
         msm.primaryLock = Obj("PrimaryLock", msm.allTabs[1].transform);
         msm.primaryLock.AddComponent<Animator>();

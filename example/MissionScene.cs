@@ -27,6 +27,17 @@ public static partial class Scenes
         Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
         GameObject.Find("Ground").transform.position = new Vector3(0, -0.5f, 0);
 
+        // The level managers come first, so that the briefing's hold on time is set after the
+        // cinematic's slow motion.
+        string[] managerNames = { "Secondary", "Primary", "Zombie", "Tutorial" };
+        var managers = new Level_Stats[managerNames.Length];
+        for (int m = 0; m < managerNames.Length; m++)
+        {
+            GameObject holder = Obj(managerNames[m] + "_Levels", null, m == 0);
+            managers[m] = Obj(managerNames[m] + "_Manager", holder.transform).AddComponent<Level_Stats>();
+            managers[m].gameObject.AddComponent<Start_Cinematics>();
+        }
+
         // The player.
         GameObject player = Obj("Player");
         player.tag = "Player";
@@ -171,16 +182,15 @@ public static partial class Scenes
         lm.fillImage = Make<Image>("LoadingBar", lm.allUI.transform);
 
         // One level manager a mission tab, as the menu's tabs are numbered, and the tutorial's.
-        string[] managerNames = { "Secondary", "Primary", "Zombie", "Tutorial" };
-        pui.allManagers = new Level_Stats[managerNames.Length];
+        pui.allManagers = managers;
         for (int m = 0; m < managerNames.Length; m++)
         {
-            GameObject holder = Obj(managerNames[m] + "_Levels", null, m == 0);
-            Level_Stats ls = Obj(managerNames[m] + "_Manager", holder.transform).AddComponent<Level_Stats>();
+            Level_Stats ls = managers[m];
+            Transform holder = ls.transform.parent;
             ls.managerName = managerNames[m];
             ls.player = player;
             ls.selectedLevel = 1;
-            Start_Cinematics sc = ls.gameObject.AddComponent<Start_Cinematics>();
+            Start_Cinematics sc = ls.GetComponent<Start_Cinematics>();
             sc.thePUI = pui;
             sc.thirdPersonCam = third;
             sc.cinematicsCamera = Make<Camera>("CinematicsCamera", ls.transform);
@@ -189,9 +199,8 @@ public static partial class Scenes
             sc.skipButton = Btn("SkipButton", canvas, sc.DisableCinematicBehaviour).gameObject;
             string[] titles = m < MissionTitles.Length ? MissionTitles[m] : new[] { "Basic Training" };
             var levels = new List<Level_Stats.levelInfo>();
-            for (int l = 0; l < titles.Length; l++) levels.Add(Level(holder.transform, managerNames[m], l, titles[l], pui));
+            for (int l = 0; l < titles.Length; l++) levels.Add(Level(holder, managerNames[m], l, titles[l], pui));
             ls.allClasses = new[] { new Level_Stats.classInfo { name = managerNames[m], allLevels = levels.ToArray() } };
-            pui.allManagers[m] = ls;
         }
         pui.theLS = pui.allManagers[0];
         ps.theSC = pui.theLS.GetComponent<Start_Cinematics>();

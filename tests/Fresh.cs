@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,9 +27,12 @@ public abstract class Fresh : IDisposable
         PlayerPrefs.path = prefsPath;
     }
 
+    /// <summary>Every test ends with no exception thrown by a script.</summary>
     public void Dispose()
     {
+        var thrown = UnityEngine.Debug.exceptions.Select(e => e.GetType().Name + ": " + e.StackTrace?.Split('\n')[0]).ToList();
         Engine.Reset();
         File.Delete(prefsPath);
+        Assert.Empty(thrown);
     }
 }
