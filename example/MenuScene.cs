@@ -368,12 +368,11 @@ public static partial class Scenes
             gc.icons[i].AddComponent<Image>();
             Label("RequiredIcon" + (i + 1) + "Text", gc.icons[i].transform);
         }
-        foreach (string part in new[] { "grip", "muzzle", "scope", "body", "mag" })
+        foreach (string part in new[] { "Grip", "Muzzle", "Scope", "Body", "Magazine" })
         {
-            Button b = Btn(part + "UGBTN", gu.upgradeUI.transform);
-            string name = part == "mag" ? "magazine" : part;
-            b.onClick.AddListener(() => gu.UpgradePart(name));
-            typeof(Gun_Upgradation).GetField(part + "UGBTN").SetValue(gu, b);
+            string field = (part == "Magazine" ? "mag" : part.ToLower()) + "UGBTN";
+            Button b = Btn(field, gu.upgradeUI.transform, () => gu.UpgradePart(part));
+            typeof(Gun_Upgradation).GetField(field).SetValue(gu, b);
         }
         gc.upgradeBuyBTN = Btn("UpgradeBuyButton", gu.upgradeUI.transform, gu.UpgradeCurrentPart);
         gc.upgradeBTN_AmountTXT = Label("UpgradePriceText", gc.upgradeBuyBTN.transform);

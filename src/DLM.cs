@@ -77,10 +77,12 @@ public class DLM : MonoBehaviour
 				Debug.Log ("Giving bonus");
 				Debug.Log ("differnece : " + ts.TotalSeconds);
 				rewardCounter++;
-				// After day 7 (index 6) the streak wraps back to day 1.
+				// After day 7 (index 6) the streak wraps back to day 1, and the week's claims
+				// start over.
 				if(rewardCounter > 6)
 				{
 					rewardCounter = 0;
+					ResetDLM ();
 				}
 				// The timestamp moves only when a day is granted, so coming back several times
 				// within 24 hours never pushes the next reward further away.
@@ -188,10 +190,13 @@ public class DLM : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stores day index as claimed (1) and greys out its button; the index must lie in 0 to 6.
+	/// Pays the day's coins and diamonds into the wallet, stores day index as claimed (1) and greys
+	/// out its button, so it pays once; the index must lie in 0 to 6.
 	/// </summary>
 	public void Claim(int index)
 	{
+		Player_Wallet._instance.ModifyGold (rewardCoins [index]);
+		Player_Wallet._instance.AddDiamonds (rewardDiamonds [index]);
 		PlayerPrefs.SetInt ("claimStatus" + index, 1);
 		claimButtons [index].GetComponent<Image> ().sprite = claimed;
 		claimButtons [index].GetComponent<Button> ().interactable = false;

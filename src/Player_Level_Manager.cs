@@ -127,8 +127,11 @@ public class Player_Level_Manager : MonoBehaviour
             currentLvl = 20;
         }
 
-        // neededExperience is not recalculated here, so the threshold values in LevelUp use the
-        // old level's need.
+        // The need and the progress within the level follow the gain, as in Awake.
+        neededExperience = experiencePerLevel[currentLvl - 1];
+        int levelStart = currentLvl > 1 ? experiencePerLevel[currentLvl - 2] : 0;
+        thresholdCurrentExperience = currentExperience - levelStart;
+        thresholdNeededExperience = neededExperience - levelStart;
         FindCurrentRank();
 
         if (currentLvl != lastLevel)

@@ -161,13 +161,20 @@ public class Task_Manager : MonoBehaviour {
 			theMM.OpenWeaponScreen ();
 			break;
 		case transitionTypes.weaponScreenRifles:
-			// These destinations only close the task panel without opening a screen.
+			theMM.OpenWeaponScreen ();
+			theMM.theGU.OpenRiflesUI ();
 			break;
 		case transitionTypes.weaponScreenUpgrade:
+			theMM.OpenWeaponScreen ();
+			theMM.theGU.OpenUpgradeUI ();
 			break;
 		case transitionTypes.weaponScreenMaintenance:
+			theMM.OpenWeaponScreen ();
+			theMM.theGU.OpenMaintenanceUI ();
 			break;
 		case transitionTypes.weaponScreenSkins:
+			theMM.OpenWeaponScreen ();
+			theMM.theGU.OpenSkinsUI ();
 			break;
 		}
 	}

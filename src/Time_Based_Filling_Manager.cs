@@ -108,10 +108,10 @@ public class Time_Based_Filling_Manager : MonoBehaviour {
 		
 		DateTime currentDate = System.DateTime.Now;
 		TimeSpan difference = currentDate.Subtract (energyFillingStartTime);
-		// Uses only the Minutes and Seconds components of the elapsed span, so this countdown is
-		// meant for intervals under an hour.
-		int minutes = ((int)energyFillingTimeSeconds/60) - (difference.Minutes + 1);
-		int seconds = ((int)(energyFillingTimeSeconds - difference.Seconds) % 60);
+		// The countdown shows the time left of the interval.
+		int remaining = (int)(energyFillingTimeSeconds - difference.TotalSeconds);
+		int minutes = remaining / 60;
+		int seconds = remaining % 60;
 		if (seconds <= 0) {
 			seconds = 0;
 		}
