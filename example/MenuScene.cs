@@ -143,8 +143,8 @@ public static partial class Scenes
             ("Make 5 head shots", "PF_Total_Headshots", 5, Task_Manager.transitionTypes.missionsScreenCustomTab),
             ("Buy a gun", "PF_BuyGunOnce", 1, Task_Manager.transitionTypes.weaponScreenRifles),
             ("Upgrade a gun to the top", "PF_MaxUpgradedOnce", 1, Task_Manager.transitionTypes.weaponScreenUpgrade),
-            ("Buy a gun-care item", "PF_BuyMaintenanceOnce", 1, Task_Manager.transitionTypes.weaponScreenMaintenance),
-            ("Buy a skin", "PF_BuySkinOnce", 1, Task_Manager.transitionTypes.weaponScreenSkins) };
+            ("Win a mission with one bullet a kill", "PF_SingleBullet", 1, Task_Manager.transitionTypes.weaponScreenMaintenance),
+            ("Put a skin on a gun", "PF_CustomizeGun", 1, Task_Manager.transitionTypes.weaponScreenSkins) };
         var list = new List<Task_Manager.taskClass>();
         var buttons = new List<RectTransform>();
         for (int t = 0; t < tasks.Length; t++)

@@ -145,6 +145,15 @@ public static partial class Scenes
         pui.beforeMissionScreenLevelTitleTxt = Label("BriefingTitle", pui.beforeMissionScreen.transform);
         pui.beforeMissionScreenLevelDescTxt = Label("BriefingText", pui.beforeMissionScreen.transform);
         Btn("StartMissionButton", pui.beforeMissionScreen.transform, pui.StartGame);
+        pui.noMaintenanceItems_Start = Obj("NoBoostsUI", pui.beforeMissionScreen.transform);
+        pui.maintenanceItems_Start = Obj("BoostsUI", pui.beforeMissionScreen.transform);
+        pui.maintenanceButtons = pg.allAbilities.Select(a => Btn("Boost_" + a.name.Replace(" ", "").Replace(".", ""), pui.maintenanceItems_Start.transform, () => pg.ApplyMaintenance(a.name))).ToArray();
+        foreach (Button b in pui.maintenanceButtons) Label(b.name + "Shots", b.transform);
+        pui.addMoreBTN = (RectTransform)Btn("AddBoostsButton", pui.maintenanceItems_Start.transform, pui.OpenMaintenanceMenu).transform;
+        pui.selectedItemIMG = Make<Image>("SelectedBoost", pui.maintenanceItems_Start.transform);
+        pui.maintenanceUI = Obj("ActiveBoostUI", hud);
+        pui.currentMaintenanceName = Label("ActiveBoostName", pui.maintenanceUI.transform);
+        pui.currentMaintenanceDuration = Label("ActiveBoostShots", pui.maintenanceUI.transform);
         pui.missionCompleteScreen = Obj("MissionCompleteScreen", canvas);
         pui.missionCompletionBonusTxt = Label("CompletionBonus", pui.missionCompleteScreen.transform);
         pui.headshotsBonusTxt = Label("HeadshotBonus", pui.missionCompleteScreen.transform);
@@ -175,7 +184,6 @@ public static partial class Scenes
         Btn("SoundsToggle", pui.pauseScreen.transform, pui.toggleSoundsPause);
         Btn("HandToggle", pui.pauseScreen.transform, pui.SwapControlsPause);
         Btn("PauseHomeButton", pui.pauseScreen.transform, pui.Home);
-        pui.maintenanceUI = Obj("MaintenanceItemsUI", canvas);
         pui.taggingUI = Obj("TaggingUI", canvas);
         Loading_Manager lm = Obj("Loading_Manager").AddComponent<Loading_Manager>();
         lm.allUI = Obj("LoadingUI", canvas);

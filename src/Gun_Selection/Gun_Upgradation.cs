@@ -562,13 +562,13 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
-                            theGC.currentGun.GetComponent<Upgradation_Current>().UpdaradeGrip();
-
-                            thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnGrip);
-
                             // Gold is removed through ModifyGold with a negative amount. Diamonds,
                             // in the branch below, go through AddDiamonds with a negative amount.
                             playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentGripPrice.amount);
+
+                            theGC.currentGun.GetComponent<Upgradation_Current>().UpdaradeGrip();
+
+                            thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnGrip);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -587,11 +587,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentGripPrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpdaradeGrip();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnGrip);
-
-                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentGripPrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -622,11 +622,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentMuzzlePrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeMuzzle();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnMuzzle);
-
-                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentMuzzlePrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -644,11 +644,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentMuzzlePrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeMuzzle();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnMuzzle);
-
-                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentMuzzlePrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -678,11 +678,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentScopePrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeScope();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnScope);
-
-                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentScopePrice.amount);
 
                             theBuyEffect.SetActive(true);
                             theBuyEffect.SetActive(true);
@@ -701,11 +701,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentScopePrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeScope();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnScope);
-
-                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentScopePrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -735,11 +735,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentBodyPrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeBody();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnBody);
-
-                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentBodyPrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -757,11 +757,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentBodyPrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeBody();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnBody);
-
-                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentBodyPrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -791,11 +791,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentMagPrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeMag();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnMagazine);
-
-                            playerWallet.ModifyGold(-theGC.currentGunUpgrades.currentMagPrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
@@ -813,11 +813,11 @@ namespace Gun_Selection
                         {
                             theGC.forwardTap.Play();
 
+                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentMagPrice.amount);
+
                             theGC.currentGun.GetComponent<Upgradation_Current>().UpgradeMag();
 
                             thePLM.AddExp(theGC.currentGun.GetComponent<Upgradation_Info>().expOnMagazine);
-
-                            playerWallet.AddDiamonds(-theGC.currentGunUpgrades.currentMagPrice.amount);
 
                             theBuyEffect.SetActive(true);
                             StartCoroutine(StopBuyEffect(0.8f));
