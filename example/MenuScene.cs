@@ -82,8 +82,9 @@ public static partial class Scenes
 
         DailyReward(canvas, hub);
         Tasks(canvas, hub, tm);
+        Dialogue_Manager dm = Obj("Dialogue_Manager").AddComponent<Dialogue_Manager>();
         Mission_Selection_Manager msm = Missions(canvas, mm, tut);
-        Dialogues(canvas, mm, msm);
+        Dialogues(canvas, dm, mm, msm);
         WeaponShop(canvas, mm, msm, tut, plm);
 
         // The title camera.
@@ -167,7 +168,7 @@ public static partial class Scenes
 
     /// <summary>Mission tabs: secondary (0), primary (1), zombie (2).</summary>
     public static readonly string[][] MissionTitles = {
-        new[] { "Rooftop Watch", "Harbour Deal", "Bank Escape" },
+        new[] { "Rooftop Watch", "Harbour Deal", "Bank Escape", "Market Day", "Night Shift", "Bridge Run", "Old Town", "Dockside", "Railyard", "Summit" },
         new[] { "The Kingpin", "Convoy" },
         new[] { "Night of the Dead" } };
 
@@ -236,7 +237,7 @@ public static partial class Scenes
         // The level carousel, one card a mission slot.
         Level_Selection_Manager lsm = Obj("LevelCarousel", ui.transform).AddComponent<Level_Selection_Manager>();
         lsm.theMSM = msm;
-        lsm.allSprites = new RectTransform[4];
+        lsm.allSprites = new RectTransform[MissionTitles.Max(t => t.Length)];
         for (int c = 0; c < lsm.allSprites.Length; c++)
         {
             GameObject card = Obj("LevelCard" + (c + 1), lsm.transform);
@@ -259,15 +260,17 @@ public static partial class Scenes
         foreach (string country in new[] { "USA", "Russia", "Brazil" })
         {
             Button b = Btn("Country_" + country, globe.transform);
+            b.transform.localPosition = new Vector3(500, -100 * globe.countries.Count, 0);
             b.onClick.AddListener(() => globe.ApplyCountry(country));
             globe.countries.Add(new Globe_Manager.globeCountries { name = country, pos = new Vector3(0, 60 * globe.countries.Count, 0), countryButton = b });
         }
         return msm;
     }
 
-    static void Dialogues(Transform canvas, Menu_Manager mm, Mission_Selection_Manager msm)
+    /// <summary>The tutor's lines; its manager is made before the missions screen, which may start
+    /// talking in its Start.</summary>
+    static void Dialogues(Transform canvas, Dialogue_Manager dm, Menu_Manager mm, Mission_Selection_Manager msm)
     {
-        Dialogue_Manager dm = Obj("Dialogue_Manager").AddComponent<Dialogue_Manager>();
         dm.theMM = mm;
         dm.theMSM = msm;
         msm.theDM = dm;
@@ -288,8 +291,7 @@ public static partial class Scenes
                 line("Well done, soldier. Time to get a proper rifle.", true, false),
                 line("Open the weapon shop.", false, true),
                 line("Pick the Falcon X2 from the rifles.", false, true),
-                line("Buy it: this one is on us.", false, true),
-                line("Now it is yours. Good hunting!", true, false) } },
+                line("Buy it with your reward.", false, true) } },
             new Dialogue_Manager.allDialogues { name = "Primary Missions Unlock Dialogues", theDialogues = new[] {
                 line("You have proven yourself. Primary missions are open.", false, false),
                 line("Primary missions pay more, but they need a strong rifle.", true, false),
@@ -339,22 +341,23 @@ public static partial class Scenes
             typeof(Gun_Change).GetField(stat + "IncText").SetValue(gc, inc);
             typeof(Gun_Change).GetField((stat == "reload" ? "rt" : stat == "damage" || stat == "range" || stat == "stability" || stat == "zoom" ? stat : "mag") + "IncreamentIMG").SetValue(gc, incImage);
         }
-        gc.equipUI = Obj("EquipUI", gu.nonUpgradeUI.transform);
+        gc.equipUI = Obj("EquipUI", screen.transform);
         Btn("EquipButton", gc.equipUI.transform, gc.Equip);
-        gc.equippedUI = Obj("EquippedUI", gu.nonUpgradeUI.transform);
+        gc.equippedUI = Obj("EquippedUI", screen.transform);
         Label("EquippedText", gc.equippedUI.transform, "EQUIPPED");
-        gc.gunBuyUI = Obj("GunBuyUI", gu.nonUpgradeUI.transform);
+        gc.gunBuyUI = Obj("GunBuyUI", screen.transform);
         gc.currentPrizeText = Label("GunPriceText", gc.gunBuyUI.transform);
         gc.rifleBuyCurrencyIMG = Make<Image>("GunPriceCurrency", gc.gunBuyUI.transform);
         Btn("BuyGunButton", gc.gunBuyUI.transform, gc.PurchaseCurrentGun);
         Btn("NextGunButton", gu.nonUpgradeUI.transform, gc.NextGun);
         Btn("PrevGunButton", gu.nonUpgradeUI.transform, gc.PrevGun);
         Btn("UpgradeButton", gu.nonUpgradeUI.transform, gu.OpenUpgradeUI);
-        Btn("RiflesButton", gu.nonUpgradeUI.transform, gu.OpenRiflesUI);
+        gc.riflesBTN = Btn("RiflesButton", gu.nonUpgradeUI.transform, gu.OpenRiflesUI).transform;
         Btn("MaintenanceButton", gu.nonUpgradeUI.transform, gu.OpenMaintenanceUI);
         Btn("SkinsButton", gu.nonUpgradeUI.transform, gu.OpenSkinsUI);
         Btn("ShopBackButton", screen.transform, gu.GoBackFromWeapons);
-        gc.riflesBTN = Obj("RiflesTutorialButton", gu.nonUpgradeUI.transform).transform;
+        gc.riflesBTN.gameObject.AddComponent<Animator>().enabled = false;
+        gc.riflesBTN.gameObject.AddComponent<ShockwaveObjs>();
         gc.blockerIMG = Obj("ShopBlocker", screen.transform).transform;
         gc.blockerIMG_Buy = Obj("ShopBlockerBuy", screen.transform).transform;
         gc.blockerIMG_Next = Obj("ShopBlockerNext", screen.transform).transform;

@@ -206,8 +206,9 @@ public static partial class Scenes
             sc.cinematicsCamera.gameObject.SetActive(false);
             sc.skipButton = Btn("SkipButton", canvas, sc.DisableCinematicBehaviour).gameObject;
             string[] titles = m < MissionTitles.Length ? MissionTitles[m] : new[] { "Basic Training" };
+            int reward = m == 3 ? 5000 : 200;
             var levels = new List<Level_Stats.levelInfo>();
-            for (int l = 0; l < titles.Length; l++) levels.Add(Level(holder, managerNames[m], l, titles[l], pui));
+            for (int l = 0; l < titles.Length; l++) levels.Add(Level(holder, managerNames[m], l, titles[l], pui, reward));
             ls.allClasses = new[] { new Level_Stats.classInfo { name = managerNames[m], allLevels = levels.ToArray() } };
         }
         pui.theLS = pui.allManagers[0];
@@ -235,8 +236,9 @@ public static partial class Scenes
         return b.AsPrefab();
     }
 
-    /// <summary>A level: where the player stands, two cinematic points, and its people.</summary>
-    static Level_Stats.levelInfo Level(Transform holder, string manager, int index, string title, Player_UI pui)
+    /// <summary>A level: where the player stands, two cinematic points, and its people; winning it
+    /// first pays <paramref name="reward"/> (the tutorial's pays for the first gun).</summary>
+    static Level_Stats.levelInfo Level(Transform holder, string manager, int index, string title, Player_UI pui, int reward)
     {
         GameObject res = Obj(manager + "_Level_" + (index + 1), holder, false);
         Transform start = Obj("StartPos", res.transform).transform;
@@ -249,7 +251,7 @@ public static partial class Scenes
         Npc(res.transform, "Civilian", "Civilian", new Vector3(-10, 0, 40), pui);
         return new Level_Stats.levelInfo {
             name = title, startPos = start, shortDescription = title, levelDescription = "Eliminate the targets. Do not harm civilians.",
-            enemyHealth = 50 + 20 * index, completionAmount = 200 + 100 * index, headShotAmount = 50, accuracyAmount = 100,
+            enemyHealth = 50 + 20 * index, completionAmount = reward + 100 * index, headShotAmount = 50, accuracyAmount = 100,
             levelCompletionTime = zombies ? 60 : 0, levelResources = res, energyCost = 1, cinematicPoints = points };
     }
 

@@ -124,9 +124,8 @@ public class Level_Selection_Manager : MonoBehaviour
             
         }
         // Hides entries of allSprites past the mission count so no card shows for a mission that
-        // doesn't exist. The loop bound is allSprites.Length - 1, so the last array entry is never
-        // touched here.
-        for(int j = totalLevels - 1; j < allSprites.Length - 1; j++ ){
+        // doesn't exist.
+        for(int j = totalLevels; j < allSprites.Length; j++ ){
             allSprites[j].gameObject.SetActive(false);
         }
         // Cards three or more places to the left all stack at l3XPos. Below index 3 there are
@@ -178,7 +177,7 @@ public class Level_Selection_Manager : MonoBehaviour
         else if(currentLevelIndex == totalLevels - 1){
             
         }
-        for(int j = totalLevels - 1; j < allSprites.Length - 1; j++ ){
+        for(int j = totalLevels; j < allSprites.Length; j++ ){
             allSprites[j].gameObject.SetActive(false);
         }
         if(currentLevelIndex >= 3){
@@ -285,8 +284,7 @@ public class Level_Selection_Manager : MonoBehaviour
             s.GetComponent<Image>().sprite = unSelectedLevelSprite;
         }
         else{
-            // The eased target uses l1YPos, while the snapped placement uses l2YPos.
-            s.anchoredPosition = Vector3.Lerp(s.anchoredPosition, new Vector3(l2XPos, l1YPos, 0), Time.deltaTime * 10f);
+            s.anchoredPosition = Vector3.Lerp(s.anchoredPosition, new Vector3(l2XPos, l2YPos, 0), Time.deltaTime * 10f);
             s.GetComponent<Image>().sprite = unSelectedLevelSprite;
             s.sizeDelta = Vector2.Lerp(s.sizeDelta, tertiarySize, Time.deltaTime * 10f);
         }

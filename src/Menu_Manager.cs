@@ -26,6 +26,8 @@ public class Menu_Manager : MonoBehaviour {
     [Header("Starting A Mission")]
     [Tooltip("The scene at build index 1")]
     public string missionSceneName;
+    [Tooltip("The mission scene's level manager that holds the tutorial mission")]
+    public int tutorialModeIndex = 3;
     public Loading_Manager theLM;
 
     public Mission_Selection_Manager theMSM;
@@ -35,6 +37,8 @@ public class Menu_Manager : MonoBehaviour {
 
     public AudioSource forwardTap;
     public AudioSource backTap;
+
+    private Transform weaponShopButtonParent;
 
     private void Start()
     {
@@ -48,7 +52,15 @@ public class Menu_Manager : MonoBehaviour {
     /// </summary>
     void OpenStartingScreen()
     {
-        theMSM.CloseMissionSelection();
+        // The missions screen stays open while its primary missions introduction is talking.
+        if (!(theMSM.theDM.allUI.activeSelf && theMSM.theDM.dialogueSeries == Dialogue_Manager.tutorialDialogueTypes.primaryMissionsIntro))
+        {
+            theMSM.CloseMissionSelection();
+        }
+        if (theMSM.theTM.currentTutorialProgress == Tutorial_Manager.tutorialProgress.firstPurchase)
+        {
+            theMSM.theDM.GiveDialogue(Dialogue_Manager.tutorialDialogueTypes.firstGunPurhase);
+        }
         Info_Prompter ip = Info_Prompter.Instance;
         if (ip == null)
         {
@@ -111,8 +123,11 @@ public class Menu_Manager : MonoBehaviour {
         }
         forwardTap.Play();
         theRM.UpdateEnergy(theRM.energy - cost);
-        Info_Prompter.Instance.currentlySelectedMode = theMSM.currentlySelectedTab;
-        Info_Prompter.Instance.currentlySelectedMissionIndex = theMSM.currentMissionIndex;
+        // Until the tutorial mission is won, it is the mission that starts.
+        bool tutorial = theMSM.theTM.currentTutorialProgress == Tutorial_Manager.tutorialProgress.startingGame;
+        Info_Prompter.Instance.tutorialMode = tutorial;
+        Info_Prompter.Instance.currentlySelectedMode = tutorial ? tutorialModeIndex : theMSM.currentlySelectedTab;
+        Info_Prompter.Instance.currentlySelectedMissionIndex = tutorial ? 0 : theMSM.currentMissionIndex;
         Info_Prompter.Instance.currentlySelectedWeapon = theMSM.theGC.currentlySelectedGunIndex;
         theLM.StartLoadingScene(missionSceneName);
     }
@@ -132,6 +147,18 @@ public class Menu_Manager : MonoBehaviour {
         mainMenuUI.SetActive(false);
         theMSM.CloseMissionSelection();
         weaponScreenUI.SetActive(true);
+        if (blockerIMG.activeSelf)
+        {
+            blockerIMG.SetActive(false);
+            weaponShopTutorialHand.SetActive(false);
+            weaponShopButton.SetParent(weaponShopButtonParent, true);
+        }
+        // In the first purchase tutorial only the rifles button is left to tap.
+        if (theMSM.theTM.currentTutorialProgress == Tutorial_Manager.tutorialProgress.firstPurchase)
+        {
+            theMSM.theGC.HideAllUIExcpetRifles();
+            theMSM.theDM.NextDialogue();
+        }
     }
 
     /// <summary>
@@ -181,6 +208,7 @@ public class Menu_Manager : MonoBehaviour {
     public void BlockAllMainMenuUIExceptWeaponShop()
     {
         blockerIMG.SetActive(true);
+        weaponShopButtonParent = weaponShopButton.parent;
         weaponShopButton.SetParent(blockerIMG.transform, true);
     }
 

@@ -248,7 +248,7 @@ public class Mission_Selection_Manager : MonoBehaviour {
 		missionTitleText.text = selectedMission.MissionTitle;
 		missionDescText.text = selectedMission.missionDesc;
 		string t;
-		if (selectedMissionsClass.currentMissionIndex < 10) {
+		if (selectedMissionsClass.currentMissionIndex < 9) {
 			// A char plus a string concatenates rather than adding numbers, so index 0 shows "01"
 			// and index 10 shows "11".
 			t = '0' + (selectedMissionsClass.currentMissionIndex + 1).ToString ();
@@ -330,7 +330,7 @@ public class Mission_Selection_Manager : MonoBehaviour {
 
 		missionDescText.text = selectedMission.missionDesc;
 		string t;
-		if (selectedMissions.currentMissionIndex < 10) {
+		if (selectedMissions.currentMissionIndex < 9) {
 			t = '0' + (selectedMissions.currentMissionIndex + 1).ToString ();
 		} else
 			t = (selectedMissions.currentMissionIndex + 1).ToString ();

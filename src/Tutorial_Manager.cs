@@ -21,6 +21,10 @@ public class Tutorial_Manager : MonoBehaviour {
 		Debug.Log ("Press F1 to set tutorial from start.\nPress F2 to set tutorial from first gun purchase.");
 		Debug.Log ("Press F3 to set tutorial progress to primary unlock,");
 		GetCurrentTutorialProgress ();
+		// A won tutorial mission moves the tutorial on to the first gun purchase.
+		if (currentTutorialProgress == tutorialProgress.startingGame && PlayerPrefs.GetInt ("tut_done") == 1) {
+			ProgressTutorial ();
+		}
 	}
 	public void ProgressTutorial(){
 		Debug.Log ("Tutorial Progressed !");

@@ -13,6 +13,21 @@ public abstract class Play : Fresh
         host = new Host(null, Scenes.IndexOf(scene));
     }
 
+    /// <summary>A player past the tutorial.</summary>
+    protected static void TutorialDone() => PlayerPrefs.SetInt("Tutorial_Progress", 3);
+
+    /// <summary>Scopes in and shoots every person so named, one after the other.</summary>
+    protected void Shoot(params string[] people)
+    {
+        ScopeIn();
+        foreach (string person in people)
+        {
+            AimAt(person);
+            Tap("ShootButton");
+            host.Wait(4);
+        }
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     protected static string Text(string name) => Host.Find(name)?.GetComponent<UnityEngine.UI.Text>()?.text;
     protected static bool Shown(string name) => Host.Find(name) != null;

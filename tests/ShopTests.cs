@@ -69,6 +69,7 @@ public class ShopTests : Play
     public void An_equipped_gun_is_kept_recommended_on_and_handed_to_the_mission()
     {
         PlayerPrefs.SetInt("Gun_Purchased_2", 1);
+        TutorialDone();
         Shop();
         Tap("NextGunButton");
         Tap("NextGunButton");

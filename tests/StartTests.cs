@@ -24,6 +24,7 @@ public class StartTests : Play
         PlayerPrefs.SetInt("Last_Gun", 2);
         PlayerPrefs.SetInt("Gun_Purchased_2", 1);
         PlayerPrefs.SetInt("_secondaryMissionsIndex", 1);
+        TutorialDone();
         Start();
         Tap("CloseDailyButton");
         Tap("PlayButton");
@@ -71,6 +72,7 @@ public class StartTests : Play
     /// <summary>Starts the first secondary mission from the menu and plays until the briefing is gone.</summary>
     void StartFirstMission()
     {
+        TutorialDone();
         Start();
         Tap("CloseDailyButton");
         Tap("PlayButton");
@@ -85,13 +87,7 @@ public class StartTests : Play
     public void Killing_every_enemy_wins_pays_and_unlocks_the_next_mission()
     {
         StartFirstMission();
-        ScopeIn();
-        foreach (string enemy in new[] { "Enemy_1", "Enemy_2" })
-        {
-            AimAt(enemy);
-            Tap("ShootButton");
-            host.Wait(4);
-        }
+        Shoot("Enemy_1", "Enemy_2");
         host.Wait(12);
 
         Assert.True(Shown("MissionCompleteScreen"));
@@ -112,10 +108,8 @@ public class StartTests : Play
     public void Shooting_the_civilian_fails_and_retry_spends_energy_and_reloads()
     {
         StartFirstMission();
-        ScopeIn();
-        AimAt("Civilian");
-        Tap("ShootButton");
-        host.Wait(6);
+        Shoot("Civilian");
+        host.Wait(2);
 
         Assert.True(Shown("MissionFailScreen"));
         int energy = PlayerPrefs.GetInt("Player_Energy");

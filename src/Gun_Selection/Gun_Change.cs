@@ -916,6 +916,8 @@ namespace Gun_Selection
                 theDM.DelayedNextDialogue (2f);
 
                 Equip ();
+                // The first gun is bought, so the tutorial moves on.
+                theTM.ProgressTutorial ();
             }
             if (!currentGun.purchased) {
                 if (currentGun.prizeType == Currency.currencyType.Diamond) {

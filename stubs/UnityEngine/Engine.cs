@@ -23,9 +23,15 @@ namespace UnityEngine
 
         internal class Invocation { public MonoBehaviour owner; public string method; public float due, repeat; }
 
-        /// <summary>Clears every object and all timing, as a new start of the program.</summary>
+        /// <summary>Clears every object and all timing, as a new start of the program: what a
+        /// script still holds of the old run reads as destroyed.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); pendingDestroys.Clear(); coroutines.Clear(); invokes.Clear();
             fixedAccumulator = 0;
             Time.Reset();
