@@ -120,7 +120,14 @@ public static partial class Scenes
         psm.theMP = pad;
         pui.shootBTN = (RectTransform)Btn("ShootButton", hud, pf.Shoot).transform;
         pui.reloadBTN = (RectTransform)Btn("ReloadButton", hud, pui.Reload).transform;
-        Btn("ScopeButton", hud, ps.Scope);
+        Btn("ZoomInButton", hud, ps.IncreaseZoom);
+        Btn("ZoomOutButton", hud, ps.DecreaseZoom);
+        psm.allowAimJizziness = true;
+        psm.scopeJizzStrength = 0.02f;
+        pui.sliderPosRight = new Vector2(560, 0); pui.sliderPosLeft = new Vector2(-560, 0);
+        pui.shootBtnPosRight = new Vector2(520, -250); pui.shootBtnPosLeft = new Vector2(-520, -250);
+        pui.reloadBtnPosRight = new Vector2(400, -250); pui.reloadBtnPosLeft = new Vector2(-400, -250);
+        pui.theMB = new[] { pf.iEs };
         Btn("PauseButton", hud, pui.Pause);
         Btn("QualityButton", hud, pui.ChangeQualitySettings);
         pui.bulletsRemainingText = Label("BulletsText", hud);
@@ -241,10 +248,18 @@ public static partial class Scenes
     static Level_Stats.levelInfo Level(Transform holder, string manager, int index, string title, Player_UI pui, int reward)
     {
         GameObject res = Obj(manager + "_Level_" + (index + 1), holder, false);
+        res.transform.localPosition = new Vector3(200 * index, 0, 0);
         Transform start = Obj("StartPos", res.transform).transform;
-        Transform[] points = { Obj("CinePoint1", res.transform).transform, Obj("CinePoint2", res.transform).transform };
-        points[0].position = new Vector3(20, 10, 0);
-        points[1].position = new Vector3(-20, 10, 30);
+        // The third level has no intro sweep.
+        Transform[] points = index == 2 ? new Transform[0] : new[] { Obj("CinePoint1", res.transform).transform, Obj("CinePoint2", res.transform).transform };
+        if (points.Length > 0)
+        {
+            points[0].localPosition = new Vector3(20, 10, 0);
+            points[1].localPosition = new Vector3(-20, 10, 30);
+        }
+        BoxCollider wall = Make<BoxCollider>("Wall", res.transform);
+        wall.transform.localPosition = new Vector3(-30, 0, 60);
+        wall.size = new Vector3(10, 8, 1);
         bool zombies = manager == "Zombie";
         Npc(res.transform, "Enemy_1", zombies ? "Zombie" : "Enemy", new Vector3(0, 0, 40), pui);
         Npc(res.transform, "Enemy_2", zombies ? "Zombie" : "Enemy", new Vector3(12, 0, 45), pui);
@@ -279,7 +294,7 @@ public static partial class Scenes
         modelBody.isKinematic = true;
         model.AddComponent<Ragdoll_Script>();
         es.completeBody = Part(model.transform, "spine", root.tag, new Vector3(0, 1.1f, 0), new Vector3(0.5f, 0.7f, 0.3f)).transform;
-        es.head = Part(model.transform, "head", root.tag, new Vector3(0, 1.7f, 0), new Vector3(0.3f, 0.3f, 0.3f)).transform;
+        es.head = Part(model.transform, "head", root.tag, new Vector3(0, 1.7f, 0), new Vector3(0.45f, 0.4f, 0.45f)).transform;
         foreach (var (part, at) in new[] { ("L_Thigh", new Vector3(-0.15f, 0.6f, 0)), ("R_Thigh", new Vector3(0.15f, 0.6f, 0)), ("L_Arm", new Vector3(-0.35f, 1.2f, 0)), ("R_Arm", new Vector3(0.35f, 1.2f, 0)) })
             Part(model.transform, part, root.tag, at, new Vector3(0.15f, 0.5f, 0.15f));
         es.attachableBody = es.completeBody.gameObject;

@@ -117,7 +117,9 @@ public class Level_Stats : MonoBehaviour {
     }
 
     public void IncreaseLevelByOne() {
-        // At the last level of the last class, only selectedLevel advances.
+        // selectedLevel advances first, since the cinematic restarted below reads the level from
+        // it. At the last level of the last class, only selectedLevel advances.
+        this.selectedLevel++;
         if (currentLevel == allClasses[currentClass].allLevels.Length - 1) {
             if (currentClass == allClasses.Length - 1) {
                 Debug.Log("Completed all classes");
@@ -128,12 +130,11 @@ public class Level_Stats : MonoBehaviour {
             }
         } else {
             currentLevel++;
-            GetComponent<Start_Cinematics>().RestartCinematics();
             if (Info_Prompter.Instance != null) {
                 Info_Prompter.Instance.currentlySelectedMissionIndex = this.selectedLevel - 1;
             }
+            GetComponent<Start_Cinematics>().RestartCinematics();
         }
-        this.selectedLevel++;
     }
 
 

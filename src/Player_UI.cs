@@ -322,7 +322,11 @@ public class Player_UI : MonoBehaviour
             if (!scopedOutOnce)
             {
                 scopedOutOnce = true;
-                theMM.GetMusic("BG_1").volume = 0.06f;
+                // As everywhere else, music switched off in the settings stays off.
+                if (musicOn)
+                {
+                    theMM.GetMusic("BG_1").volume = 0.06f;
+                }
                 breathingSound.Stop();
             }
         }
@@ -1112,11 +1116,11 @@ public class Player_UI : MonoBehaviour
         {
             if (musicOn)
             {
-                a.volume = 0f;
+                a.volume = 1;
             }
             else
             {
-                a.volume = 1;
+                a.volume = 0f;
             }
         }
         SetSettings();
@@ -1136,22 +1140,22 @@ public class Player_UI : MonoBehaviour
         {
             if (soundsOn)
             {
-                a.volume = 0f;
+                a.volume = 1;
             }
             else
             {
-                a.volume = 1;
+                a.volume = 0f;
             }
         }
         foreach (AudioSource a in theMM.soundsTimeIndependent)
         {
             if (soundsOn)
             {
-                a.volume = 0f;
+                a.volume = 1;
             }
             else
             {
-                a.volume = 1;
+                a.volume = 0f;
             }
         }
         SetSettings();

@@ -29,8 +29,8 @@ public class Start_Cinematics : MonoBehaviour {
 		thePF = thePUI.GetComponent<Player_Fire> ();
 		// The sweep ends where the third-person camera takes over.
 		playerEnd = thirdPersonCam.transform;
-		// Holds the player's timer for the whole sweep; DisableCinematicBehaviour is the only
-		// place here that releases it.
+		// Holds the player's timer for the whole sweep; DisableCinematicBehaviour releases it,
+		// or a level without a sweep.
 		thePF.stopTimer = true;
 		if (!isEnabled) {
 			DisableCinematicBehaviour();
@@ -61,6 +61,8 @@ public class Start_Cinematics : MonoBehaviour {
 			else{
 				thirdPersonCam.gameObject.SetActive (true);
 				cinematicsCamera.gameObject.SetActive (false);
+				// With no sweep to show, the mission timer runs at once.
+				thePF.stopTimer = false;
 			}
 		}
 	}
@@ -154,6 +156,7 @@ public class Start_Cinematics : MonoBehaviour {
 			if (allPoints.Length <= 0) {
 				thirdPersonCam.gameObject.SetActive (true);
 				cinematicsCamera.gameObject.SetActive (false);
+				thePF.stopTimer = false;
 			} else {
 				thePF.playerMesh.SetActive (true);
 				

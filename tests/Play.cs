@@ -16,15 +16,22 @@ public abstract class Play : Fresh
     /// <summary>A player past the tutorial.</summary>
     protected static void TutorialDone() => PlayerPrefs.SetInt("Tutorial_Progress", 3);
 
-    /// <summary>Scopes in and shoots every person so named, one after the other.</summary>
+    /// <summary>Scopes in and shoots every person so named in the head, one after the other, as
+    /// often as it takes: the scope sways.</summary>
     protected void Shoot(params string[] people)
     {
-        ScopeIn();
         foreach (string person in people)
         {
-            AimAt(person);
-            Tap("ShootButton");
-            host.Wait(4);
+            Enemy_AI ai = Host.Find(person).GetComponent<Enemy_AI>();
+            for (int shot = 0; shot < 4 && !ai.isDead; shot++)
+            {
+                for (int wait = 0; wait < 40 && !Find<Reloading_Script>().readyForSlider; wait++) host.Wait(0.5f);
+                if (!Find<Player_Scoping>().scoping) ScopeIn();
+                AimAt(person);
+                Tap("ShootButton");
+                for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
+                host.Wait(1);
+            }
         }
     }
 
@@ -45,16 +52,25 @@ public abstract class Play : Fresh
         host.Wait(0.5f);
     }
 
-    /// <summary>Drags the view towards the person so named until the crosshair is on it.</summary>
-    protected void AimAt(string name)
+    /// <summary>Drags the view towards the object so named, on its body part so named for a
+    /// person, until the crosshair is on it.</summary>
+    protected void AimAt(string name, string part = "head")
     {
         Player_Scoping ps = Find<Player_Scoping>();
         Transform target = Host.Find(name).transform;
-        for (int i = 0; i < 40 && !(ps.aimedEnemy != null && ps.aimedEnemy.name == name && (ps.aimingAtEnemy || ps.aimingAtInnocent)); i++)
+        Transform spot = target.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == part) ?? target;
+        Vector3 offset = spot == target ? Vector3.up * 1.7f : Vector3.zero;
+        for (int i = 0; i < 40; i++)
         {
-            Vector3 to = target.position + Vector3.up * 1.7f - ps.scopeCam.transform.position;
-            float angle = Mathf.DeltaAngle(ps.scopeCam.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
-            host.Drag("MovePad", Mathf.Clamp(angle * ps.currentZoom, -30, 30), 0);
+            bool onIt = spot == target
+                ? ps.aimedObject != null && ps.aimedObject.name == name
+                : ps.aimedEnemy != null && ps.aimedEnemy.name == name && ps.aimedBody != null && ps.aimedBody.name == part;
+            if (onIt && ps.scoping) return;
+            Vector3 to = spot.position + offset - ps.scopeCam.transform.position;
+            float yaw = Mathf.DeltaAngle(ps.scopeCam.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
+            float pitch = Mathf.DeltaAngle(ps.scopeCam.transform.eulerAngles.x, -Mathf.Atan2(to.y, new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg);
+            float zoom = Mathf.Max(1, ps.currentZoom);
+            host.Drag("MovePad", Mathf.Clamp(yaw * zoom, -30, 30), Mathf.Clamp(-pitch * zoom, -30, 30));
             host.Wait(0.2f);
         }
     }
