@@ -27,17 +27,6 @@ public static partial class Scenes
         Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
         GameObject.Find("Ground").transform.position = new Vector3(0, -0.5f, 0);
 
-        // The level managers come first, so that the briefing's hold on time is set after the
-        // cinematic's slow motion.
-        string[] managerNames = { "Secondary", "Primary", "Zombie", "Tutorial" };
-        var managers = new Level_Stats[managerNames.Length];
-        for (int m = 0; m < managerNames.Length; m++)
-        {
-            GameObject holder = Obj(managerNames[m] + "_Levels", null, m == 0);
-            managers[m] = Obj(managerNames[m] + "_Manager", holder.transform).AddComponent<Level_Stats>();
-            managers[m].gameObject.AddComponent<Start_Cinematics>();
-        }
-
         // The player.
         GameObject player = Obj("Player");
         player.tag = "Player";
@@ -47,7 +36,7 @@ public static partial class Scenes
         Player_Scope_Movement psm = player.AddComponent<Player_Scope_Movement>();
         Player_Guns pg = player.AddComponent<Player_Guns>();
         Player_Enemy_Stats pes = player.AddComponent<Player_Enemy_Stats>();
-        player.AddComponent<Reloading_Script>();
+        player.AddComponent<Reloading_Script>().reloadAnimationDuration = 2f;
         pf.theMM = pui.theMM = music;
         pf.theGTM = gtm;
         pui.forwardTap = Sound("forwardTap", player.transform);
@@ -86,6 +75,17 @@ public static partial class Scenes
         ps.shootDetectionLayer = Physics.DefaultRaycastLayers & ~(1 << BodyPartLayer);
         ps.enemBodyPartLayer = 1 << BodyPartLayer;
         ps.antiBullet = 0;
+
+        // The level managers come after the player, so that the intro's slow motion plays behind
+        // the briefing.
+        string[] managerNames = { "Secondary", "Primary", "Zombie", "Tutorial" };
+        var managers = new Level_Stats[managerNames.Length];
+        for (int m = 0; m < managerNames.Length; m++)
+        {
+            GameObject holder = Obj(managerNames[m] + "_Levels", null, m == 0);
+            managers[m] = Obj(managerNames[m] + "_Manager", holder.transform).AddComponent<Level_Stats>();
+            managers[m].gameObject.AddComponent<Start_Cinematics>();
+        }
 
         // The guns, with the shop's upgrade tables.
         pg.allGuns = new Gun_Script[GunNames.Length];

@@ -28,11 +28,17 @@ public abstract class Play : Fresh
                 for (int wait = 0; wait < 40 && !Find<Reloading_Script>().readyForSlider; wait++) host.Wait(0.5f);
                 if (!Find<Player_Scoping>().scoping) ScopeIn();
                 AimAt(person);
-                Tap("ShootButton");
-                for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
-                host.Wait(1);
+                Fire();
             }
         }
+    }
+
+    /// <summary>Taps the shoot button and waits until the shot is over.</summary>
+    protected void Fire()
+    {
+        Tap("ShootButton");
+        for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
+        host.Wait(1);
     }
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();

@@ -60,7 +60,7 @@ public class StartTests : Play
     public void The_briefing_holds_time_until_the_mission_starts()
     {
         Start(Scenes.Mission);
-        Assert.Equal(0, Time.timeScale);
+        Assert.True(Time.timeScale < 0.1f);
         Assert.True(Shown("Enemy_1"));
         Tap("StartMissionButton");
         host.Wait(3);
