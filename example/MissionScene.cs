@@ -120,6 +120,18 @@ public static partial class Scenes
         psm.theMP = pad;
         pui.shootBTN = (RectTransform)Btn("ShootButton", hud, pf.Shoot).transform;
         pui.reloadBTN = (RectTransform)Btn("ReloadButton", hud, pui.Reload).transform;
+        Transform powers = Obj("SpecialPowers", hud).transform;
+        pui.specialPowersScreen = powers.gameObject;
+        pui.explosionButton = Btn("ExplosiveButton", powers, pui.Explosive_Bullets).image;
+        pui.fireButton = Btn("FireBulletButton", powers, pui.Fire_Bullets).image;
+        pui.suckButton = Btn("SuckButton", powers, pui.Sucking_Bullets).image;
+        pui.agButton = Btn("AntiGravityButton", powers, pui.Anti_Gravity_Bullets).image;
+        pui.hvButton = Btn("HighVelocityButton", powers, pui.HighVelocityShot).image;
+        pui.dmButton = Btn("DecoyMineButton", powers, pui.Decoy_Mine_Bullets).image;
+        Btn("TagButton", powers, () => pui.Tag_Kill(false));
+        Btn("QuickTagButton", powers, () => pui.Tag_Kill(true));
+        pui.taggingUI = Obj("TaggingUI", hud);
+        Btn("TagShootButton", pui.taggingUI.transform, pf.StartTaggedShooting);
         Btn("ZoomInButton", hud, ps.IncreaseZoom);
         Btn("ZoomOutButton", hud, ps.DecreaseZoom);
         psm.allowAimJizziness = true;
@@ -191,7 +203,6 @@ public static partial class Scenes
         Btn("SoundsToggle", pui.pauseScreen.transform, pui.toggleSoundsPause);
         Btn("HandToggle", pui.pauseScreen.transform, pui.SwapControlsPause);
         Btn("PauseHomeButton", pui.pauseScreen.transform, pui.Home);
-        pui.taggingUI = Obj("TaggingUI", canvas);
         Loading_Manager lm = Obj("Loading_Manager").AddComponent<Loading_Manager>();
         lm.allUI = Obj("LoadingUI", canvas);
         lm.fillImage = Make<Image>("LoadingBar", lm.allUI.transform);
@@ -257,16 +268,25 @@ public static partial class Scenes
             points[0].localPosition = new Vector3(20, 10, 0);
             points[1].localPosition = new Vector3(-20, 10, 30);
         }
+        Make<BoxCollider>("Crate", res.transform).transform.localPosition = new Vector3(5, 0.5f, 38);
         BoxCollider wall = Make<BoxCollider>("Wall", res.transform);
         wall.transform.localPosition = new Vector3(-30, 0, 60);
         wall.size = new Vector3(10, 8, 1);
         bool zombies = manager == "Zombie";
+        bool secondary = manager == "Secondary";
         Npc(res.transform, "Enemy_1", zombies ? "Zombie" : "Enemy", new Vector3(0, 0, 40), pui);
-        Npc(res.transform, "Enemy_2", zombies ? "Zombie" : "Enemy", new Vector3(12, 0, 45), pui);
+        // The fourth secondary level lines two enemies up behind each other; the fifth has drones.
+        Npc(res.transform, "Enemy_2", zombies ? "Zombie" : "Enemy", secondary && index == 3 ? new Vector3(0, 0, 48) : new Vector3(12, 0, 45), pui);
+        if (secondary && index == 3) Npc(res.transform, "Enemy_3", "Enemy", new Vector3(-15, 0, 50), pui);
         Npc(res.transform, "Civilian", "Civilian", new Vector3(-10, 0, 40), pui);
+        if (secondary && index == 4)
+        {
+            Drone(res.transform, "Drone_1", new Vector3(8, 6, 40), pui, false);
+            Drone(res.transform, "Drone_2", new Vector3(-6, 7, 45), pui, true);
+        }
         return new Level_Stats.levelInfo {
             name = title, startPos = start, shortDescription = title, levelDescription = "Eliminate the targets. Do not harm civilians.",
-            enemyHealth = 50 + 20 * index, completionAmount = reward + 100 * index, headShotAmount = 50, accuracyAmount = 100,
+            enemyHealth = manager == "Secondary" && index == 3 ? 40 : 50 + 20 * index, completionAmount = reward + 100 * index, headShotAmount = 50, accuracyAmount = 100,
             levelCompletionTime = zombies ? 60 : 0, levelResources = res, energyCost = 1, cinematicPoints = points };
     }
 
@@ -300,9 +320,41 @@ public static partial class Scenes
         es.attachableBody = es.completeBody.gameObject;
         es.theSMR = Make<SkinnedMeshRenderer>("Mesh", model.transform);
         GameObject skull = Obj("TaggedSkull");
-        skull.AddComponent<Look_At_Exact>();
+        Look_At_Exact mark = skull.AddComponent<Look_At_Exact>();
+        mark.autoScaling = true;
+        mark.taggedCamera = Make<Camera>("TaggedCamera", skull.transform);
+        mark.camPoints = new[] { Obj("CamPoint1", skull.transform).transform, Obj("CamPoint2", skull.transform).transform };
+        mark.camPoints[0].localPosition = new Vector3(2, 1, -2);
+        mark.camPoints[1].localPosition = new Vector3(-2, 1, -2);
         es.taggedSkull = skull.AsPrefab();
         return ai;
+    }
+
+    /// <summary>A scouting drone flying between two points; the special one is shot in slow motion.</summary>
+    public static Drone_Script Drone(Transform parent, string name, Vector3 position, Player_UI pui, bool special)
+    {
+        GameObject root = Obj(name, parent);
+        root.tag = "Drone";
+        root.transform.localPosition = position;
+        root.AddComponent<BoxCollider>().size = new Vector3(1.2f, 0.4f, 1.2f);
+        Drone_Script drone = AsBuilt(root.AddComponent<Drone_Script>());
+        drone.thePUI = pui;
+        drone.isSpecial = special;
+        drone.actions = Drone_Script.typeOfActions.scouting;
+        drone.movementSpeed = 2;
+        drone.rotorSpeed = 500;
+        drone.rotorAxis = Vector3.up;
+        drone.rotors = new[] { Obj("Rotor", root.transform).transform };
+        drone.reconPath = new[] { Obj(name + "_Point1", parent).transform, Obj(name + "_Point2", parent).transform };
+        drone.reconPath[0].localPosition = position;
+        drone.reconPath[1].localPosition = position + new Vector3(4, 0, 0);
+        drone.cyclicPath = true;
+        GameObject part = Obj("DroneBody", root.transform);
+        Rigidbody rb = part.AddComponent<Rigidbody>();
+        rb.useGravity = false;
+        part.AddComponent<BoxCollider>().enabled = false;
+        drone.droneDestructionParticles = Obj("DestructionParticles", root.transform);
+        return drone;
     }
 
     static GameObject Part(Transform model, string name, string tag, Vector3 at, Vector3 size)

@@ -467,6 +467,9 @@ public class Player_Fire : MonoBehaviour {
 				
 				taggedBullet.transform.LookAt(taggedEnemies[taggedEnemies.Count-a].GetComponent<Enemy_Script>().attachableBody.transform);
 				taggedBullet.GetComponent<bulletScript>().taggedTarget = taggedEnemies[taggedEnemies.Count-a].transform;
+				// The blood of the hit goes on the tagged target.
+				lastTargetEnemyAI = taggedEnemies[taggedEnemies.Count-a].GetComponent<Enemy_AI>();
+				lastTargetBodyPart = null;
 			}
 			else
 			{
@@ -607,6 +610,7 @@ public class Player_Fire : MonoBehaviour {
 		yield return new WaitForSeconds(2f);
 		Debug.Log("Tag Shot Completed!");
 		shootingAtTagged = false;
+		thePUI.CompleteTaggedShot();
 		Destroy(taggedBullet);
 		taggedEnemies.Clear();
 		thePS.ResetThirdPersonCam();
@@ -1572,6 +1576,9 @@ public class Player_Fire : MonoBehaviour {
 	IEnumerator CompleteQuickShotAfter(float f)
 	{
 		Debug.Log("Completing quick tag shot on "+lastTaggedTarget.name);
+		// The blood of the hit goes on the tagged target.
+		lastTargetEnemyAI = lastTaggedTarget.GetComponent<Enemy_AI>();
+		lastTargetBodyPart = null;
 
 		currentGun.fireLight.enabled = false;
 		allowedToQuickShot = false;

@@ -136,7 +136,8 @@ public class Player_Guns : MonoBehaviour
     /// </summary>
     public void ReduceActiveBuff()
     {
-        if (!string.IsNullOrEmpty(currentGun.activeBuffUp.name))
+        // A boost that ran out leaves no active one.
+        if (currentGun.activeBuffUp != null && !string.IsNullOrEmpty(currentGun.activeBuffUp.name))
         {
             BuffUps activeB = currentGun.activeBuffUp;
             // Example: duration 4 becomes 3, saved as 31 (3 shots, available); duration 1 becomes

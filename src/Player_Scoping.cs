@@ -440,6 +440,8 @@ public class Player_Scoping : MonoBehaviour
                     else
                     {
                         aimingAtEnemy = false;
+                        aimingAtInnocent = false;
+                        aimingAtDrone = false;
                         isEnemyBoss = false;
                         aimingAtSomething = false;
                         crosshairIMG.color = Color.yellow;

@@ -4,31 +4,6 @@ using Xunit;
 /// <summary>The mission scene: cinematic, aim, scope, fire, reload, win, loss, pause, settings, quality.</summary>
 public class MissionTests : Play
 {
-    /// <summary>The mission scene alone, as the editor starts it, past its briefing.</summary>
-    void Mission(bool start = true)
-    {
-        Start(Scenes.Mission);
-        if (!start) return;
-        Tap("StartMissionButton");
-        host.Wait(3);
-    }
-
-    /// <summary>A mission of the secondary tab started from the menu, past its briefing.</summary>
-    void FromMenu(int mission, int energy = 10)
-    {
-        TutorialDone();
-        PlayerPrefs.SetInt("_secondaryMissionsIndex", mission);
-        Start();
-        if (Shown("CloseDailyButton")) Tap("CloseDailyButton");
-        Tap("PlayButton");
-        Tap("StartButton");
-        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
-        host.Wait(1);
-        PlayerPrefs.SetInt("Player_Energy", energy);
-        Tap("StartMissionButton");
-        host.Wait(3);
-    }
-
     static Camera Cinematics => Find<Level_Stats>().GetComponent<Start_Cinematics>().cinematicsCamera;
 
     [Fact]

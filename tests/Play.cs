@@ -13,6 +13,31 @@ public abstract class Play : Fresh
         host = new Host(null, Scenes.IndexOf(scene));
     }
 
+    /// <summary>The mission scene alone, as the editor starts it, past its briefing.</summary>
+    protected void Mission(bool start = true)
+    {
+        Start(Scenes.Mission);
+        if (!start) return;
+        Tap("StartMissionButton");
+        host.Wait(3);
+    }
+
+    /// <summary>A mission of the secondary tab started from the menu, past its briefing.</summary>
+    protected void FromMenu(int mission, int energy = 10)
+    {
+        TutorialDone();
+        PlayerPrefs.SetInt("_secondaryMissionsIndex", mission);
+        Start();
+        if (Shown("CloseDailyButton")) Tap("CloseDailyButton");
+        Tap("PlayButton");
+        Tap("StartButton");
+        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
+        host.Wait(1);
+        PlayerPrefs.SetInt("Player_Energy", energy);
+        Tap("StartMissionButton");
+        host.Wait(3);
+    }
+
     /// <summary>A player past the tutorial.</summary>
     protected static void TutorialDone() => PlayerPrefs.SetInt("Tutorial_Progress", 3);
 
@@ -59,18 +84,19 @@ public abstract class Play : Fresh
     }
 
     /// <summary>Drags the view towards the object so named, on its body part so named for a
-    /// person, until the crosshair is on it.</summary>
+    /// person (any part when none is named), until the crosshair is on it.</summary>
     protected void AimAt(string name, string part = "head")
     {
         Player_Scoping ps = Find<Player_Scoping>();
         Transform target = Host.Find(name).transform;
         Transform spot = target.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == part) ?? target;
-        Vector3 offset = spot == target ? Vector3.up * 1.7f : Vector3.zero;
+        Vector3 offset = spot == target && target.GetComponent<Enemy_AI>() != null ? Vector3.up * 1.7f : Vector3.zero;
+        if (spot == target) part = null;
         for (int i = 0; i < 40; i++)
         {
-            bool onIt = spot == target
-                ? ps.aimedObject != null && ps.aimedObject.name == name
-                : ps.aimedEnemy != null && ps.aimedEnemy.name == name && ps.aimedBody != null && ps.aimedBody.name == part;
+            bool onIt = ps.aimingAtSomething && ps.aimedObject != null && ps.aimedObject.name == name
+                || (ps.aimingAtEnemy || ps.aimingAtInnocent) && ps.aimedEnemy != null && ps.aimedEnemy.name == name
+                    && (part == null || ps.aimedBody != null && ps.aimedBody.name == part);
             if (onIt && ps.scoping) return;
             Vector3 to = spot.position + offset - ps.scopeCam.transform.position;
             float yaw = Mathf.DeltaAngle(ps.scopeCam.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
