@@ -439,13 +439,14 @@ public class Drone_Script : MonoBehaviour
         if (reconIndex < reconPath.Length - 1)
         {
             reconIndex++;
-            // hasClickePic is cleared only when advancing, so once the path has ended, the
-            // end-of-path action does not repeat on later steps.
+            // hasClickePic is cleared when advancing or wrapping, so once a non-cyclic path has
+            // ended, the end-of-path action does not repeat on later steps.
             hasClickePic = false;
         }
         else if (cyclicPath)
         {
             reconIndex = 0;
+            hasClickePic = false;
         }
         else if (gameOverOnPathEnd)
         {

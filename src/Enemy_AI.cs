@@ -385,6 +385,8 @@ public class Enemy_AI : MonoBehaviour {
 				// frame while dead.
 				if(!onDeadCallBacksDone){
 					onDeadCallBacksDone = true;
+					// Vehicles read the death from Enemy_Script.
+					thisES.isDead = true;
 
 					if(muzzleFlashParticles != null){
 						muzzleFlashParticles.gameObject.SetActive(false);
@@ -1258,12 +1260,13 @@ public class Enemy_AI : MonoBehaviour {
 							if(!otherAttackTargets[remVal].GetComponent<Enemy_AI>().isDead){
 								attackTarget = otherAttackTargets[remVal];
 								otherAttackTargets.RemoveAt(remVal);
+								break;
 							}else{
 								remVal--;
 							}
 						}
-						//this is an special case
-						if(remVal <= 0){
+						//this is an special case: every other target was dead
+						if(remVal < 0){
 							enemyMood = mood.escaping;
 						}
 					}
@@ -2132,11 +2135,12 @@ public class Enemy_AI : MonoBehaviour {
 									if(!otherAttackTargets[remVal].GetComponent<Enemy_AI>().isDead){
 										attackTarget = otherAttackTargets[remVal];
 										otherAttackTargets.RemoveAt(remVal);
+										break;
 								}else{
 									remVal--;
 								}
 							}
-								if(remVal <= 0){
+								if(remVal < 0){
 									enemyMood = mood.escaping;
 								}
 						}
