@@ -30,6 +30,7 @@ public static partial class Scenes
         // The player.
         GameObject player = Obj("Player");
         player.tag = "Player";
+        player.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
         Player_UI pui = player.AddComponent<Player_UI>();
         Player_Fire pf = player.AddComponent<Player_Fire>();
         Player_Scoping ps = player.AddComponent<Player_Scoping>();
@@ -279,6 +280,7 @@ public static partial class Scenes
         Npc(res.transform, "Enemy_2", zombies ? "Zombie" : "Enemy", secondary && index == 3 ? new Vector3(0, 0, 48) : new Vector3(12, 0, 45), pui);
         if (secondary && index == 3) Npc(res.transform, "Enemy_3", "Enemy", new Vector3(-15, 0, 50), pui);
         Npc(res.transform, "Civilian", "Civilian", new Vector3(-10, 0, 40), pui);
+        if (secondary) Setups(res.transform, index, pui);
         if (secondary && index == 4)
         {
             Drone(res.transform, "Drone_1", new Vector3(8, 6, 40), pui, false);
@@ -306,9 +308,16 @@ public static partial class Scenes
         ai.enemyMood = Enemy_AI.mood.Idle;
         ai.idleBehaviour = Enemy_AI.behaviours.stand;
         ai.inZombieMode = tag == "Zombie";
+        ai.idleWaitTime = 3;
+        ai.sniperSound = Sound("GunSound", root.transform);
+        ai.stats.responseTime = 2;
         GameObject model = Obj("Model", root.transform);
         Animator anim = model.AddComponent<Animator>();
-        anim.startState = "Idle_Blend_Tree";
+        // Standing idles come back to the start state; a call is taken and hung up.
+        anim.startState = "Begin_State";
+        anim.transitions.Add(new Animator.Transition { from = "Idle_Blend_Tree", to = "Begin_State", after = 2 });
+        anim.transitions.Add(new Animator.Transition { from = "Begin_State", to = "Idle_Call", parameter = "Idle_State", value = 3 });
+        anim.transitions.Add(new Animator.Transition { from = "Idle_Call", to = "Begin_State", parameter = "Idle_State", value = 4 });
         ai.enemyAnime = es.playerAnime = anim;
         Rigidbody modelBody = model.AddComponent<Rigidbody>();
         modelBody.isKinematic = true;

@@ -82,8 +82,10 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>A ray that starts inside a shape does not hit it, as in the engine.</summary>
         internal static float Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max)
         {
+            if (o.x > min.x && o.x < max.x && o.y > min.y && o.y < max.y && o.z > min.z && o.z < max.z) return -1;
             float tmin = 0, tmax = float.MaxValue;
             for (int i = 0; i < 3; i++)
             {
@@ -100,7 +102,7 @@ namespace UnityEngine
         {
             Vector3 m = o - c;
             float a = Vector3.Dot(d, d), b = Vector3.Dot(m, d), k = Vector3.Dot(m, m) - r * r;
-            if (k <= 0) return 0;
+            if (k <= 0) return -1;
             float disc = b * b - a * k;
             if (b > 0 || disc < 0) return -1;
             return (-b - (float)Math.Sqrt(disc)) / a;
@@ -143,6 +145,9 @@ namespace UnityEngine
         {
             Vector3 axis = Vector3.zero;
             axis[direction] = Math.Max(0, height / 2 - radius);
+            Vector3 rel = o - center, along = Vector3.zero;
+            along[direction] = Mathf.Clamp(rel[direction], -axis[direction], axis[direction]);
+            if ((rel - along).magnitude < radius) return -1;
             float best = -1;
             foreach (float t in new[] { Sphere(o, d, center + axis, radius), Sphere(o, d, center - axis, radius), Cylinder(o - center, d, axis) })
                 if (t >= 0 && (best < 0 || t < best)) best = t;
@@ -156,7 +161,6 @@ namespace UnityEngine
             float disc = qb * qb - qa * qc;
             if (disc < 0) return -1;
             float t = (-qb - (float)Math.Sqrt(disc)) / qa;
-            if (t < 0) t = qc <= 0 ? 0 : -1;
             if (t < 0) return -1;
             float h = o[a] + d[a] * t;
             return Math.Abs(h) <= axis[a] ? t : -1;
