@@ -38,7 +38,7 @@ public class MissionsMenuTests : Play
         Assert.Equal("Summit", Text("MissionTitleText"));
         Assert.Equal("10", Text("MissionNumberText"));
         Tap("NextMissionButton");
-        Assert.Equal("01", Text("MissionNumberText"));
+        Assert.Equal("11", Text("MissionNumberText"));
         Tap("Tab_Zombie");
         Assert.Equal("03", Text("MissionEnergyText"));
 
