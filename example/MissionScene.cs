@@ -288,7 +288,7 @@ public static partial class Scenes
         }
         return new Level_Stats.levelInfo {
             name = title, startPos = start, shortDescription = title, levelDescription = "Eliminate the targets. Do not harm civilians.",
-            enemyHealth = manager == "Secondary" && index == 3 ? 40 : 50 + 20 * index, completionAmount = reward + 100 * index, headShotAmount = 50, accuracyAmount = 100,
+            enemyHealth = manager == "Secondary" && index == 3 ? 40 : 50, completionAmount = reward + 100 * index, headShotAmount = 50, accuracyAmount = 100,
             levelCompletionTime = zombies ? 60 : 0, levelResources = res, energyCost = 1, cinematicPoints = points };
     }
 

@@ -42,7 +42,86 @@ public static partial class Scenes
                 robber.attackTarget = Npc(level, "Bystander1", "Civilian", new Vector3(22, 0, 30), pui).transform;
                 robber.otherAttackTargets.Add(Npc(level, "Bystander2", "Civilian", new Vector3(26, 0, 30), pui).transform);
                 break;
+            case 9:
+                // A captor who shoots his hostage when his time is up.
+                Enemy_AI hostage = Npc(level, "Hostage", "Civilian", new Vector3(-9, 0, 42), pui);
+                hostage.customIdleState = 5;
+                hostage.hostageType = "Standing";
+                Enemy_AI captor = Npc(level, "Captor", "Enemy", new Vector3(-6, 0, 40), pui);
+                captor.customIdleState = 6;
+                captor.hostage = hostage;
+                captor.hostageKillTime = 6;
+                break;
+            case 10:
+                // An escape over a ladder to a rope lift on the roof.
+                Enemy_AI escaper = Npc(level, "Escaper", "Enemy", new Vector3(-10, 0, 35), pui);
+                escaper.enemyMood = Enemy_AI.mood.escaping;
+                escaper.walkSpeed = 2;
+                Transform bottom = Point(level, "LadderBottom", new Vector3(-10, 0, 41));
+                bottom.gameObject.AddComponent<Node_Behaviour>().trigger = Node_Behaviour.customTrigger.startClimbLadder;
+                Transform top = Point(level, "LadderTop", new Vector3(-10, 6, 41));
+                top.gameObject.AddComponent<Node_Behaviour>().trigger = Node_Behaviour.customTrigger.stopClimbLadder;
+                escaper.escapePath = new[] { Point(level, "EscapeStart", new Vector3(-10, 0, 38)), bottom, top, Point(level, "Roof", new Vector3(-14, 6, 41)) };
+                escaper.grabPointOnPathEnd = true;
+                Lift_Script lift = Make<Lift_Script>("Lift", level);
+                lift.transform.localPosition = new Vector3(-16, 6, 41);
+                lift.seater = escaper;
+                lift.liftMovementSpeed = 1;
+                lift.scaleFactor = 0.5f;
+                lift.leftRope = Obj("LeftRope", lift.transform).transform;
+                lift.rightRope = Obj("RightRope", lift.transform).transform;
+                escaper.ropeAttachTransform = Obj("RopeAttach", lift.transform).transform;
+                break;
+            case 11:
+                // Two men meet, talk and leave.
+                Enemy_AI a = Npc(level, "Contact1", "Enemy", new Vector3(-8, 0, 30), pui);
+                Enemy_AI b = Npc(level, "Contact2", "Enemy", new Vector3(-2, 0, 30), pui);
+                foreach (var (guy, other, spot, end) in new[] { (a, b, new Vector3(-6, 0, 32), new Vector3(-20, 0, 32)), (b, a, new Vector3(-4, 0, 32), new Vector3(10, 0, 32)) })
+                {
+                    guy.enemyMood = Enemy_AI.mood.meeting;
+                    guy.walkSpeed = 1.5f;
+                    guy.meetingTime = 2;
+                    guy.meetingConversationAnimation = "Talk";
+                    guy.otherGuy = other.transform;
+                    guy.meetingSpot = Point(level, guy.name + "_Spot", spot);
+                    guy.endSpot = Point(level, guy.name + "_End", end);
+                }
+                break;
+            case 12:
+                // A car waiting for its driver, and traffic going round.
+                Enemy_AI driver = Npc(level, "Driver", "Enemy", new Vector3(8, 0, 40), pui);
+                Vehicle(level, "Car", new Vector3(15, 0, 30), Vehicle_Script.typeOfConfigs.drive, pui,
+                    new Vehicle_Script.passengers { passenger = driver.gameObject, waitedTarget = true }, new Vector3(15, 0, 70));
+                Vehicle(level, "Traffic", new Vector3(-20, 0, 60), Vehicle_Script.typeOfConfigs.traffic, pui, null, new Vector3(-20, 0, 80), new Vector3(-20, 0, 100));
+                break;
+            case 13:
+                // A bus that picks its target up, and a van that drops a gunman off.
+                Enemy_AI rider = Npc(level, "Rider", "Enemy", new Vector3(-13, 0, 50), pui);
+                Vehicle_Script bus = Vehicle(level, "Bus", new Vector3(-15, 0, 62), Vehicle_Script.typeOfConfigs.picker, pui,
+                    new Vehicle_Script.passengers { passenger = rider.gameObject, pickPosition = 1, primeTarget = true }, new Vector3(-15, 0, 50), new Vector3(-15, 0, 20));
+                bus.gameOverMessage = "The target got away!";
+                bus.gameOverTime = 1;
+                Enemy_AI dropped = Npc(level, "Dropped", "Enemy", new Vector3(18, 0, 40), pui);
+                Vehicle(level, "Van", new Vector3(18, 0, 60), Vehicle_Script.typeOfConfigs.dropper, pui,
+                    new Vehicle_Script.passengers { passenger = dropped.gameObject, dropPosition = 1 }, new Vector3(18, 0, 42), new Vector3(18, 0, 20));
+                break;
         }
+    }
+
+    static Vehicle_Script Vehicle(Transform level, string name, Vector3 at, Vehicle_Script.typeOfConfigs config, Player_UI pui, Vehicle_Script.passengers passenger, params Vector3[] path)
+    {
+        GameObject body = Obj(name, level);
+        body.transform.localPosition = at;
+        body.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4);
+        Vehicle_Script v = AsBuilt(body.AddComponent<Vehicle_Script>());
+        v.thePUI = pui;
+        v.config = config;
+        v.speed = 5;
+        v.pauseAtPoints = 0.5f;
+        v.pathPoints = new Transform[path.Length];
+        for (int i = 0; i < path.Length; i++) v.pathPoints[i] = Point(level, name + "_Path" + (i + 1), path[i]);
+        v.allPassengers = passenger == null ? new Vehicle_Script.passengers[0] : new[] { passenger };
+        return v;
     }
 
     static Transform Point(Transform level, string name, Vector3 at)

@@ -63,4 +63,69 @@ public class NpcTests : Play
         Assert.True(Ai("Bystander2").isDead);
         Assert.Equal("Game Over : A civilian was killed", Text("FailText"));
     }
+
+    [Fact]
+    public void A_captor_kills_his_hostage_in_time_unless_shot_first()
+    {
+        FromMenu(9);
+        host.Wait(12);
+        Assert.True(Ai("Hostage").isDead);
+        Assert.True(Shown("MissionFailScreen"));
+
+        Restart();
+        FromMenu(9);
+        Shoot("Captor");
+        host.Wait(1);
+        Assert.False(Ai("Hostage").isDead);
+        Assert.Equal(Enemy_AI.mood.running, Ai("Hostage").enemyMood);
+    }
+
+    [Fact]
+    public void An_escaper_climbs_the_ladder_and_rides_the_rope_up()
+    {
+        FromMenu(10);
+        Transform escaper = Host.Find("Escaper").transform;
+        float highest = 0;
+        for (int i = 0; i < 40 && Ai("Escaper").customIdleState != 8; i++) { host.Wait(0.5f); highest = Mathf.Max(highest, escaper.position.y); }
+        Assert.True(highest > 5);
+        Assert.Equal(8, Ai("Escaper").customIdleState);
+        float onRope = escaper.position.y;
+        host.Wait(2);
+        Assert.True(escaper.position.y > onRope + 1);
+    }
+
+    [Fact]
+    public void Two_men_meet_talk_and_the_level_fails_when_they_get_away()
+    {
+        FromMenu(11);
+        bool talked = false;
+        for (int i = 0; i < 40 && !talked; i++) { host.Wait(0.25f); talked = Ai("Contact1").enemyAnime.GetCurrentAnimatorStateInfo(0).IsName("Talk"); }
+        Assert.True(talked);
+        Assert.True(Vector3.Distance(Host.Find("Contact1").transform.position, Host.Find("Contact2").transform.position) < 3);
+        host.Wait(14);
+        Assert.True(Shown("MissionFailScreen"));
+        Assert.Equal("The Suspect escaped", Text("FailText"));
+    }
+
+    [Fact]
+    public void Vehicles_drive_wait_pick_up_and_drop_off_their_passengers()
+    {
+        FromMenu(12);
+        Transform car = Host.Find("Car").transform, traffic = Host.Find("Traffic").transform;
+        Vector3 parked = car.position, lane = traffic.position;
+        host.Wait(2);
+        Assert.Equal(parked, car.position);
+        Assert.NotEqual(lane, traffic.position);
+        Shoot("Driver");
+        host.Wait(2);
+        Assert.True(car.position.z > parked.z + 2);
+
+        Restart();
+        FromMenu(13);
+        Assert.False(Host.Find("Dropped").GetComponent<Collider>().enabled);
+        host.Wait(8);
+        Assert.True(Host.Find("Dropped").GetComponent<Collider>().enabled);
+        Assert.False(Host.Find("Rider").GetComponent<Collider>().enabled);
+        Assert.Equal("The target got away!", Text("FailText"));
+    }
 }
