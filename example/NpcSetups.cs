@@ -105,6 +105,60 @@ public static partial class Scenes
                 Vehicle(level, "Van", new Vector3(18, 0, 60), Vehicle_Script.typeOfConfigs.dropper, pui,
                     new Vehicle_Script.passengers { passenger = dropped.gameObject, dropPosition = 1 }, new Vector3(18, 0, 42), new Vector3(18, 0, 20));
                 break;
+            case 14:
+                // A bike with a rider and a gunman on the back, a zipliner and a paraglider.
+                GameObject bike = Obj("Bike", level);
+                bike.transform.localPosition = new Vector3(0, 0, 40);
+                bike.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1, 2);
+                bike.AddComponent<Rigidbody>();
+                Bike_Script bs = AsBuilt(bike.AddComponent<Bike_Script>());
+                bs.speed = 0.3f;
+                bs.shootingIndex = 2;
+                bs.bikePath = new System.Collections.Generic.List<Transform> { Point(level, "BikePoint1", new Vector3(0, 0, 40)), Point(level, "BikePoint2", new Vector3(20, 0, 40)), Point(level, "BikePoint3", new Vector3(50, 0, 40)) };
+                bs.theRider = Npc(level, "BikeRider", "Enemy", new Vector3(0, 0, 40), pui);
+                bs.backSeater = Npc(level, "BackSeater", "Enemy", new Vector3(-1, 0, 40), pui);
+                foreach (Enemy_AI seat in new[] { bs.theRider, bs.backSeater })
+                {
+                    seat.enemyMood = Enemy_AI.mood.biking;
+                    seat.theBike = bs;
+                }
+                bs.theRider.posOffset = new Vector3(0, 0, 0.3f);
+                bs.backSeater.posOffset = new Vector3(0, 0, -0.8f);
+                bs.backSeater.isBikeAttacker = true;
+                bs.backSeater.theGun = Obj("BikeGun", bs.backSeater.transform);
+                bs.backSeater.theBikeTarget = Npc(level, "BikeVictim", "Civilian", new Vector3(20, 0, 80), pui);
+                bs.backSeater.counterToKill = 2;
+
+                zipLine_Script zip = Make<zipLine_Script>("Zipline", level);
+                zip.zipLineHandle = Point(level, "ZipHandle", new Vector3(-20, 10, 60));
+                zip.movementPath = new[] { Point(level, "ZipEnd", new Vector3(-10, 2, 45)) };
+                zip.startTransition = true;
+                zip.zipLiningSpeed = 3;
+                zip.noEnemies = 1;
+                Enemy_AI zipliner = Npc(level, "Zipliner", "Enemy", new Vector3(-20, 8, 60), pui);
+                zipliner.enemyMood = Enemy_AI.mood.ziplining;
+                zipliner.theZS = zip;
+                zipliner.zipLineSequence = 1;
+                zipliner.zipLiningPosOffset = new Vector3(0, -2, 0);
+
+                GameObject glider = Obj("Glider", level);
+                glider.transform.localPosition = new Vector3(-30, 20, 70);
+                GameObject chute = Obj("Parachute", glider.transform);
+                Rigidbody chuteBody = chute.AddComponent<Rigidbody>();
+                chuteBody.drag = 2;
+                Parachute_Script ps = chute.AddComponent<Parachute_Script>();
+                ps.continousForce = -Physics.gravity.y;
+                ps.glideSpeed = 3;
+                Transform landing = Point(level, "LandingSpot", new Vector3(-30, 0, 55));
+                ps.path = new[] { landing };
+                Enemy_AI paraglider = Npc(chute.transform, "Paraglider", "Enemy", Vector3.zero, pui);
+                paraglider.enemyMood = Enemy_AI.mood.paragliding;
+                paraglider.parachute = chute;
+                paraglider.parachuteWeight = Obj("ParachuteWeight", chute.transform);
+                paraglider.landingSpot = landing;
+                paraglider.gameOverOnLanding = true;
+                paraglider.gameOverMSGParachute = "The paraglider landed!";
+                break;
         }
     }
 

@@ -128,4 +128,21 @@ public class NpcTests : Play
         Assert.False(Host.Find("Rider").GetComponent<Collider>().enabled);
         Assert.Equal("The target got away!", Text("FailText"));
     }
+
+    [Fact]
+    public void A_bike_falls_with_its_riders_a_zipliner_rides_down_and_a_paraglider_lands()
+    {
+        FromMenu(14);
+        Transform zipliner = Host.Find("Zipliner").transform;
+        float high = zipliner.position.y;
+        Shoot("BackSeater");
+        Assert.True(Ai("BikeRider").isDead);
+        Assert.False(Ai("BikeVictim").isDead);
+        Assert.True(zipliner.position.y < high - 2);
+        for (int i = 0; i < 60 && !Ai("Paraglider").landed; i++) host.Wait(0.5f);
+        host.Wait(2);
+        Assert.NotEqual(Enemy_AI.mood.ziplining, Ai("Zipliner").enemyMood);
+        Assert.True(Ai("Paraglider").landed);
+        Assert.Equal("The paraglider landed!", Text("FailText"));
+    }
 }
