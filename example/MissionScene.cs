@@ -356,7 +356,7 @@ public static partial class Scenes
         drone.rotors = new[] { Obj("Rotor", root.transform).transform };
         drone.reconPath = new[] { Obj(name + "_Point1", parent).transform, Obj(name + "_Point2", parent).transform };
         drone.reconPath[0].localPosition = position;
-        drone.reconPath[1].localPosition = position + new Vector3(4, 0, 0);
+        drone.reconPath[1].localPosition = position + new Vector3(12, 0, 0);
         drone.cyclicPath = true;
         GameObject part = Obj("DroneBody", root.transform);
         Rigidbody rb = part.AddComponent<Rigidbody>();

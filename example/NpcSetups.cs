@@ -159,6 +159,26 @@ public static partial class Scenes
                 paraglider.gameOverOnLanding = true;
                 paraglider.gameOverMSGParachute = "The paraglider landed!";
                 break;
+            case 15:
+                // A scouting drone going round, a bomber and a chopper waiting for its passengers.
+                Drone_Script scout = Drone(level, "ScoutDrone", new Vector3(-10, 6, 45), pui, false);
+                Drone_Script bomber = Drone(level, "Bomber", new Vector3(30, 8, 30), pui, false);
+                bomber.actions = Drone_Script.typeOfActions.bombing;
+                bomber.movementSpeed = 3;
+                bomber.droneBombTimer = 2;
+                bomber.reconPath = new[] { Point(level, "BombRun", new Vector3(30, 8, 45)), Point(level, "BombTarget", new Vector3(30, 8, 60)) };
+                bomber.bombLED = Obj("BombLED", bomber.transform);
+                bomber.droneExplodeObj = Obj("Explosion", bomber.transform, false);
+                Drone_Script chopper = Drone(level, "Chopper", new Vector3(-25, 10, 50), pui, false);
+                chopper.actions = Drone_Script.typeOfActions.chopper;
+                chopper.movementSpeed = 4;
+                chopper.cyclicPath = false;
+                chopper.reconPath = new[] { Point(level, "ChopperAway", new Vector3(-25, 10, 90)) };
+                Enemy_AI pilot = Npc(level, "Pilot", "Enemy", new Vector3(-25, 6, 50), pui);
+                Enemy_AI sniper = Npc(level, "ChopperSniper", "Enemy", new Vector3(-23, 6, 50), pui);
+                sniper.customIdleState = (int)Enemy_AI.customIdle.Sniping;
+                chopper.chopperPassengers = new[] { pilot, sniper };
+                break;
         }
     }
 

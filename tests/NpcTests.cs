@@ -145,4 +145,27 @@ public class NpcTests : Play
         Assert.True(Ai("Paraglider").landed);
         Assert.Equal("The paraglider landed!", Text("FailText"));
     }
+
+    [Fact]
+    public void A_scout_goes_round_a_bomber_bombs_and_a_chopper_waits_for_its_passengers()
+    {
+        FromMenu(15);
+        Drone_Script drone = Host.Find("ScoutDrone").GetComponent<Drone_Script>();
+        Transform scout = drone.transform, chopper = Host.Find("Chopper").transform;
+        Vector3 hover = chopper.position;
+        int laps = 0;
+        bool away = false;
+        for (int i = 0; i < 160 && laps < 2; i++)
+        {
+            host.Wait(0.25f);
+            if (Vector3.Distance(scout.position, drone.reconPath[1].position) < 1.5f) away = true;
+            else if (away && Vector3.Distance(scout.position, drone.reconPath[0].position) < 1.5f) { laps++; away = false; }
+        }
+        Assert.Equal(2, laps);
+        Assert.Equal(hover, chopper.position);
+        Assert.Equal("Drones successfuly bombed the building.", Text("FailText"));
+        Shoot("Pilot");
+        host.Wait(2);
+        Assert.True(chopper.position.z > hover.z + 2);
+    }
 }

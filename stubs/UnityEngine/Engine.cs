@@ -52,8 +52,10 @@ namespace UnityEngine
                 while (fixedAccumulator >= Time.fixedDeltaTime && guard++ < 50)
                 {
                     fixedAccumulator -= Time.fixedDeltaTime;
+                    Time.inFixedStep = true;
                     Broadcast("FixedUpdate");
                     Physics.Simulate(Time.fixedDeltaTime);
+                    Time.inFixedStep = false;
                 }
             }
             Broadcast("Update");
@@ -340,7 +342,10 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime { get; private set; }
+        static float m_DeltaTime;
+        internal static bool inFixedStep;
+        /// <summary>The fixed step while FixedUpdate runs, as in the engine.</summary>
+        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : m_DeltaTime; } private set { m_DeltaTime = value; } }
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
