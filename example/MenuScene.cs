@@ -169,7 +169,7 @@ public static partial class Scenes
     /// <summary>Mission tabs: secondary (0), primary (1), zombie (2).</summary>
     public static readonly string[][] MissionTitles = {
         new[] { "Rooftop Watch", "Harbour Deal", "Bank Escape", "Market Day", "Night Shift", "Bridge Run", "Old Town", "Dockside", "Railyard", "Summit",
-            "Harbour Lights", "Iron Bridge", "Skyline", "Last Stand", "Ghost Town", "Canyon", "Airfield" },
+            "Harbour Lights", "Iron Bridge", "Skyline", "Last Stand", "Ghost Town", "Canyon", "Airfield", "Motorway" },
         new[] { "The Kingpin", "Convoy" },
         new[] { "Night of the Dead" } };
 

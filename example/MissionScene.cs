@@ -281,6 +281,8 @@ public static partial class Scenes
         if (secondary && index == 3) Npc(res.transform, "Enemy_3", "Enemy", new Vector3(-15, 0, 50), pui);
         Npc(res.transform, "Civilian", "Civilian", new Vector3(-10, 0, 40), pui);
         if (secondary) Setups(res.transform, index, pui);
+        if (zombies) ZombieSpawner(res.transform, pui);
+        if (manager == "Tutorial") TutorialSteps(res.transform, pui);
         if (secondary && index == 4)
         {
             Drone(res.transform, "Drone_1", new Vector3(8, 6, 40), pui, false);
@@ -289,7 +291,7 @@ public static partial class Scenes
         return new Level_Stats.levelInfo {
             name = title, startPos = start, shortDescription = title, levelDescription = "Eliminate the targets. Do not harm civilians.",
             enemyHealth = manager == "Secondary" && index == 3 ? 40 : 50, completionAmount = reward + 100 * index, headShotAmount = 50, accuracyAmount = 100,
-            levelCompletionTime = zombies ? 60 : 0, levelResources = res, energyCost = 1, cinematicPoints = points };
+            levelCompletionTime = zombies ? 20 : 0, levelResources = res, energyCost = 1, cinematicPoints = points };
     }
 
     /// <summary>A person: the AI on a capsule, a ragdoll model with body parts, standing idle.</summary>

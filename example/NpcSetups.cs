@@ -179,7 +179,64 @@ public static partial class Scenes
                 sniper.customIdleState = (int)Enemy_AI.customIdle.Sniping;
                 chopper.chopperPassengers = new[] { pilot, sniper };
                 break;
+            case 16:
+                // The fuse smoke, and the player flown round in a helicopter.
+                Custom_Events fuse = Make<Custom_Events>("FuseEvent", level);
+                fuse.levelUse = "Bank Fuse";
+                fuse.fuseTimer = 3;
+                fuse.theFuseSmoke = Make<ParticleSystem>("FuseSmoke", fuse.transform);
+                Custom_Events heli = Make<Custom_Events>("HeliEvent", level);
+                heli.levelUse = "Helicopter";
+                heli.player = pui.transform;
+                heli.heliInterior = Point(level, "HeliInterior", new Vector3(0, 15, 0));
+                heli.heliRotor = Obj("HeliRotor", heli.heliInterior).transform;
+                heli.heliInteriorPath = new[] { Point(level, "HeliPath1", new Vector3(0, 15, 10)), Point(level, "HeliPath2", new Vector3(10, 15, 20)) };
+                heli.heliLookPoints = new[] { Point(level, "HeliLook1", new Vector3(0, 0, 40)), Point(level, "HeliLook2", new Vector3(20, 0, 40)) };
+                heli.heliLookPointIndices = new[] { 0, 1 };
+                heli.heliSpeed = 2;
+                break;
+            case 17:
+                // The player rides in a car.
+                Custom_Events ride = Make<Custom_Events>("CarEvent", level);
+                ride.levelUse = "Car";
+                ride.playerCar = pui.transform;
+                ride.car = Vehicle(level, "PlayerCar", new Vector3(0, 0, 0), Vehicle_Script.typeOfConfigs.traffic, pui, null, new Vector3(0, 0, 20), new Vector3(0, 0, 60)).transform;
+                ride.carSitOffset = new Vector3(0, 0.5f, 0);
+                break;
         }
+    }
+
+    /// <summary>Zombies spawned in turn on two paths.</summary>
+    static void ZombieSpawner(Transform level, Player_UI pui)
+    {
+        Custom_Events spawner = Make<Custom_Events>("ZombieSpawner", level);
+        spawner.levelUse = "Zombie";
+        spawner.player = pui.transform;
+        spawner.zombieSpawnTime = 4;
+        Enemy_AI zombie = Npc(level, "Zombie", "Zombie", Vector3.zero, pui);
+        spawner.zombiePFB = zombie.gameObject.AsPrefab();
+        spawner.zombieSpawnPositions = new[] {
+            new Custom_Events.spawnInfo { spawnPoint = Point(level, "ZombieSpawn1", new Vector3(-10, 0, 50)), path = new[] { Point(level, "ZombieGoal1", new Vector3(-4, 0, 10)) } },
+            new Custom_Events.spawnInfo { spawnPoint = Point(level, "ZombieSpawn2", new Vector3(10, 0, 50)), path = new[] { Point(level, "ZombieGoal2", new Vector3(4, 0, 10)) } } };
+    }
+
+    /// <summary>The tutorial mission's steps, with their dialogue and the target in front.</summary>
+    static void TutorialSteps(Transform level, Player_UI pui)
+    {
+        Custom_Events tut = Make<Custom_Events>("TutorialEvent", level);
+        tut.levelUse = "Tutorial";
+        tut.thePUI = pui;
+        Transform canvas = GameObject.Find("Canvas").transform, hud = canvas.Find("HUD");
+        tut.shootBTN = hud.Find("ShootButton").gameObject;
+        tut.pauseBTN = hud.Find("PauseButton").gameObject;
+        tut.reloadBTN = hud.Find("ReloadButton").gameObject;
+        tut.touchPad = hud.Find("MovePad").GetComponent<Movement_Pad>();
+        tut.targetBlip = Obj("TargetBlip", level);
+        tut.tutorialUI = Obj("TutorialUI", canvas, false);
+        tut.firstDialogueUI = Obj("TutorialFirstDialogue", tut.tutorialUI.transform, false);
+        Btn("TutorialContinueButton", tut.firstDialogueUI.transform, tut.ContinueAfterFirstDialogue);
+        tut.otherDialogueUI = Obj("TutorialDialogue", tut.tutorialUI.transform, false);
+        tut.otherDialoguesText = Label("TutorialText", tut.otherDialogueUI.transform);
     }
 
     static Vehicle_Script Vehicle(Transform level, string name, Vector3 at, Vehicle_Script.typeOfConfigs config, Player_UI pui, Vehicle_Script.passengers passenger, params Vector3[] path)

@@ -891,6 +891,7 @@ public class Player_UI : MonoBehaviour
 
                 zombiesKilledText.text = zombieKills.ToString();
                 zombiesRewardText.text = rewardForTheMode.ToString();
+                PlayerPrefs.SetInt("Player_Gold", PlayerPrefs.GetInt("Player_Gold") + rewardForTheMode);
 
                 // skip all the animating of points like other maps and directly show the summary
                 missionCompleteScreenZombies.SetActive(true);

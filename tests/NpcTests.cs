@@ -168,4 +168,66 @@ public class NpcTests : Play
         host.Wait(2);
         Assert.True(chopper.position.z > hover.z + 2);
     }
+
+    [Fact]
+    public void A_decoy_draws_an_enemy_to_it_and_civilians_run_from_a_shot()
+    {
+        Mission();
+        Vector3 civilian = Host.Find("Civilian").transform.position;
+        Tap("DecoyMineButton");
+        ScopeIn();
+        AimAt("Crate");
+        Tap("ShootButton");
+        host.Wait(2);
+        Transform decoy = GameObject.Find("decoyMine(Clone)").transform;
+        Assert.Equal(Enemy_AI.mood.checking, Ai("Enemy_1").enemyMood);
+        Assert.True(Vector3.Distance(Host.Find("Enemy_1").transform.position, decoy.position) < 1.5f);
+        Assert.Equal(Enemy_AI.mood.running, Ai("Civilian").enemyMood);
+        Assert.True(Vector3.Distance(Host.Find("Civilian").transform.position, civilian) > 2);
+    }
+
+    [Fact]
+    public void Level_events_smoke_fly_the_player_and_drive_him()
+    {
+        FromMenu(16);
+        Assert.True(Shown("FuseSmoke"));
+        Transform player = GameObject.Find("Player").transform;
+        Assert.Equal("HeliInterior", player.parent.name);
+        Vector3 flying = player.position;
+        host.Wait(2);
+        Assert.True(Vector3.Distance(player.position, flying) > 2);
+
+        Restart();
+        FromMenu(17);
+        player = GameObject.Find("Player").transform;
+        Assert.Equal("PlayerCar", player.parent.name);
+        Vector3 driving = player.position;
+        host.Wait(2);
+        Assert.True(player.position.z > driving.z + 2);
+    }
+
+    [Fact]
+    public void Zombie_mode_counts_down_and_kills_and_pays_when_time_is_up()
+    {
+        TutorialDone();
+        PlayerPrefs.SetInt("Mission_Tab", 2);
+        Start();
+        if (Shown("CloseDailyButton")) Tap("CloseDailyButton");
+        Tap("PlayButton");
+        Tap("StartButton");
+        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
+        host.Wait(1);
+        Tap("StartMissionButton");
+        host.Wait(3);
+        Assert.True(Find<Player_UI>().inZombieMode);
+        float left = float.Parse(Text("GameTimerText"), System.Globalization.CultureInfo.InvariantCulture);
+        Assert.InRange(left, 10, 20);
+        Shoot("Enemy_1");
+        Assert.Equal("1", Text("ZombieKillsText"));
+        host.Wait(20);
+        Assert.True(Shown("ZombiesCompleteScreen"));
+        Assert.Equal("20", Text("ZombiesReward"));
+        Assert.Equal(20, PlayerPrefs.GetInt("Player_Gold"));
+        Assert.Contains(Engine.objects, g => g.name == "Zombie(Clone)");
+    }
 }
