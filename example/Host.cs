@@ -74,37 +74,56 @@ public class Host
         return true;
     }
 
+    GameObject pressed;
+    PointerEventData pointer;
+
     /// <summary>A touch that goes down on the object, moves by DX, DY over a few frames, and lifts.</summary>
     public bool Drag(string name, float dx, float dy, int frames = 6)
     {
-        GameObject go = Find(name);
-        if (go == null) return false;
-        Vector2 start = Centre(go), step = new Vector2(dx, dy) / frames, at = start;
-        var e = new PointerEventData { position = start, pressPosition = start, pointerPress = go, pointerDrag = go };
+        if (!Press(name)) return false;
+        for (int i = 0; i < frames; i++) Move(dx / frames, dy / frames);
+        Release();
+        return true;
+    }
+
+    /// <summary>A touch goes down on the object and a frame runs.</summary>
+    public bool Press(string name)
+    {
+        pressed = Find(name);
+        if (pressed == null) return false;
+        Vector2 start = Centre(pressed);
+        pointer = new PointerEventData { position = start, pressPosition = start, pointerPress = pressed, pointerDrag = pressed };
         Input.mousePosition = start;
         Input.mouseDown[0] = Input.mouseHeld[0] = true;
         Input.touches = new[] { new Touch { fingerId = 0, position = start, phase = TouchPhase.Began } };
-        Send<IPointerDownHandler>(go, h => h.OnPointerDown(e));
+        Send<IPointerDownHandler>(pressed, h => h.OnPointerDown(pointer));
         Step();
-        Send<IBeginDragHandler>(go, h => h.OnBeginDrag(e));
-        for (int i = 0; i < frames; i++)
-        {
-            at += step;
-            e.position = at; e.delta = step; e.dragging = true;
-            Input.mousePosition = at;
-            Input.touches = new[] { new Touch { fingerId = 0, position = at, deltaPosition = step, phase = TouchPhase.Moved } };
-            Send<IDragHandler>(go, h => h.OnDrag(e));
-            Step();
-        }
-        e.delta = Vector2.zero; e.dragging = false;
+        Send<IBeginDragHandler>(pressed, h => h.OnBeginDrag(pointer));
+        return true;
+    }
+
+    /// <summary>The pressed touch moves by DX, DY for a frame.</summary>
+    public void Move(float dx, float dy)
+    {
+        Vector2 step = new Vector2(dx, dy);
+        pointer.position += step; pointer.delta = step; pointer.dragging = true;
+        Input.mousePosition = pointer.position;
+        Input.touches = new[] { new Touch { fingerId = 0, position = pointer.position, deltaPosition = step, phase = TouchPhase.Moved } };
+        Send<IDragHandler>(pressed, h => h.OnDrag(pointer));
+        Step();
+    }
+
+    /// <summary>The pressed touch lifts, and a frame runs.</summary>
+    public void Release()
+    {
+        pointer.delta = Vector2.zero; pointer.dragging = false;
         Input.mouseHeld[0] = false;
         Input.mouseUp[0] = true;
-        Input.touches = new[] { new Touch { fingerId = 0, position = at, phase = TouchPhase.Ended } };
-        Send<IEndDragHandler>(go, h => h.OnEndDrag(e));
-        Send<IPointerUpHandler>(go, h => h.OnPointerUp(e));
+        Input.touches = new[] { new Touch { fingerId = 0, position = pointer.position, phase = TouchPhase.Ended } };
+        Send<IEndDragHandler>(pressed, h => h.OnEndDrag(pointer));
+        Send<IPointerUpHandler>(pressed, h => h.OnPointerUp(pointer));
         Step();
         Input.touches = new Touch[0];
-        return true;
     }
 
     public void Key(KeyCode k)

@@ -47,6 +47,7 @@ public static partial class Scenes
         // The hub.
         GameObject hub = Obj("MainMenuUI", canvas);
         mm.mainMenuUI = hub;
+        Make<Accelometer_Flow>("MenuBackground", hub.transform);
         Btn("PlayButton", hub.transform, mm.ShowMissionsScreen);
         Button weapons = Btn("WeaponsButton", hub.transform, mm.OpenWeaponScreen);
         mm.weaponShopButton = weapons.transform;
@@ -195,7 +196,7 @@ public static partial class Scenes
             msm.allTabs[t].transform.localPosition = new Vector3(-400, 200 - 130 * t, 0);
             Label("Tab_" + tabNames[t] + "Text", msm.allTabs[t].transform, tabNames[t].ToUpper());
             msm.allTabs[t].gameObject.AddComponent<Animator>().enabled = false;
-            msm.allTabs[t].gameObject.AddComponent<ShockwaveObjs>();
+            msm.allTabs[t].gameObject.AddComponent<ShockwaveObjs>().shockwaveImages = new[] { Obj("Tab_" + tabNames[t] + "Pulse", msm.allTabs[t].transform) };
             var missions = new List<Mission_Selection_Manager.allMissions>();
             for (int m = 0; m < MissionTitles[t].Length; m++)
                 missions.Add(new Mission_Selection_Manager.allMissions {
@@ -358,7 +359,7 @@ public static partial class Scenes
         Btn("SkinsButton", gu.nonUpgradeUI.transform, gu.OpenSkinsUI);
         Btn("ShopBackButton", screen.transform, gu.GoBackFromWeapons);
         gc.riflesBTN.gameObject.AddComponent<Animator>().enabled = false;
-        gc.riflesBTN.gameObject.AddComponent<ShockwaveObjs>();
+        gc.riflesBTN.gameObject.AddComponent<ShockwaveObjs>().shockwaveImages = new[] { Obj("RiflesPulse", gc.riflesBTN) };
         gc.blockerIMG = Obj("ShopBlocker", screen.transform).transform;
         gc.blockerIMG_Buy = Obj("ShopBlockerBuy", screen.transform).transform;
         gc.blockerIMG_Next = Obj("ShopBlockerNext", screen.transform).transform;

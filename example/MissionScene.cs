@@ -24,6 +24,10 @@ public static partial class Scenes
         foreach (string s in new[] { "Level_Failed", "Level_Complete", "Before_Hit" }) Sound(s, timeless);
         music.ReInitialize();
         music.allSounds = sounds.GetComponentsInChildren<AudioSource>(true);
+        Rain_System rain = Obj("Rain").AddComponent<Rain_System>();
+        rain.lightingAnime = Make<Animator>("Lightning", rain.transform);
+        rain.thunder = Sound("Thunder", rain.transform);
+        rain.nightSky = new Material { name = "NightSky" };
         Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
         GameObject.Find("Ground").transform.position = new Vector3(0, -0.5f, 0);
 
@@ -115,6 +119,11 @@ public static partial class Scenes
         slider.maxValue = 5;
         slider.handleRect = (RectTransform)Obj("ZoomHandle", slider.transform).transform;
         ps.zoomSlider = pui.scopeZoomSlider = slider;
+        Slider_Handle_Glow glow = slider.gameObject.AddComponent<Slider_Handle_Glow>();
+        glow.slider = slider.transform;
+        glow.handle = slider.handleRect;
+        glow.glow = Obj("ZoomGlow", slider.transform, false);
+        pui.nightVisionAvailable = true;
         Movement_Pad pad = Make<Movement_Pad>("MovePad", hud);
         pad.thePS = ps;
         pad.zoomSlider = slider;
@@ -330,6 +339,19 @@ public static partial class Scenes
             Part(model.transform, part, root.tag, at, new Vector3(0.15f, 0.5f, 0.15f));
         es.attachableBody = es.completeBody.gameObject;
         es.theSMR = Make<SkinnedMeshRenderer>("Mesh", model.transform);
+        NPC_Skin_Randomizer looks = AsBuilt(root.AddComponent<NPC_Skin_Randomizer>());
+        looks.theSMR = es.theSMR;
+        looks.hairStyles = new[] { Obj("Hair1", model.transform), Obj("Hair2", model.transform) };
+        looks.allClothSkins = new[] { new Material { name = "Cloth1" }, new Material { name = "Cloth2" }, new Material { name = "Cloth3" } };
+        AsBuilt(root.AddComponent<Set_My_Mood>()).theEAI = ai;
+        if (name == "Enemy_1")
+        {
+            LookAt marker = AsBuilt(Make<LookAt>("Marker", root.transform));
+            marker.transform.localPosition = new Vector3(0, 2.4f, 0);
+            marker.target = pui.transform;
+            marker.autoScaling = true;
+            marker.thePUI = pui;
+        }
         GameObject skull = Obj("TaggedSkull");
         Look_At_Exact mark = skull.AddComponent<Look_At_Exact>();
         mark.autoScaling = true;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Gun_Selection;
 using static Kit;
 
@@ -23,12 +24,34 @@ public static partial class Scenes
 
     public static int IndexOf(string name) => SceneManager.scenes.FindIndex(s => s.name == name);
 
-    /// <summary>The armory the title camera loads: the guns on show.</summary>
+    /// <summary>The armory the title camera loads: the guns on show, a flythrough, and the sample
+    /// scripts as shipped.</summary>
     static void GunShowcase()
     {
-        Make<Camera>("Main Camera").tag = "MainCamera";
-        Label("ArmoryTitle", Obj("ArmoryUI").transform, "ARMORY");
-        for (int i = 0; i < GunNames.Length; i++) Label("Gun" + i, GameObject.Find("ArmoryUI").transform, GunNames[i]);
+        Camera cam = Make<Camera>("Main Camera");
+        cam.tag = "MainCamera";
+        Transform ui = Obj("ArmoryUI").transform;
+        Label("ArmoryTitle", ui, "ARMORY");
+        for (int i = 0; i < GunNames.Length; i++) Label("Gun" + i, ui, GunNames[i]);
+
+        Startup_Effect fly = Obj("Flythrough").AddComponent<Startup_Effect>();
+        fly.theCamera = cam.transform;
+        fly.lerpPoints = new[] { Obj("FlyPoint1", fly.transform).transform, Obj("FlyPoint2", fly.transform).transform };
+        fly.lerpPoints[0].position = new Vector3(0, 2, 5);
+        fly.lerpPoints[1].position = new Vector3(5, 2, 5);
+        fly.BlackMask = Make<Image>("BlackMask", ui);
+        fly.BlackMask.gameObject.AddComponent<Animator>();
+        fly.bulletObj = Obj("ShowBullet", fly.transform);
+
+        GameObject mover = Obj("Controller");
+        mover.AddComponent<Rigidbody>().isKinematic = true;
+        mover.AddComponent<Simple_Controller>();
+        Create_Line line = mover.AddComponent<Create_Line>();
+        mover.AddComponent<LineRenderer>();
+        line.target = Obj("LineTarget").transform;
+        line.target.position = new Vector3(0, 0, 10);
+        Demo demo = Obj("MorphDemo").AddComponent<Demo>();
+        demo.meshMorphing = demo.gameObject.AddComponent<MeshMorphing>();
         Complete();
     }
 

@@ -70,6 +70,8 @@ public class Rain_System : MonoBehaviour {
 	public void LightingExit()
 	{
 		lightingAnime.Play ("Lighting_Exit");
+		// The slowed flash is over, so the lightning plays at normal speed again.
+		lightingAnime.speed = 1f;
 		thunder.Play ();
 		timer = Random.Range (10f, 15f);
 		noThunder = false;

@@ -17,6 +17,7 @@ public abstract class Fresh : IDisposable
         Engine.Reset();
         PlayerPrefs.path = prefsPath;
         UnityEngine.Debug.logger = null;
+        UnityEngine.Random.InitState(20261213);
     }
 
     /// <summary>Leaves the program and starts it again on the same stored PlayerPrefs.</summary>

@@ -36,7 +36,16 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => mouseHeld[b];
         public static bool GetMouseButtonDown(int b) => mouseDown[b];
         public static bool GetMouseButtonUp(int b) => mouseUp[b];
-        public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
+        /// <summary>The engine's default axes: Horizontal from the left and right arrows (A, D),
+        /// Vertical from the up and down arrows (W, S); others as the host sets them.</summary>
+        public static float GetAxis(string name)
+        {
+            if (axes.TryGetValue(name, out float v)) return v;
+            if (name == "Horizontal") return Pressed(KeyCode.RightArrow, KeyCode.D) - Pressed(KeyCode.LeftArrow, KeyCode.A);
+            if (name == "Vertical") return Pressed(KeyCode.UpArrow, KeyCode.W) - Pressed(KeyCode.DownArrow, KeyCode.S);
+            return 0;
+        }
+        static float Pressed(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1 : 0;
         public static float GetAxisRaw(string name) => GetAxis(name);
 
         /// <summary>Called by the host after a frame: one-frame presses end.</summary>
