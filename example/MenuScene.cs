@@ -319,6 +319,7 @@ public static partial class Scenes
         gc.backTap = mm.backTap;
         gu.mainCamera = Make<Camera>("ShopCamera", shop.transform);
         gc.theCS = gu.theCS = gu.mainCamera.gameObject.AddComponent<Camera_Shake>();
+        gc.theCS.camTransform = gu.mainCamera.transform;
         gc.currentGunPosX = 0; gc.leftGunPosX = -10; gc.rightGunPosX = 10;
 
         GameObject screen = Obj("WeaponScreenUI", canvas, false);

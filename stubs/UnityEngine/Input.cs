@@ -112,7 +112,7 @@ namespace UnityEngine.SceneManagement
         {
             if (asyncOp != null && pending == null)
             {
-                asyncOp.progress = Math.Min(0.9f, asyncOp.progress + 0.3f);
+                asyncOp.progress = Math.Min(0.9f, asyncOp.progress + 0.1f);
                 if (asyncOp.progress >= 0.9f && asyncOp.allowSceneActivation) { pending = (asyncIndex, asyncOp); asyncOp = null; }
             }
             if (pending == null) return;
