@@ -209,16 +209,7 @@ public class NpcTests : Play
     [Fact]
     public void Zombie_mode_counts_down_and_kills_and_pays_when_time_is_up()
     {
-        TutorialDone();
-        PlayerPrefs.SetInt("Mission_Tab", 2);
-        Start();
-        if (Shown("CloseDailyButton")) Tap("CloseDailyButton");
-        Tap("PlayButton");
-        Tap("StartButton");
-        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
-        host.Wait(1);
-        Tap("StartMissionButton");
-        host.Wait(3);
+        FromMenu(0, tab: 2);
         Assert.True(Find<Player_UI>().inZombieMode);
         float left = float.Parse(Text("GameTimerText"), System.Globalization.CultureInfo.InvariantCulture);
         Assert.InRange(left, 10, 20);

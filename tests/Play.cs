@@ -22,11 +22,13 @@ public abstract class Play : Fresh
         host.Wait(3);
     }
 
-    /// <summary>A mission of the secondary tab started from the menu, past its briefing.</summary>
-    protected void FromMenu(int mission, int energy = 10)
+    /// <summary>A mission started from the menu past the tutorial, on the tab given (the
+    /// secondary missions by default), past its briefing.</summary>
+    protected void FromMenu(int mission, int energy = 10, int tab = 0)
     {
         TutorialDone();
         PlayerPrefs.SetInt("_secondaryMissionsIndex", mission);
+        PlayerPrefs.SetInt("Mission_Tab", tab);
         Start();
         if (Shown("CloseDailyButton")) Tap("CloseDailyButton");
         Tap("PlayButton");

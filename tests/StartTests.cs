@@ -69,24 +69,10 @@ public class StartTests : Play
         Assert.Equal("Rooftop Watch", Text("CurrentMissionText"));
     }
 
-    /// <summary>Starts the first secondary mission from the menu and plays until the briefing is gone.</summary>
-    void StartFirstMission()
-    {
-        TutorialDone();
-        Start();
-        Tap("CloseDailyButton");
-        Tap("PlayButton");
-        Tap("StartButton");
-        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
-        host.Wait(1);
-        Tap("StartMissionButton");
-        host.Wait(3);
-    }
-
     [Fact]
     public void Killing_every_enemy_wins_pays_and_unlocks_the_next_mission()
     {
-        StartFirstMission();
+        FromMenu(0);
         Shoot("Enemy_1", "Enemy_2");
         host.Wait(12);
 
@@ -107,7 +93,7 @@ public class StartTests : Play
     [Fact]
     public void Shooting_the_civilian_fails_and_retry_spends_energy_and_reloads()
     {
-        StartFirstMission();
+        FromMenu(0);
         Shoot("Civilian");
         host.Wait(2);
 
