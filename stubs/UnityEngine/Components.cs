@@ -238,7 +238,7 @@ namespace UnityEngine
             public float after;
         }
         public string startState = "";
-        public readonly List<Transition> transitions = new List<Transition>();
+        public List<Transition> transitions = new List<Transition>();
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public bool applyRootMotion;
