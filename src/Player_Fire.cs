@@ -594,8 +594,8 @@ public class Player_Fire : MonoBehaviour {
 
 	/// <summary>
 	/// The bullet freezes and time runs at 0.2 for 0.5 s of scaled time, which is 2.5 s of real
-	/// time. Normal speed then runs for 2 s before cleanup. The tagged list is cleared here, so the
-	/// next tagging round starts empty.
+	/// time. Normal speed then runs for 2 s before cleanup. Tagging mode ends and the tagged list is
+	/// cleared here, so the next tagging round starts empty.
 	/// </summary>
 	IEnumerator CompleteTaggedShot()
 	{
