@@ -162,16 +162,15 @@ public class PresentationTests : Play
     [Fact]
     public void A_pulsing_button_stops_pulsing_when_its_step_is_done()
     {
-        PlayerPrefs.SetInt("Tutorial_Progress", 2);
-        PlayerPrefs.SetInt("_secondaryMissionsIndex", 8);
+        PlayerPrefs.SetInt("Tutorial_Progress", 1);
         Start();
-        Tap("DialogueTapArea");
-        Tap("DialogueTapArea");
-        host.Wait(3);
-        Assert.True(Shown("Tab_PrimaryPulse"));
-        Tap("Tab_Primary");
-        Assert.False(Shown("Tab_PrimaryPulse"));
-        Assert.False(Host.Find("Tab_Primary").GetComponent<Animator>().enabled);
+        Tap("WeaponsButton");
+        GameObject pulse = Host.Find("RiflesPulse");
+        Animator rifles = Host.Find("RiflesButton").GetComponent<Animator>();
+        Assert.True(rifles.enabled);
+        Tap("RiflesButton");
+        Assert.False(pulse.activeSelf);
+        Assert.False(rifles.enabled);
     }
 
     [Fact]
