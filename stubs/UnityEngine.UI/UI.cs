@@ -82,16 +82,10 @@ namespace UnityEngine.UI
     }
     public class MaskableGraphic : Graphic { }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-    public class Font : Object { }
-
     public class Text : MaskableGraphic
     {
         public string text = "";
         public int fontSize = 14;
-        public Font font;
-        public TextAnchor alignment;
         public bool resizeTextForBestFit;
         public float preferredWidth => text.Length * fontSize * 0.5f;
         public float preferredHeight => fontSize * (1 + text.Split('\n').Length - 1) * 1.2f;
@@ -107,8 +101,6 @@ namespace UnityEngine.UI
         public bool preserveAspect, fillClockwise;
     }
 
-    public class RawImage : MaskableGraphic { public Texture texture; }
-
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public bool interactable = true;
@@ -123,15 +115,6 @@ namespace UnityEngine.UI
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public virtual void OnPointerClick(PointerEventData e) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        bool m_IsOn;
-        public bool isOn { get { return m_IsOn; } set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
-        public virtual void OnPointerClick(PointerEventData e) { if (interactable) isOn = !isOn; }
     }
 
     /// <summary>The value is kept within minValue..maxValue, whole when wholeNumbers.</summary>
@@ -184,18 +167,4 @@ namespace UnityEngine.UI
         float m_H, m_V;
         public Vector2 velocity;
     }
-
-    public class Mask : UIBehaviour { }
-    public class Outline : UIBehaviour { public Color effectColor; }
-    public class Shadow : UIBehaviour { public Color effectColor; }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
-    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight; }
-    public class ContentSizeFitter : UIBehaviour { }
-}
-
-namespace UnityEngine
-{
-    public class Canvas : Behaviour { public int sortingOrder; }
-    public class CanvasGroup : Component { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
 }

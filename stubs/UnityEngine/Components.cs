@@ -13,7 +13,6 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f, farClipPlane = 1000f;
         public Color backgroundColor;
         public float depth;
-        public RenderTexture targetTexture;
         public int cullingMask = -1;
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
@@ -23,18 +22,8 @@ namespace UnityEngine
             Vector3 local = new Vector3((p.x / Screen.width * 2 - 1) * tan * aspect, (p.y / Screen.height * 2 - 1) * tan, 1);
             return new Ray(transform.position, transform.TransformDirection(local));
         }
-        public Ray ViewportPointToRay(Vector3 p) => ScreenPointToRay(new Vector3(p.x * Screen.width, p.y * Screen.height));
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 l = transform.InverseTransformDirection(w - transform.position);
-            float aspect = (float)Screen.width / Screen.height, tan = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-            if (Math.Abs(l.z) < 1e-6f) return new Vector3(0, 0, 0);
-            return new Vector3((l.x / l.z / tan / aspect + 1) / 2 * Screen.width, (l.y / l.z / tan + 1) / 2 * Screen.height, l.z);
-        }
         public void Render() { }
     }
-
-    public class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }
 
     public class AudioClip : Object { public float length = 1f; }
 
@@ -104,11 +93,6 @@ namespace UnityEngine
         public void Apply() { }
     }
     public enum TextureFormat { RGB24, ARGB32, RGBA32 }
-    public class RenderTexture : Texture
-    {
-        public static RenderTexture active;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-    }
 
     /// <summary>A blank placeholder for the game's art.</summary>
     public class Sprite : Object
@@ -135,25 +119,7 @@ namespace UnityEngine
         public float GetFloat(string n) => props.TryGetValue(n, out object v) ? (float)v : 0;
         public void SetTexture(string n, Texture t) { props[n] = t; }
         public void SetTextureOffset(string n, Vector2 o) { props[n + "_ST"] = o; }
-        public void SetVector(string n, Vector4 v) { props[n] = v; }
         public bool HasProperty(string n) => true;
-    }
-
-    public struct Vector4
-    {
-        public float x, y, z, w;
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    }
-
-    public class MaterialPropertyBlock
-    {
-        readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public void SetFloat(string n, float f) { props[n] = f; }
-        public void SetFloat(int id, float f) { props[id.ToString()] = f; }
-        public void SetColor(string n, Color c) { props[n] = c; }
-        public void SetVector(string n, Vector4 v) { props[n] = v; }
-        public void SetTexture(string n, Texture t) { props[n] = t; }
-        public void Clear() { props.Clear(); }
     }
 
     public class Renderer : Component
@@ -165,9 +131,6 @@ namespace UnityEngine
         public Material material { get { return m_Material ?? (m_Material = sharedMaterial == null ? new Material() : new Material(sharedMaterial)); } set { m_Material = value; } }
         public Material[] materials { get { return m_Materials ?? (m_Materials = new[] { material }); } set { m_Materials = value; } }
         public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-        MaterialPropertyBlock block;
-        public void SetPropertyBlock(MaterialPropertyBlock b) { block = b; }
-        public void GetPropertyBlock(MaterialPropertyBlock b) { }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class MeshRenderer : Renderer { }
@@ -190,7 +153,6 @@ namespace UnityEngine
         public void SetVertexCount(int n) { positionCount = n; }
         public void SetWidth(float s, float e) { startWidth = s; endWidth = e; }
     }
-    public class TrailRenderer : Renderer { public float time = 1; public void Clear() { } }
 
     public class Mesh : Object
     {
@@ -225,8 +187,6 @@ namespace UnityEngine
         public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name));
     }
 
-    public class RuntimeAnimatorController : Object { }
-
     /// <summary>Parameters and the current state; the start state and the transitions a job needs
     /// are scene data: a transition moves to its state when its parameter holds its value.</summary>
     public class Animator : Behaviour
@@ -239,7 +199,6 @@ namespace UnityEngine
         }
         public string startState = "";
         public List<Transition> transitions = new List<Transition>();
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public bool applyRootMotion;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -281,24 +240,6 @@ namespace UnityEngine
             return parameters.TryGetValue(t.parameter, out object v) && Equals(v, t.value);
         }
     }
-    public class Animation : Behaviour
-    {
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
-    }
-
-    public static class Gizmos
-    {
-        public static Color color;
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawSphere(Vector3 c, float r) { }
-        public static void DrawWireSphere(Vector3 c, float r) { }
-    }
-
-    public static class ScreenCapture { public static Texture2D CaptureScreenshotAsTexture() => new Texture2D(Screen.width, Screen.height); }
-
     public class AsyncOperation : YieldInstruction
     {
         public float progress;

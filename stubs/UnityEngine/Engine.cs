@@ -448,10 +448,7 @@ namespace UnityEngine
     {
         public static int width = 1280;
         public static int height = 720;
-        public static int sleepTimeout;
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class QualitySettings
     {

@@ -167,8 +167,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : BoxCollider { }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
@@ -196,12 +194,6 @@ namespace UnityEngine
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += t / mass; }
-        public void AddExplosionForce(float power, Vector3 at, float radius, float upwards = 0, ForceMode mode = ForceMode.Force)
-        {
-            Vector3 d = transform.position - at;
-            if (d.magnitude > radius) return;
-            AddForce((Vector3.Normalize(d) + Vector3.up * upwards) * power * (1 - d.magnitude / radius), mode);
-        }
 
         internal void Integrate(float dt)
         {
@@ -243,11 +235,6 @@ namespace UnityEngine
             => Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
             => Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask);
-
-        public static Collider[] OverlapSphere(Vector3 p, float radius, int layerMask = AllLayers)
-            => Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Vector3.Distance(Closest(c.bounds, p), p) <= radius).ToArray();
-
-        static Vector3 Closest(Bounds b, Vector3 p) => new Vector3(Mathf.Clamp(p.x, b.min.x, b.max.x), Mathf.Clamp(p.y, b.min.y, b.max.y), Mathf.Clamp(p.z, b.min.z, b.max.z));
 
         /// <summary>One fixed step: bodies move, and each collider of a moved body that comes to
         /// overlap another, or passed through it, sends OnTriggerEnter or OnCollisionEnter to both;
