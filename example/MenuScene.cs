@@ -236,23 +236,27 @@ public static partial class Scenes
         Btn("CloseUpgradeRequiredButton", msm.upgradeUI.transform, () => msm.ShowUpgradeUI(false));
         msm.blockerIMG = Obj("PrimaryBlocker", ui.transform, false);
 
-        // The level carousel, one card a mission slot.
-        Level_Selection_Manager lsm = Obj("LevelCarousel", ui.transform).AddComponent<Level_Selection_Manager>();
-        lsm.theMSM = msm;
-        lsm.allSprites = new RectTransform[MissionTitles.Max(t => t.Length)];
-        for (int c = 0; c < lsm.allSprites.Length; c++)
+        // A level carousel a tab, one card a mission; the tab switches its own on.
+        for (int t = 0; t < 3; t++)
         {
-            GameObject card = Obj("LevelCard" + (c + 1), lsm.transform);
-            card.AddComponent<Image>();
-            Label("Text_Heading", card.transform, "LEVEL " + (c + 1));
-            Obj("Image_Level", card.transform);
-            Image desc = Make<Image>("Level_Desc_IMG", card.transform);
-            Label("Level_Desc_Text", desc.transform);
-            lsm.allSprites[c] = (RectTransform)card.transform;
+            Level_Selection_Manager lsm = Obj("LevelCarousel", ui.transform, false).AddComponent<Level_Selection_Manager>();
+            msm.allMissionsPossible[t].levelCarousel = lsm.gameObject;
+            lsm.theMSM = msm;
+            lsm.allSprites = new RectTransform[MissionTitles[t].Length];
+            for (int c = 0; c < lsm.allSprites.Length; c++)
+            {
+                GameObject card = Obj("LevelCard" + (c + 1), lsm.transform);
+                card.AddComponent<Image>();
+                Label("Text_Heading", card.transform, "LEVEL " + (c + 1));
+                Obj("Image_Level", card.transform);
+                Image desc = Make<Image>("Level_Desc_IMG", card.transform);
+                Label("Level_Desc_Text", desc.transform);
+                lsm.allSprites[c] = (RectTransform)card.transform;
+            }
+            lsm.l3XPos = -900; lsm.l2XPos = -600; lsm.l1XPos = -300; lsm.mXPos = 0; lsm.r1XPos = 300; lsm.r2XPos = 600; lsm.r3XPos = 900;
+            lsm.l2YPos = -40; lsm.l1YPos = -20; lsm.mYPos = 0;
+            lsm.primarySize = new Vector2(300, 400); lsm.secondarySize = new Vector2(240, 320); lsm.tertiarySize = new Vector2(180, 240);
         }
-        lsm.l3XPos = -900; lsm.l2XPos = -600; lsm.l1XPos = -300; lsm.mXPos = 0; lsm.r1XPos = 300; lsm.r2XPos = 600; lsm.r3XPos = 900;
-        lsm.l2YPos = -40; lsm.l1YPos = -20; lsm.mYPos = 0;
-        lsm.primarySize = new Vector2(300, 400); lsm.secondarySize = new Vector2(240, 320); lsm.tertiarySize = new Vector2(180, 240);
 
         // The globe.
         Globe_Manager globe = Obj("Globe_Manager", ui.transform).AddComponent<Globe_Manager>();

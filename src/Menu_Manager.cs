@@ -28,6 +28,8 @@ public class Menu_Manager : MonoBehaviour {
     public string missionSceneName;
     [Tooltip("The mission scene's level manager that holds the tutorial mission")]
     public int tutorialModeIndex = 3;
+    [Tooltip("The energy that the tutorial mission costs")]
+    public int tutorialEnergyCost = 1;
     public Loading_Manager theLM;
 
     public Mission_Selection_Manager theMSM;
@@ -100,7 +102,8 @@ public class Menu_Manager : MonoBehaviour {
         {
             return;
         }
-        if (theMSM.requireUpgrade)
+        // The tutorial mission, which starts instead of the browsed one, asks for no upgrade.
+        if (theMSM.requireUpgrade && !TutorialMissionStarts())
         {
             theMSM.ShowUpgradeUI(true);
             return;
@@ -109,12 +112,21 @@ public class Menu_Manager : MonoBehaviour {
     }
 
     /// <summary>
+    /// Until the tutorial mission is won, it is the mission that starts.
+    /// </summary>
+    bool TutorialMissionStarts()
+    {
+        return theMSM.theTM.currentTutorialProgress == Tutorial_Manager.tutorialProgress.startingGame;
+    }
+
+    /// <summary>
     /// Spends the mission's energy and loads the mission scene on the browsed mission with the
     /// equipped gun; with too little energy the energy screen opens instead.
     /// </summary>
     public void LoadSelectedMission()
     {
-        int cost = theMSM.currentLevelData.requiredEnergy;
+        bool tutorial = TutorialMissionStarts();
+        int cost = tutorial ? tutorialEnergyCost : theMSM.currentLevelData.requiredEnergy;
         if (theRM.energy < cost)
         {
             theMSM.ShowUpgradeUI(false);
@@ -123,8 +135,6 @@ public class Menu_Manager : MonoBehaviour {
         }
         forwardTap.Play();
         theRM.UpdateEnergy(theRM.energy - cost);
-        // Until the tutorial mission is won, it is the mission that starts.
-        bool tutorial = theMSM.theTM.currentTutorialProgress == Tutorial_Manager.tutorialProgress.startingGame;
         Info_Prompter.Instance.tutorialMode = tutorial;
         Info_Prompter.Instance.currentlySelectedMode = tutorial ? tutorialModeIndex : theMSM.currentlySelectedTab;
         Info_Prompter.Instance.currentlySelectedMissionIndex = tutorial ? 0 : theMSM.currentMissionIndex;
@@ -138,7 +148,9 @@ public class Menu_Manager : MonoBehaviour {
         mainMenuUI.SetActive(false);
         weaponScreenUI.SetActive(false);
         theMSM.OpenMissionSelection();
-        theMSM.CalculateRecommendedUpdatesInstantly();
+        // The browsed mission stays; its badges are worked out for the current gun.
+        theMSM.FetchDetailsFromCurrentGun();
+        theMSM.CalculateRecommendedUpgrades();
     }
 
     public void OpenWeaponScreen()

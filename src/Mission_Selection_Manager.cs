@@ -80,6 +80,8 @@ public class Mission_Selection_Manager : MonoBehaviour {
 		public int currentMissionIndex;
 		public string playerPrefStorageName;
 		public bool randomizedMissions;
+		[Tooltip ("This tab's level carousel, one card a mission")]
+		public GameObject levelCarousel;
 	}
 
 	[System.Serializable]
@@ -202,9 +204,13 @@ public class Mission_Selection_Manager : MonoBehaviour {
 	/// <summary>
 	/// Resets every tab to the deselected look. Tabs after the selected one move up by yOffset and
 	/// tabs before it move down. For example, with tab 1 of 3 selected, tab 0 sits at origPosY[0] -
-	/// 50 and tab 2 at origPosY[2] + 50.
+	/// 50 and tab 2 at origPosY[2] + 50. Only the selected tab's level carousel is on, and it
+	/// reads the tab as it is switched on.
 	/// </summary>
 	private void ApplyEffectOnTabs () {
+		foreach (typesOfMissions missions in allMissionsPossible) {
+			missions.levelCarousel.SetActive (missions == allMissionsPossible[currentlySelectedTab]);
+		}
 		foreach (Button tab in allTabs) {
 			tab.GetComponent<RectTransform> ().sizeDelta = origDimensions;
 			tab.image.sprite = deselectedTabSprite;

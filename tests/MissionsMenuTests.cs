@@ -56,6 +56,23 @@ public class MissionsMenuTests : Play
     }
 
     [Fact]
+    public void The_reopened_screen_starts_the_mission_it_shows()
+    {
+        TutorialDone();
+        PlayerPrefs.SetInt("_secondaryMissionsIndex", 2);
+        Missions();
+        Tap("PrevMissionButton");
+        Tap("MissionsBackButton");
+        Tap("PlayButton");
+        Assert.Equal("Harbour Deal", Text("MissionTitleText"));
+        Assert.Equal("50", Text("RecommendedDamageText"));
+        Tap("StartButton");
+        Tap("StartAnywayButton");
+        host.Wait(1);
+        Assert.Equal("Harbour Deal", Text("BriefingTitle"));
+    }
+
+    [Fact]
     public void The_badges_compare_the_gun_with_the_mission()
     {
         TutorialDone();
@@ -78,7 +95,7 @@ public class MissionsMenuTests : Play
     }
 
     [Fact]
-    public void A_long_swipe_moves_one_card_and_only_existing_missions_have_cards()
+    public void A_long_swipe_moves_one_card_and_each_tab_has_a_card_a_mission()
     {
         TutorialDone();
         PlayerPrefs.SetInt("_secondaryMissionsIndex", 3);
@@ -92,13 +109,16 @@ public class MissionsMenuTests : Play
         Assert.Equal(lsm.mXPos, lsm.allSprites[4].anchoredPosition.x, 1);
         Assert.Equal(lsm.l2YPos, lsm.allSprites[2].anchoredPosition.y, 1);
 
-        Restart();
-        TutorialDone();
-        PlayerPrefs.SetInt("Mission_Tab", 2);
-        Missions();
+        Tap("Tab_Zombie");
         Assert.True(Shown("LevelCard1"));
         Assert.False(Shown("LevelCard2"));
-        Assert.False(Shown("LevelCard10"));
+        host.Drag("LevelCarousel", -150, 0);
+        Assert.Equal(0, Find<Level_Selection_Manager>().currentLevelIndex);
+        Tap("Tab_Secondary");
+        Tap("MissionsBackButton");
+        Tap("PlayButton");
+        Assert.True(Shown("LevelCard18"));
+        Assert.Equal(3, Find<Level_Selection_Manager>().currentLevelIndex);
     }
 
     [Fact]
@@ -137,9 +157,11 @@ public class MissionsMenuTests : Play
     public void A_fresh_install_plays_the_tutorial_mission_first()
     {
         Missions();
+        Tap("Tab_Zombie");
         Tap("StartButton");
         host.Wait(1);
         Assert.True(Info_Prompter.Instance.tutorialMode);
+        Assert.Equal(9, PlayerPrefs.GetInt("Player_Energy"));
         Assert.Equal("Basic Training", Text("CurrentMissionText") ?? Find<Player_UI>().currentMissionTxt.text);
         Tap("TutorialContinueButton");
         host.Wait(1.5f);
