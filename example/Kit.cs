@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// What a scene file holds, written in code: objects, their components and inspector values.
 /// References the builders leave unset are completed as an editor's scene would hold them: a
 /// manager that the scene has once is linked, and any other object, widget or art is a blank
-/// placeholder named after its field.
+/// placeholder named after its field. What the scripts fill themselves as they play stays empty.
 /// </summary>
 public static class Kit
 {
@@ -65,12 +65,17 @@ public static class Kit
         asBuilt.Clear();
     }
 
+    /// <summary>Fields that the scripts set as they play: what is aimed at, hit, shot or shown.</summary>
+    static readonly HashSet<string> runTime = new HashSet<string> {
+        "aimedEnemy", "aimedEnemyDouble", "aimedObject", "aimedBody", "lastTargetEnemy", "lastBullet", "bulletSpawnPoint",
+        "lastAlive", "currentSprite", "l1Sprite", "l2Sprite", "r1Sprite", "r2Sprite", "currentHeliLookPoint", "screenshot" };
+
     static void Fill(Component c, Dictionary<Type, List<Component>> byType)
     {
         for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!(f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) || f.IsInitOnly) continue;
+                if (!(f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) || f.IsInitOnly || runTime.Contains(f.Name)) continue;
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || (UnityEngine.Object)f.GetValue(c) != null) continue;
                 object v = Placeholder(f.FieldType, f.Name, c.transform, byType);
                 if (v != null) f.SetValue(c, v);

@@ -358,7 +358,7 @@ public static partial class Scenes
         Btn("BuyGunButton", gc.gunBuyUI.transform, gc.PurchaseCurrentGun);
         Btn("NextGunButton", gu.nonUpgradeUI.transform, gc.NextGun);
         Btn("PrevGunButton", gu.nonUpgradeUI.transform, gc.PrevGun);
-        Btn("UpgradeButton", gu.nonUpgradeUI.transform, gu.OpenUpgradeUI);
+        gc.upgradeStartBTN = Btn("UpgradeButton", gu.nonUpgradeUI.transform, gu.OpenUpgradeUI);
         gc.riflesBTN = Btn("RiflesButton", gu.nonUpgradeUI.transform, gu.OpenRiflesUI).transform;
         Btn("MaintenanceButton", gu.nonUpgradeUI.transform, gu.OpenMaintenanceUI);
         Btn("SkinsButton", gu.nonUpgradeUI.transform, gu.OpenSkinsUI);

@@ -28,8 +28,10 @@ public static partial class Scenes
         rain.lightingAnime = Make<Animator>("Lightning", rain.transform);
         rain.thunder = Sound("Thunder", rain.transform);
         rain.nightSky = new Material { name = "NightSky" };
-        Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-        GameObject.Find("Ground").transform.position = new Vector3(0, -0.5f, 0);
+        // The ground under every level; the levels stand 200 m apart along x.
+        BoxCollider ground = Make<BoxCollider>("Ground");
+        ground.size = new Vector3(200 * MissionTitles[0].Length + 200, 1, 400);
+        ground.transform.position = new Vector3(100 * MissionTitles[0].Length - 100, -0.5f, 0);
 
         // The player.
         GameObject player = Obj("Player");
@@ -128,7 +130,9 @@ public static partial class Scenes
         pad.thePS = ps;
         pad.zoomSlider = slider;
         psm.theMP = pad;
+        // The shoot button comes with the briefing's start; the tutorial brings it on its own step.
         pui.shootBTN = (RectTransform)Btn("ShootButton", hud, pf.Shoot).transform;
+        pui.shootBTN.gameObject.SetActive(false);
         pui.reloadBTN = (RectTransform)Btn("ReloadButton", hud, pui.Reload).transform;
         Transform powers = Obj("SpecialPowers", hud).transform;
         pui.specialPowersScreen = powers.gameObject;
@@ -142,8 +146,6 @@ public static partial class Scenes
         Btn("QuickTagButton", powers, () => pui.Tag_Kill(true));
         pui.taggingUI = Obj("TaggingUI", hud);
         Btn("TagShootButton", pui.taggingUI.transform, pf.StartTaggedShooting);
-        Btn("ZoomInButton", hud, ps.IncreaseZoom);
-        Btn("ZoomOutButton", hud, ps.DecreaseZoom);
         psm.allowAimJizziness = true;
         psm.scopeJizzStrength = 0.02f;
         pui.sliderPosRight = new Vector2(560, 0); pui.sliderPosLeft = new Vector2(-560, 0);
@@ -173,7 +175,7 @@ public static partial class Scenes
         pui.beforeMissionScreen = Obj("BriefingScreen", canvas);
         pui.beforeMissionScreenLevelTitleTxt = Label("BriefingTitle", pui.beforeMissionScreen.transform);
         pui.beforeMissionScreenLevelDescTxt = Label("BriefingText", pui.beforeMissionScreen.transform);
-        Btn("StartMissionButton", pui.beforeMissionScreen.transform, pui.StartGame);
+        Btn("StartMissionButton", pui.beforeMissionScreen.transform, pui.StartGame).onClick.AddListener(() => pui.shootBTN.gameObject.SetActive(true));
         pui.noMaintenanceItems_Start = Obj("NoBoostsUI", pui.beforeMissionScreen.transform);
         pui.maintenanceItems_Start = Obj("BoostsUI", pui.beforeMissionScreen.transform);
         pui.maintenanceButtons = pg.allAbilities.Select(a => Btn("Boost_" + a.name.Replace(" ", "").Replace(".", ""), pui.maintenanceItems_Start.transform, () => pg.ApplyMaintenance(a.name))).ToArray();
@@ -209,9 +211,15 @@ public static partial class Scenes
         Pause_Manager pm = Make<Pause_Manager>("Pause_Manager", pui.pauseScreen.transform);
         pui.thePM = pm;
         Btn("ResumeButton", pui.pauseScreen.transform, pui.Pause);
-        Btn("MusicToggle", pui.pauseScreen.transform, pui.toggleMusicPause);
-        Btn("SoundsToggle", pui.pauseScreen.transform, pui.toggleSoundsPause);
-        Btn("HandToggle", pui.pauseScreen.transform, pui.SwapControlsPause);
+        Button musicToggle = Btn("MusicToggle", pui.pauseScreen.transform, pui.toggleMusicPause);
+        musicToggle.onClick.AddListener(pm.ToggleMusic);
+        pm.musicToggleImage = Make<Image>("MusicKnob", musicToggle.transform);
+        Button soundsToggle = Btn("SoundsToggle", pui.pauseScreen.transform, pui.toggleSoundsPause);
+        soundsToggle.onClick.AddListener(pm.ToggleSound);
+        pm.soundToggleImage = Make<Image>("SoundsKnob", soundsToggle.transform);
+        Button handToggle = Btn("HandToggle", pui.pauseScreen.transform, pui.SwapControlsPause);
+        handToggle.onClick.AddListener(pm.ToggleControls);
+        pm.controlsToggleImage = Make<Image>("HandKnob", handToggle.transform);
         Btn("PauseHomeButton", pui.pauseScreen.transform, pui.Home);
         Loading_Manager lm = Obj("Loading_Manager").AddComponent<Loading_Manager>();
         lm.allUI = Obj("LoadingUI", canvas);
@@ -232,7 +240,9 @@ public static partial class Scenes
             sc.cinematicsCamera = Make<Camera>("CinematicsCamera", ls.transform);
             sc.cinematicsCamera.gameObject.AddComponent<ScreenOverlay>();
             sc.cinematicsCamera.gameObject.SetActive(false);
+            // Each manager shows its own skip button while its intro plays.
             sc.skipButton = Btn("SkipButton", canvas, sc.DisableCinematicBehaviour).gameObject;
+            sc.skipButton.SetActive(false);
             string[] titles = m < MissionTitles.Length ? MissionTitles[m] : new[] { "Basic Training" };
             int reward = m == 3 ? 5000 : 200;
             var levels = new List<Level_Stats.levelInfo>();
@@ -320,6 +330,7 @@ public static partial class Scenes
         ai.idleBehaviour = Enemy_AI.behaviours.stand;
         ai.inZombieMode = tag == "Zombie";
         ai.idleWaitTime = 3;
+        ai.walkSpeed = 2;
         ai.sniperSound = Sound("GunSound", root.transform);
         ai.stats.responseTime = 2;
         GameObject model = Obj("Model", root.transform);

@@ -14,7 +14,6 @@ public static partial class Scenes
                 Enemy_AI walker = Npc(level, "Walker", "Enemy", new Vector3(-12, 0, 30), pui);
                 walker.idleBehaviour = Enemy_AI.behaviours.walk;
                 walker.idleWalkPoints = new[] { Point(level, "WalkPoint1", new Vector3(-12, 0, 34)), Point(level, "WalkPoint2", new Vector3(-12, 0, 38)) };
-                walker.walkSpeed = 2;
                 walker.minIdleWaitTime = walker.maxIdleWaitTime = 1;
                 walker.cyclicPath = false;
                 walker.gameOverOnPathEnd = true;
@@ -33,14 +32,14 @@ public static partial class Scenes
                 break;
             case 8:
                 // A robber who shoots two bystanders in turn.
-                Enemy_AI robber = Npc(level, "Robber", "Enemy", new Vector3(20, 0, 20), pui);
+                Enemy_AI robber = Npc(level, "Robber", "Enemy", new Vector3(6, 0, 26), pui);
                 robber.stats.canAttack = true;
                 robber.enemyMood = Enemy_AI.mood.attacking;
                 robber.maxAttackDist = 30;
-                robber.targetKillTime = 1;
+                robber.targetKillTime = 8;
                 robber.escapePath = new[] { Point(level, "RobberExit", new Vector3(40, 0, 20)) };
-                robber.attackTarget = Npc(level, "Bystander1", "Civilian", new Vector3(22, 0, 30), pui).transform;
-                robber.otherAttackTargets.Add(Npc(level, "Bystander2", "Civilian", new Vector3(26, 0, 30), pui).transform);
+                robber.attackTarget = Npc(level, "Bystander1", "Civilian", new Vector3(24, 0, 32), pui).transform;
+                robber.otherAttackTargets.Add(Npc(level, "Bystander2", "Civilian", new Vector3(-18, 0, 30), pui).transform);
                 break;
             case 9:
                 // A captor who shoots his hostage when his time is up.
@@ -56,7 +55,6 @@ public static partial class Scenes
                 // An escape over a ladder to a rope lift on the roof.
                 Enemy_AI escaper = Npc(level, "Escaper", "Enemy", new Vector3(-10, 0, 35), pui);
                 escaper.enemyMood = Enemy_AI.mood.escaping;
-                escaper.walkSpeed = 2;
                 Transform bottom = Point(level, "LadderBottom", new Vector3(-10, 0, 41));
                 bottom.gameObject.AddComponent<Node_Behaviour>().trigger = Node_Behaviour.customTrigger.startClimbLadder;
                 Transform top = Point(level, "LadderTop", new Vector3(-10, 6, 41));

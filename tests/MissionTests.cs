@@ -26,8 +26,11 @@ public class MissionTests : Play
     [Fact]
     public void Skip_hands_over_at_once_and_a_level_without_points_starts_the_timer()
     {
-        Mission(start: false);
-        Tap("StartMissionButton");
+        Start();
+        Tap("CloseDailyButton");
+        Tap("PlayButton");
+        Tap("StartButton");
+        host.Wait(1);
         Tap("SkipButton");
         Assert.False(Cinematics.gameObject.activeSelf);
         Assert.False(Find<Player_Fire>().stopTimer);
@@ -64,6 +67,7 @@ public class MissionTests : Play
         Assert.Equal(4, ps.currentZoom, 2);
         Assert.Equal(50f / 4, ps.scopeCam.fieldOfView, 2);
         Assert.True(Shown("ScopeUI"));
+        Assert.False(Shown("ZoomInButton"));
         host.Drag("ZoomSlider", -300, 0);
         host.Wait(1);
         Assert.False(ps.scoping);
@@ -196,6 +200,8 @@ public class MissionTests : Play
         Tap("MusicToggle");
         Tap("SoundsToggle");
         Tap("HandToggle");
+        host.Wait(1);
+        Assert.Equal(-22, ((RectTransform)Host.Find("MusicKnob").transform).anchoredPosition.x, 0);
         Assert.Equal("FFL", PlayerPrefs.GetString("PF_Settings"));
         Assert.Equal(0, Host.Find("BG_1").GetComponent<AudioSource>().volume);
         Assert.Equal(0, Host.Find("Level_Failed").GetComponent<AudioSource>().volume);

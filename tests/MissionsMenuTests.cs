@@ -166,6 +166,7 @@ public class MissionsMenuTests : Play
         Tap("TutorialContinueButton");
         host.Wait(1.5f);
         Assert.Equal("Touch the screen to look around.", Text("TutorialText"));
+        Assert.False(Shown("ShootButton"));
         host.Drag("MovePad", 5, 0);
         host.Wait(4);
         Assert.True(Find<Player_Scoping>().aimingAtEnemyNonScope);
@@ -173,6 +174,7 @@ public class MissionsMenuTests : Play
         ScopeIn();
         host.Wait(1.5f);
         Assert.Equal("Use the shoot button to finish him off!", Text("TutorialText"));
+        Assert.True(Shown("ShootButton"));
         Shoot("Enemy_1", "Enemy_2");
         host.Wait(12);
         Tap("NextButton");

@@ -58,10 +58,16 @@ public class NpcTests : Play
     public void An_enemy_kills_its_targets_in_turn()
     {
         FromMenu(8);
-        host.Wait(6);
+        host.Wait(16);
         Assert.True(Ai("Bystander1").isDead);
         Assert.True(Ai("Bystander2").isDead);
         Assert.Equal("Game Over : A civilian was killed", Text("FailText"));
+
+        Restart();
+        FromMenu(8);
+        Shoot("Robber");
+        Assert.True(Ai("Robber").isDead);
+        Assert.False(Ai("Bystander1").isDead);
     }
 
     [Fact]
@@ -144,6 +150,7 @@ public class NpcTests : Play
         Assert.NotEqual(Enemy_AI.mood.ziplining, Ai("Zipliner").enemyMood);
         Assert.True(Ai("Paraglider").landed);
         Assert.Equal("The paraglider landed!", Text("FailText"));
+        Assert.True(Host.Find("Bike").transform.position.y > -1);
     }
 
     [Fact]
@@ -178,6 +185,10 @@ public class NpcTests : Play
         ScopeIn();
         AimAt("Crate");
         Tap("ShootButton");
+        for (int i = 0; i < 60 && Ai("Enemy_1").enemyMood != Enemy_AI.mood.checking; i++) host.Step();
+        Vector3 drawn = Host.Find("Enemy_1").transform.position;
+        host.Wait(0.2f);
+        Assert.InRange(Vector3.Distance(drawn, Host.Find("Enemy_1").transform.position) / 0.2f, 1, 10);
         host.Wait(2);
         Transform decoy = GameObject.Find("decoyMine(Clone)").transform;
         Assert.Equal(Enemy_AI.mood.checking, Ai("Enemy_1").enemyMood);

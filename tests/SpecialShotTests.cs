@@ -39,6 +39,7 @@ public class SpecialShotTests : Play
         Assert.True(Dead("Enemy_1"));
         Assert.True(Dead("Enemy_2"));
         Assert.Equal(2, Find<Player_UI>().bulletsRemaining);
+        Assert.Equal(0, PlayerPrefs.GetInt("PF_Body_Shots"));
     }
 
     [Fact]

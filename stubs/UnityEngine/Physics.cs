@@ -238,7 +238,8 @@ namespace UnityEngine
 
         /// <summary>One fixed step: bodies move, and each collider of a moved body that comes to
         /// overlap another, or passed through it, sends OnTriggerEnter or OnCollisionEnter to both;
-        /// a body's parts within one hierarchy do not meet.</summary>
+        /// a falling body stops on a solid one, and rests there; a body's parts within one
+        /// hierarchy do not meet.</summary>
         internal static void Simulate(float dt)
         {
             Collider[] all = Colliders().ToArray();
@@ -264,15 +265,17 @@ namespace UnityEngine
                         if (!hit && move.magnitude > 1e-4f)
                             hit = other.Raycast(new Ray(b.center - move, move), out RaycastHit _, move.magnitude);
                         if (hit) now.Add(other);
-                        if (!hit || rb.touching.Contains(other)) continue;
-                        if (mine.isTrigger || other.isTrigger)
+                        if (!hit) continue;
+                        bool solid = !mine.isTrigger && !other.isTrigger;
+                        if (solid && !rb.isKinematic) { rb.position = from; rb.velocity = Vector3.zero; rb.lastPosition = from; }
+                        if (rb.touching.Contains(other)) continue;
+                        if (!solid)
                         {
                             Send(rb.gameObject, "OnTriggerEnter", other);
                             Send(other.gameObject, "OnTriggerEnter", mine);
                         }
                         else
                         {
-                            if (!rb.isKinematic) { rb.position = from; rb.velocity = Vector3.zero; rb.lastPosition = from; }
                             Send(rb.gameObject, "OnCollisionEnter", new Collision { collider = other });
                             Send(other.gameObject, "OnCollisionEnter", new Collision { collider = mine });
                         }
