@@ -441,6 +441,7 @@ public static partial class Scenes
         sm.firstBTNLock = Make<Image>("Skin1Lock", gu.skinsUI.transform);
         sm.secondBTNLock = Make<Image>("Skin2Lock", gu.skinsUI.transform);
         sm.buyBTN = Btn("BuySkinButton", gu.skinsUI.transform, sm.BuySkin).gameObject;
+        sm.buyBTN.SetActive(false);
         sm.buyBTNAmt = Label("SkinPriceText", sm.buyBTN.transform);
         Btn("EquipSkinButton", gu.skinsUI.transform, sm.EquipSkin);
 

@@ -781,9 +781,7 @@ public class Enemy_AI : MonoBehaviour {
 
 
 			if(currentCover ==null){
-				// This returns from Update, not only from the switch, so suction is also skipped
-				// while no cover is held.
-				return;	//return to avoid null ptr
+				break;	//break to avoid null ptr
 			}
 
 			//The critiquall part

@@ -34,6 +34,9 @@ public class Maintenance_UI_Manager : MonoBehaviour
         var buffToDisplay = allAbilities[buffIndex];
         // Reset per call so the first positive stat of this item always takes slot 1.
         usedStat1 = false;
+        stat2NameTxt.text = "";
+        stat2IncreamentTxt.text = "";
+        stat2Icon.sprite = null;
         currentMaintenanceItemNameTxt.text = itemName;
         maintenanceItemHeadingTxt.text = itemName;
         // For example, a duration of 20 gives "Valid for 20 shots."
@@ -111,10 +114,9 @@ public class Maintenance_UI_Manager : MonoBehaviour
                 stat2Icon.sprite = rangeIcon;
             }
         }
-        // Slot 2 is never cleared, so when an item has only one positive stat, slot 2 and this
-        // sentence keep the stat from the previously shown item. A third or later positive stat
-        // overwrites slot 2, so only the first and last found are shown.
-        itemDescriptionTxt.text = "INCREASES " + stat1NameTxt.text + " AND " + stat2NameTxt.text;
+        // A third or later positive stat overwrites slot 2, so only the first and last found are
+        // shown.
+        itemDescriptionTxt.text = "INCREASES " + stat1NameTxt.text + (stat2NameTxt.text == "" ? "" : " AND " + stat2NameTxt.text);
     }
 
     #region Helper_Classes

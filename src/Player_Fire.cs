@@ -106,7 +106,6 @@ public class Player_Fire : MonoBehaviour {
 		// grow.
 		if(singleBulletKill<2)
 			singleBulletKill++;
-		thePG.ReduceActiveBuff();
 		// In tagging mode the shot only marks the aimed enemy and adds it to taggedEnemies.
 		// takingShot stays false, so the player can keep tagging until StartTaggedShooting fires
 		// at the whole list.
@@ -306,6 +305,8 @@ public class Player_Fire : MonoBehaviour {
 				BulletNoHit();
 			}
 		}
+		// The boost's charge is spent once the hit is worked out with it.
+		thePG.ReduceActiveBuff();
 	}
 	void Update () {
 
@@ -1941,6 +1942,9 @@ bodyHit.Play();
 		theFollower.StopStaring();
 		thePS.EnableAllCams();
 		timerTime=0;
+		headShotsThisRound = 0;
+		fullAccurate=true;
+		singleBulletKill = 0;
 
 		
 

@@ -956,6 +956,13 @@ public class Player_UI : MonoBehaviour
             {
                 theMM.GetMusic("BG_1").volume = 0.06f;              // restoring back the sound
             }
+            if (soundsOn)
+            {
+                foreach (AudioSource a in theMM.allSounds)
+                {
+                    a.volume = 1;
+                }
+            }
             canGameOver = true;
             missionCompleted = false;
             canMissionComplete = true;

@@ -170,10 +170,9 @@ public class Time_Based_Filling_Manager : MonoBehaviour {
 	}
 
 	void IncreaseEnergy(){
-		// energy still holds the value read in Update, so the 10 cap check below tests the old
-		// value.
-		theRM.UpdateEnergy (energy + 1);
-		Debug.Log ("Updating energy to : " + (energy + 1));
+		theRM.IncreaseEnergy (1);
+		energy = theRM.energy;
+		Debug.Log ("Updating energy to : " + energy);
 		energyFillingStartTime = DateTime.Now;
 		PlayerPrefs.SetString ("ENERGY_START", energyFillingStartTime.ToString ());
 		if (energy >= 10) {

@@ -133,6 +133,19 @@ public class EconomyTests : Play
     }
 
     [Fact]
+    public void A_refill_after_a_level_up_collect_stops_at_ten()
+    {
+        PlayerPrefs.SetInt("Player_Exp", 320);
+        PlayerPrefs.SetInt("Player_Energy", 9);
+        EnergyStartedAgo(299);
+        Menu();
+        Tap("CollectButton");
+        host.Wait(2);
+        Assert.Equal("10/10", Text("EnergyText"));
+        Assert.Equal(10, PlayerPrefs.GetInt("Player_Energy"));
+    }
+
+    [Fact]
     public void Twice_the_reward_pays_two_diamonds()
     {
         PlayerPrefs.SetInt("Player_Exp", 100);

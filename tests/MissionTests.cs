@@ -252,5 +252,9 @@ public class MissionTests : Play
         Assert.Equal(new Vector3(200, 0, 0), GameObject.Find("Player").transform.position);
         Assert.Equal(1, Time.timeScale);
         Assert.False(Cinematics.gameObject.activeSelf);
+        Assert.Equal(1, Host.Find("Gun_Fire").GetComponent<AudioSource>().volume);
+        Shoot("Enemy_1", "Enemy_2");
+        host.Wait(8);
+        Assert.Equal("100", Text("HeadshotBonus"));
     }
 }

@@ -120,7 +120,9 @@ public class ShopTests : Play
     {
         Shop(diamonds: 10);
         Tap("MaintenanceButton");
+        Tap("Item_SolNo8");
         Tap("Item_OyleWell");
+        Assert.Equal("INCREASES MAX ZOOM", Text("itemDescriptionTxt"));
         Assert.Equal("OyleWell", Text("currentMaintenanceItemNameTxt"));
         Assert.Equal("Valid for 4 shots.", Text("currentItemValidityTxt"));
         Assert.Equal("50%", Text("stat1IncreamentTxt"));
@@ -142,11 +144,16 @@ public class ShopTests : Play
     {
         Shop(gold: 1000);
         Tap("SkinsButton");
+        Assert.False(Shown("BuySkinButton"));
         Tap("Skin1Button");
         Skins_Manager sm = Find<Skins_Manager>();
         Assert.Equal("Desert", sm.allSkins[0].rifleMaterial.mainTexture.name);
         Tap("BuySkinButton");
         Assert.Equal(500, Player_Wallet._instance.gold);
+        Tap("Skin0Button");
+        Tap("Skin1Button");
+        Assert.False(Shown("BuySkinButton"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Last_Skin_0"));
         Tap("EquipSkinButton");
         Tap("ShopBackButton");
         Tap("SkinsButton");

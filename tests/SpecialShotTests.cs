@@ -108,6 +108,19 @@ public class SpecialShotTests : Play
     }
 
     [Fact]
+    public void A_sucked_enemy_with_no_cover_is_pulled_in_and_dies()
+    {
+        Mission();
+        Tap("SuckButton");
+        ScopeIn();
+        AimAt("Enemy_1");
+        Fire();
+        host.Wait(18);
+        Assert.True(Host.Find("Enemy_2").GetComponent<Enemy_AI>().isDead);
+        Assert.True(Shown("MissionCompleteScreen"));
+    }
+
+    [Fact]
     public void A_decoy_mine_draws_enemies_and_a_high_velocity_shot_lands_at_once()
     {
         Mission();
@@ -170,8 +183,9 @@ public class SpecialShotTests : Play
         Assert.Equal(11, PlayerPrefs.GetInt("PP_AG_BuffUp"));
         Assert.Equal("1", Text("ActiveBoostShots"));
         if (!Find<Player_Scoping>().scoping) ScopeIn();
-        AimAt("Wall");
+        AimAt("Enemy_1", "spine");
         Fire();
+        Assert.True(Dead("Enemy_1"));
         Assert.Equal(0, PlayerPrefs.GetInt("PP_AG_BuffUp"));
         Assert.Equal(40, gun.gunStats.damage);
         Assert.False(Shown("ActiveBoostUI"));

@@ -174,7 +174,7 @@ namespace Gun_Selection
             }
             if (i == 1)
             {
-                if (isFirstSkinUnlocked)
+                if (selectedRifle.theSkins[1].isSkinUnlocked)
                 {
                     buyBTN.SetActive(false);
                     selectedRifle.lastSkin = 1;
@@ -187,7 +187,7 @@ namespace Gun_Selection
             }
             else if (i == 2)
             {
-                if (isSecondSkinUnlocked)
+                if (selectedRifle.theSkins[2].isSkinUnlocked)
                 {
                     buyBTN.SetActive(false);
                     selectedRifle.lastSkin = 2;
