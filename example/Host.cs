@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The engine host's part: registers the scenes, loads scene 0 and runs frames, and turns typed
-/// commands into input: tap NAME, drag NAME DX DY, key KEY, wait SECONDS, show, quit.
+/// commands into input: tap NAME, drag NAME DX DY, key KEY, tilt X Y, wait SECONDS, show, quit.
 /// </summary>
 public class Host
 {
@@ -164,7 +164,7 @@ public class Host
     /// <summary>Reads commands until quit or the end of the input.</summary>
     public void Run(TextReader input)
     {
-        output.WriteLine("Scene " + SceneManager.GetActiveScene().name + ". Commands: tap NAME, drag NAME DX DY, key KEY, wait SECONDS, show, quit");
+        output.WriteLine("Scene " + SceneManager.GetActiveScene().name + ". Commands: tap NAME, drag NAME DX DY, key KEY, tilt X Y, wait SECONDS, show, quit");
         string line;
         while ((line = input.ReadLine()) != null)
         {
@@ -178,11 +178,12 @@ public class Host
                 case "tap" when w.Length == 2: ok = Tap(w[1]); break;
                 case "drag" when w.Length == 4: ok = Drag(w[1], Num(w[2]), Num(w[3])); break;
                 case "key" when w.Length == 2 && Enum.TryParse(w[1], true, out KeyCode k): Key(k); break;
+                case "tilt" when w.Length == 3: Input.acceleration = new Vector3(Num(w[1]), Num(w[2]), 0); Step(); break;
                 case "wait" when w.Length == 2: Wait(Num(w[1])); break;
                 case "show":
                     foreach (var kv in Screen().OrderBy(kv => kv.Key)) output.WriteLine("  " + kv.Key + ": " + kv.Value);
                     continue;
-                default: output.WriteLine("? tap NAME | drag NAME DX DY | key KEY | wait SECONDS | show | quit"); continue;
+                default: output.WriteLine("? tap NAME | drag NAME DX DY | key KEY | tilt X Y | wait SECONDS | show | quit"); continue;
             }
             if (!ok) output.WriteLine("no active object named " + w[1]);
             if (SceneManager.GetActiveScene().name != scene) output.WriteLine("Scene " + SceneManager.GetActiveScene().name);

@@ -326,8 +326,9 @@ public static partial class Scenes
         Enemy_AI ai = AsBuilt(root.AddComponent<Enemy_AI>());
         Enemy_Script es = AsBuilt(root.AddComponent<Enemy_Script>());
         ai.thePUI = pui;
-        ai.enemyMood = Enemy_AI.mood.Idle;
-        ai.idleBehaviour = Enemy_AI.behaviours.stand;
+        Set_My_Mood presets = AsBuilt(root.AddComponent<Set_My_Mood>());
+        presets.theEAI = ai;
+        presets.Idle_Stand();
         ai.inZombieMode = tag == "Zombie";
         ai.idleWaitTime = 3;
         ai.walkSpeed = 2;
@@ -354,7 +355,6 @@ public static partial class Scenes
         looks.theSMR = es.theSMR;
         looks.hairStyles = new[] { Obj("Hair1", model.transform), Obj("Hair2", model.transform) };
         looks.allClothSkins = new[] { new Material { name = "Cloth1" }, new Material { name = "Cloth2" }, new Material { name = "Cloth3" } };
-        AsBuilt(root.AddComponent<Set_My_Mood>()).theEAI = ai;
         if (name == "Enemy_1")
         {
             LookAt marker = AsBuilt(Make<LookAt>("Marker", root.transform));

@@ -12,12 +12,12 @@ public static partial class Scenes
             case 5:
                 // Idle and patrol: a walker whose path ends in an escape, and a caller.
                 Enemy_AI walker = Npc(level, "Walker", "Enemy", new Vector3(-12, 0, 30), pui);
-                walker.idleBehaviour = Enemy_AI.behaviours.walk;
                 walker.idleWalkPoints = new[] { Point(level, "WalkPoint1", new Vector3(-12, 0, 34)), Point(level, "WalkPoint2", new Vector3(-12, 0, 38)) };
+                walker.GetComponent<Set_My_Mood>().Idle_Walk();
                 walker.minIdleWaitTime = walker.maxIdleWaitTime = 1;
                 walker.cyclicPath = false;
                 walker.gameOverOnPathEnd = true;
-                Npc(level, "Caller", "Enemy", new Vector3(14, 0, 35), pui).customIdleState = 3;
+                Npc(level, "Caller", "Enemy", new Vector3(14, 0, 35), pui).GetComponent<Set_My_Mood>().Idle_Call();
                 break;
             case 6:
                 // Alert and cover: the level's enemies run for the free hiding spots.
@@ -44,10 +44,9 @@ public static partial class Scenes
             case 9:
                 // A captor who shoots his hostage when his time is up.
                 Enemy_AI hostage = Npc(level, "Hostage", "Civilian", new Vector3(-9, 0, 42), pui);
-                hostage.customIdleState = 5;
-                hostage.hostageType = "Standing";
+                hostage.GetComponent<Set_My_Mood>().HostageStand();
                 Enemy_AI captor = Npc(level, "Captor", "Enemy", new Vector3(-6, 0, 40), pui);
-                captor.customIdleState = 6;
+                captor.GetComponent<Set_My_Mood>().Captor();
                 captor.hostage = hostage;
                 captor.hostageKillTime = 6;
                 break;

@@ -37,8 +37,8 @@ public static partial class Scenes
         Startup_Effect fly = Obj("Flythrough").AddComponent<Startup_Effect>();
         fly.theCamera = cam.transform;
         fly.lerpPoints = new[] { Obj("FlyPoint1", fly.transform).transform, Obj("FlyPoint2", fly.transform).transform };
-        fly.lerpPoints[0].position = new Vector3(0, 2, 5);
-        fly.lerpPoints[1].position = new Vector3(5, 2, 5);
+        fly.lerpPoints[0].position = new Vector3(-15, 2, 5);
+        fly.lerpPoints[1].position = new Vector3(15, 2, 5);
         fly.BlackMask = Make<Image>("BlackMask", ui);
         fly.BlackMask.gameObject.AddComponent<Animator>();
         fly.bulletObj = Obj("ShowBullet", fly.transform);

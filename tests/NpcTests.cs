@@ -6,15 +6,13 @@ public class NpcTests : Play
 {
     static Enemy_AI Ai(string name) => Host.Find(name).GetComponent<Enemy_AI>();
     static string State(string name) => Ai(name).enemyAnime.GetCurrentAnimatorStateInfo(0).IsName("Begin_State") ? "Begin_State"
-        : Ai(name).enemyAnime.GetCurrentAnimatorStateInfo(0).IsName("Idle_Blend_Tree") ? "Idle_Blend_Tree"
-        : Ai(name).enemyAnime.GetCurrentAnimatorStateInfo(0).IsName("Idle_Call") ? "Idle_Call" : "other";
+        : Ai(name).enemyAnime.GetCurrentAnimatorStateInfo(0).IsName("Idle_Blend_Tree") ? "Idle_Blend_Tree" : "other";
 
     [Fact]
-    public void People_idle_walk_their_path_take_calls_and_escape_at_its_end()
+    public void People_idle_walk_their_path_and_escape_at_its_end()
     {
         FromMenu(5);
         Vector3 start = Host.Find("Walker").transform.position;
-        Assert.Equal("Idle_Call", State("Caller"));
         bool idled = false;
         for (int i = 0; i < 20 && !idled; i++) { host.Wait(0.25f); idled = State("Enemy_1") == "Idle_Blend_Tree"; }
         Assert.True(idled);

@@ -44,8 +44,7 @@ public class PresentationTests : Play
     {
         Start();
         Transform background = Host.Find("MenuBackground").transform;
-        Input.acceleration = new Vector3(0.1f, -0.1f, 0);
-        host.Wait(1);
+        host.Run(new System.IO.StringReader("tilt 0.1 -0.1\nwait 1"));
         Assert.Equal(30, background.localPosition.x, 0);
         Assert.Equal(-30, background.localPosition.y, 0);
     }
@@ -84,13 +83,11 @@ public class PresentationTests : Play
     [Fact]
     public void People_get_random_looks_presets_and_fall_as_ragdolls()
     {
-        Mission();
+        FromMenu(5);
         NPC_Skin_Randomizer looks = Host.Find("Enemy_2").GetComponent<NPC_Skin_Randomizer>();
         Assert.Equal(1, looks.hairStyles.Count(h => h.activeSelf));
         Assert.Contains(looks.theSMR.material, looks.allClothSkins);
-        Host.Find("Enemy_2").GetComponent<Set_My_Mood>().Idle_Call();
-        host.Wait(3);
-        Assert.True(Host.Find("Enemy_2").GetComponent<Enemy_AI>().enemyAnime.GetCurrentAnimatorStateInfo(0).IsName("Idle_Call"));
+        Assert.True(Host.Find("Caller").GetComponent<Enemy_AI>().enemyAnime.GetCurrentAnimatorStateInfo(0).IsName("Idle_Call"));
         Shoot("Enemy_1");
         Ragdoll_Script ragdoll = Host.Find("Enemy_1").GetComponentInChildren<Ragdoll_Script>();
         Assert.True(ragdoll.ragdollEnabled);
@@ -99,15 +96,21 @@ public class PresentationTests : Play
     }
 
     [Fact]
-    public void The_armory_flies_through_its_points()
+    public void The_armory_flies_through_its_points_with_the_mask_off_between_them()
     {
         Start("Gun_Showcase");
         Transform cam = GameObject.Find("Main Camera").transform;
-        host.Wait(1.2f);
-        Assert.True(Vector3.Distance(cam.position, new Vector3(0, 2, 5)) < 0.2f);
-        bool second = false;
-        for (int i = 0; i < 20 && !second; i++) { host.Wait(0.2f); second = Vector3.Distance(cam.position, new Vector3(5, 2, 5)) < 0.2f; }
-        Assert.True(second);
+        Startup_Effect fly = Find<Startup_Effect>();
+        Animator mask = fly.BlackMask.GetComponent<Animator>();
+        host.Wait(2);
+        Assert.True(Vector3.Distance(cam.position, fly.lerpPoints[0].position) < 0.2f);
+        Assert.True(mask.GetCurrentAnimatorStateInfo(0).IsName("Black_Mask_Apply"));
+        host.Wait(2.7f);
+        Assert.True(mask.GetCurrentAnimatorStateInfo(0).IsName("Black_Mask_Remove"));
+        Assert.True(Vector3.Distance(cam.position, fly.lerpPoints[1].position) > 1);
+        host.Wait(1.6f);
+        Assert.True(Vector3.Distance(cam.position, fly.lerpPoints[1].position) < 0.2f);
+        Assert.True(mask.GetCurrentAnimatorStateInfo(0).IsName("Black_Mask_Apply"));
     }
 
     [Fact]
