@@ -42,7 +42,7 @@ public static partial class Scenes
         lm.fillImage.fillAmount = 0;
         Obj("Ads").AddComponent<Unity_Ads_Manager>();
         Time_Based_Filling_Manager energy = Obj("Energy_Filling").AddComponent<Time_Based_Filling_Manager>();
-        energy.energyFillingTimeSeconds = 300;
+        energy.energyFillingTimeSeconds = 270;
 
         // The hub.
         GameObject hub = Obj("MainMenuUI", canvas);

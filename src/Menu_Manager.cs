@@ -64,10 +64,6 @@ public class Menu_Manager : MonoBehaviour {
             theMSM.theDM.GiveDialogue(Dialogue_Manager.tutorialDialogueTypes.firstGunPurhase);
         }
         Info_Prompter ip = Info_Prompter.Instance;
-        if (ip == null)
-        {
-            return;
-        }
         if (ip.goToMissionScreenDirectly)
         {
             ShowMissionsScreen();
@@ -207,11 +203,8 @@ public class Menu_Manager : MonoBehaviour {
     public void LevelUpUI(int level)
     {
         levelUpLevelText.text = level.ToString();
-        if (thePLM != null)
-        {
-            thePLM.FindCurrentRank();
-            levelUpRankText.text = thePLM.currentRank;
-        }
+        thePLM.FindCurrentRank();
+        levelUpRankText.text = thePLM.currentRank;
     }
 
     /// <summary>

@@ -2,12 +2,10 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Plays the reload on the player and keeps the zoom slider locked until it is over: the reload
-/// animation, then the extra wait that the gun's reload time asks for.
+/// Keeps the zoom slider locked while the player reloads: for the reload animation, then the extra
+/// wait that the gun's reload time asks for.
 /// </summary>
 public class Reloading_Script : MonoBehaviour {
-    public Animator reloadAnimator;
-    public AudioSource reloadSound;
     public float reloadAnimationDuration = 4f;
 
     public bool readyForSlider = true;
@@ -26,14 +24,6 @@ public class Reloading_Script : MonoBehaviour {
     public void Reload()
     {
         readyForSlider = false;
-        if (reloadAnimator != null)
-        {
-            reloadAnimator.Play("Reload");
-        }
-        if (reloadSound != null)
-        {
-            reloadSound.Play();
-        }
         StopAllCoroutines();
         StartCoroutine(FinishReload(Mathf.Max(0f, reloadAnimationDuration + reloadWaitTime)));
     }

@@ -47,29 +47,28 @@ public class EconomyTests : Play
         PlayerPrefs.SetInt("Player_Energy", 5);
         EnergyStartedAgo(10);
         Menu();
-        Find<Time_Based_Filling_Manager>().energyFillingTimeSeconds = 90;
-        host.Step();
-        Assert.StartsWith("01m : ", Text("EnergyTimerText"));
+        Assert.StartsWith("04m : ", Text("EnergyTimerText"));
         Assert.Equal("05/10", Text("EnergyText"));
     }
 
     [Fact]
     public void A_finished_ad_pays_and_an_ad_that_is_not_ready_pays_nothing()
     {
-        PlayerPrefs.SetInt("Player_Energy", 9);
+        PlayerPrefs.SetInt("Player_Energy", 0);
         EnergyStartedAgo(0);
+        TutorialDone();
         Menu();
         Tap("AdGoldButton");
         Assert.Equal(100, Player_Wallet._instance.gold);
-        Find<Menu_Manager>().energyScreenUI.SetActive(true);
-        Tap("AdEnergyButton");
-        Tap("AdEnergyButton");
-        Assert.Equal(10, PlayerPrefs.GetInt("Player_Energy"));
-
         Advertisement.notReady.Add("rewardedVideo");
         try { Tap("AdGoldButton"); }
         finally { Advertisement.notReady.Clear(); }
         Assert.Equal(100, Player_Wallet._instance.gold);
+
+        Tap("PlayButton");
+        Tap("StartButton");
+        Tap("AdEnergyButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("Player_Energy"));
     }
 
     [Fact]
@@ -137,7 +136,7 @@ public class EconomyTests : Play
     {
         PlayerPrefs.SetInt("Player_Exp", 320);
         PlayerPrefs.SetInt("Player_Energy", 9);
-        EnergyStartedAgo(299);
+        EnergyStartedAgo(269);
         Menu();
         Tap("CollectButton");
         host.Wait(2);

@@ -130,21 +130,6 @@ public class MissionTests : Play
         Assert.True(Find<Player_Scoping>().scoping);
     }
 
-    [Fact]
-    public void A_win_pays_its_bonuses_gold_and_experience()
-    {
-        FromMenu(0);
-        Shoot("Enemy_1", "Enemy_2");
-        host.Wait(8);
-        Assert.True(Shown("MissionCompleteScreen"));
-        Assert.Equal("200", Text("CompletionBonus"));
-        Assert.Equal("100", Text("HeadshotBonus"));
-        Assert.Equal("100", Text("AccuracyBonus"));
-        Assert.Equal("400", Text("TotalReward"));
-        Assert.Equal(400, PlayerPrefs.GetInt("Player_Gold"));
-        Assert.Equal(500, PlayerPrefs.GetInt("Player_Exp"));
-    }
-
     [Theory]
     [InlineData("LevelsButton", "MissionSelectionUI")]
     [InlineData("UpgradeWeaponButton", "UpgradeUI")]

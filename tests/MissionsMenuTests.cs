@@ -210,6 +210,7 @@ public class MissionsMenuTests : Play
         Assert.True(Shown("MissionSelectionUI"));
         Restart();
         Start();
+        Assert.Equal(500, Player_Wallet._instance.gold);
         Assert.Equal(Tutorial_Manager.tutorialProgress.primaryIntroduction, Find<Tutorial_Manager>().currentTutorialProgress);
         Assert.False(Shown("DialogueUI"));
     }

@@ -175,7 +175,7 @@ public class NpcTests : Play
     }
 
     [Fact]
-    public void A_decoy_draws_an_enemy_to_it_and_civilians_run_from_a_shot()
+    public void A_decoy_mine_draws_an_enemy_to_it_and_blows_and_civilians_run_from_a_shot()
     {
         Mission();
         Vector3 civilian = Host.Find("Civilian").transform.position;
@@ -193,6 +193,8 @@ public class NpcTests : Play
         Assert.True(Vector3.Distance(Host.Find("Enemy_1").transform.position, decoy.position) < 1.5f);
         Assert.Equal(Enemy_AI.mood.running, Ai("Civilian").enemyMood);
         Assert.True(Vector3.Distance(Host.Find("Civilian").transform.position, civilian) > 2);
+        host.Wait(6);
+        Assert.True(Ai("Enemy_1").isDead);
     }
 
     [Fact]

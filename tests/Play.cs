@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Xunit;
 
 /// <summary>The program started by a test, played through the host's input as a player would.</summary>
 public abstract class Play : Fresh
@@ -33,7 +34,9 @@ public abstract class Play : Fresh
         if (Shown("CloseDailyButton")) Tap("CloseDailyButton");
         Tap("PlayButton");
         Tap("StartButton");
-        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
+        // The starting gun meets the first secondary mission only; the others ask for an upgrade.
+        Assert.Equal(mission > 0 || tab > 0, Shown("StartAnywayButton"));
+        if (mission > 0 || tab > 0) Tap("StartAnywayButton");
         host.Wait(1);
         PlayerPrefs.SetInt("Player_Energy", energy);
         Tap("StartMissionButton");

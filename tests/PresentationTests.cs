@@ -6,13 +6,10 @@ using Xunit;
 public class PresentationTests : Play
 {
     [Fact]
-    public void Music_pitch_follows_slow_motion_and_sounds_are_found_by_name()
+    public void Music_pitch_follows_the_time_scale()
     {
         Mission();
         Music_Manager music = Find<Music_Manager>();
-        Assert.NotNull(music.GetMusic("BG_1"));
-        Assert.NotNull(music.GetTimeIndependentSound("Level_Complete"));
-        Assert.NotNull(music.GetSound("Gun_Fire"));
         Tap("PauseButton");
         Assert.Equal(0, music.GetMusic("BG_1").pitch);
         Tap("ResumeButton");

@@ -86,7 +86,7 @@ public class ShopTests : Play
     [Fact]
     public void An_upgrade_takes_the_price_shown_and_raises_the_part_up_to_level_three()
     {
-        Shop(gold: 1000);
+        Shop(gold: 1000, diamonds: 5);
         Tap("UpgradeButton");
         Tap("gripUGBTN");
         Assert.Equal("100", Text("UpgradePriceText"));
@@ -96,9 +96,11 @@ public class ShopTests : Play
         Assert.Equal("45%", Text("stabilityText"));
         Assert.Equal(20, PlayerPrefs.GetInt("Player_Exp"));
 
-        PlayerPrefs.SetInt("G0_Grip", 3);
-        Find<Gun_Change>().currentGunUpgrades.CalculateCurrentData();
-        host.Step();
+        Tap("UpgradeBuyButton");
+        Tap("UpgradeBuyButton");
+        Assert.Equal(700, Player_Wallet._instance.gold);
+        Assert.Equal(0, Player_Wallet._instance.diamonds);
+        Assert.Equal(3, PlayerPrefs.GetInt("G0_Grip"));
         Assert.True(Shown("MaxedOutButton"));
         Assert.False(Shown("UpgradeBuyButton"));
     }

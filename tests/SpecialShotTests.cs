@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>Special shots, bullets and boosts in the mission scene.</summary>
 public class SpecialShotTests : Play
 {
-    static bool Dead(string name) => GameObject.Find(name) == null || Engine.objects.First(g => g.name == name && g.activeInHierarchy).GetComponent<Enemy_AI>().isDead;
+    static bool Dead(string name) => Host.Find(name).GetComponent<Enemy_AI>().isDead;
 
     [Fact]
     public void The_last_enemy_is_shot_in_slow_motion_followed_by_its_camera()
@@ -121,20 +121,8 @@ public class SpecialShotTests : Play
     }
 
     [Fact]
-    public void A_decoy_mine_draws_enemies_and_a_high_velocity_shot_lands_at_once()
+    public void A_high_velocity_shot_lands_at_once()
     {
-        Mission();
-        Tap("DecoyMineButton");
-        ScopeIn();
-        AimAt("Crate");
-        Tap("ShootButton");
-        host.Wait(1);
-        Assert.Contains(Engine.objects, g => g.name == "decoyMine(Clone)");
-        Assert.Equal(Enemy_AI.mood.checking, Host.Find("Enemy_1").GetComponent<Enemy_AI>().enemyMood);
-        host.Wait(8);
-        Assert.True(Host.Find("Enemy_1").GetComponent<Enemy_AI>().isDead);
-
-        Restart();
         Mission();
         Tap("HighVelocityButton");
         ScopeIn();

@@ -49,7 +49,7 @@ public class StartTests : Play
         Tap("PlayButton");
         Assert.Equal("Harbour Deal", Text("MissionTitleText"));
         Tap("StartButton");
-        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
+        Assert.False(Shown("UpgradeRequiredUI"));
         host.Wait(1);
 
         Assert.Equal(Scenes.Mission, Scene);
@@ -68,7 +68,7 @@ public class StartTests : Play
         Tap("CloseDailyButton");
         Tap("PlayButton");
         Tap("StartButton");
-        if (Shown("StartAnywayButton")) Tap("StartAnywayButton");
+        Assert.False(Shown("UpgradeRequiredUI"));
         host.Wait(1);
 
         Assert.Equal("Main_Menu", Scene);
@@ -96,8 +96,11 @@ public class StartTests : Play
         host.Wait(12);
 
         Assert.True(Shown("MissionCompleteScreen"));
-        Assert.Equal(PlayerPrefs.GetInt("Player_Gold").ToString(), Text("TotalReward"));
-        Assert.True(PlayerPrefs.GetInt("Player_Gold") > 0);
+        Assert.Equal("200", Text("CompletionBonus"));
+        Assert.Equal("100", Text("HeadshotBonus"));
+        Assert.Equal("100", Text("AccuracyBonus"));
+        Assert.Equal("400", Text("TotalReward"));
+        Assert.Equal(400, PlayerPrefs.GetInt("Player_Gold"));
         Assert.Equal(500, PlayerPrefs.GetInt("Player_Exp"));
         Tap("NextButton");
         host.Wait(2);

@@ -16,10 +16,6 @@ namespace Gun_Selection
 
         public void ShakeCamera(float duration)
         {
-            if (camTransform == null)
-            {
-                camTransform = transform;
-            }
             // A shake during a shake only lengthens it, so the rest position is kept.
             if (!shaking)
             {

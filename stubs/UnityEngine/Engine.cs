@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop: the host calls Engine.Step once a frame. It runs
 // the lifecycle messages, fixed steps and physics, coroutines and Invokes, pending destroys and
-// scene loads in the engine's order; Time, Debug, PlayerPrefs, Application, Screen and
-// QualitySettings hold what the game's scripts read and write.
+// scene loads in the engine's order; Time, Debug, PlayerPrefs, Screen and QualitySettings hold
+// what the game's scripts read and write.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static bool loading;
         static float fixedAccumulator;
 
-        internal class Invocation { public MonoBehaviour owner; public string method; public float due, repeat; }
+        internal class Invocation { public MonoBehaviour owner; public string method; public float due; }
 
         /// <summary>Clears every object and all timing, as a new start of the program: what a
         /// script still holds of the old run reads as destroyed.</summary>
@@ -297,9 +297,8 @@ namespace UnityEngine
         // ---- coroutines and Invoke ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, routine = routine, method = routine?.GetType().Name };
+            var c = new Coroutine { owner = owner, routine = routine };
             if (routine == null) { c.done = true; return c; }
-            if (c.method != null && c.method.StartsWith("<")) c.method = c.method.Substring(1, c.method.IndexOf('>') - 1);
             coroutines.Add(c);
             Advance(c);
             return c;
@@ -334,7 +333,7 @@ namespace UnityEngine
             foreach (Invocation i in invokes.OrderBy(i => i.due).ToArray())
             {
                 if (i.due > Time.time || !invokes.Contains(i)) continue;
-                if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!i.owner.destroyed) i.owner.Call(i.method);
             }
         }
@@ -347,12 +346,9 @@ namespace UnityEngine
         /// <summary>The fixed step while FixedUpdate runs, as in the engine.</summary>
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : m_DeltaTime; } private set { m_DeltaTime = value; } }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime;
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
@@ -364,7 +360,7 @@ namespace UnityEngine
             unscaledTime += step;
             time += deltaTime;
         }
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
     }
 
     public static class Debug
@@ -372,14 +368,11 @@ namespace UnityEngine
         /// <summary>Where log lines go; the host may silence them.</summary>
         public static Action<string> logger = s => Console.Error.WriteLine(s);
         public static void Log(object message) => logger?.Invoke(message?.ToString());
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
         /// <summary>Exceptions that scripts threw, logged and passed over as the engine does.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
         public static void LogException(Exception e) { exceptions.Add(e); Log(e.ToString()); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
     }
 
     /// <summary>Kept in a file between runs: the path comes from the UNITY_PLAYERPREFS setting
@@ -412,14 +405,9 @@ namespace UnityEngine
 
         static void Set(string key, object v) { Values[key] = v; dirty = true; }
         public static void SetInt(string key, int v) => Set(key, v);
-        public static void SetFloat(string key, float v) => Set(key, v);
         public static void SetString(string key, string v) => Set(key, v);
         public static int GetInt(string key, int d = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : d;
-        public static float GetFloat(string key, float d = 0) => Values.TryGetValue(key, out object v) && v is float f ? f : d;
         public static string GetString(string key, string d = "") => Values.TryGetValue(key, out object v) && v is string s ? s : d;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); dirty = true; }
-        public static void DeleteAll() { Values.Clear(); dirty = true; }
         public static void Save() { dirty = true; Flush(); }
 
         internal static void Flush()
@@ -429,19 +417,6 @@ namespace UnityEngine
             File.WriteAllLines(path, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"
                 + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
         }
-    }
-
-    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer, LinuxPlayer }
-
-    public static class Application
-    {
-        public static int targetFrameRate = -1;
-        public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
-        public static bool quitRequested;
-        public static void Quit() { quitRequested = true; }
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public static class Screen
@@ -454,9 +429,6 @@ namespace UnityEngine
     {
         public static int vSyncCount;
         public static int antiAliasing;
-        public static int currentLevel;
-        public static void SetQualityLevel(int level, bool applyExpensiveChanges = true) { currentLevel = level; }
-        public static int GetQualityLevel() => currentLevel;
     }
 
     public static class RenderSettings

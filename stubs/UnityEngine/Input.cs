@@ -20,19 +20,17 @@ namespace UnityEngine
     public static class Input
     {
         /// <summary>Set by the host for the coming frame.</summary>
-        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
         public static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         public static Vector3 mousePosition;
         public static Vector3 acceleration;
         public static Touch[] touches = new Touch[0];
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        public static bool multiTouchEnabled = true;
 
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int i) => touches[i];
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
         public static bool GetKey(KeyCode k) => keysHeld.Contains(k) || keysDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k);
         public static bool GetMouseButton(int b) => mouseHeld[b];
         public static bool GetMouseButtonDown(int b) => mouseDown[b];
         public static bool GetMouseButtonUp(int b) => mouseUp[b];
@@ -46,12 +44,11 @@ namespace UnityEngine
             return 0;
         }
         static float Pressed(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1 : 0;
-        public static float GetAxisRaw(string name) => GetAxis(name);
 
         /// <summary>Called by the host after a frame: one-frame presses end.</summary>
         public static void EndFrame()
         {
-            keysDown.Clear(); keysUp.Clear();
+            keysDown.Clear();
             Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
         }
         internal static void Clear()
@@ -68,10 +65,7 @@ namespace UnityEngine.SceneManagement
     {
         public string name;
         public int buildIndex;
-        public bool IsValid() => name != null;
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
@@ -82,9 +76,7 @@ namespace UnityEngine.SceneManagement
         static AsyncOperation asyncOp;
         static int asyncIndex;
 
-        public static int sceneCountInBuildSettings => scenes.Count;
         public static Scene GetActiveScene() => active;
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         static int IndexOf(string name)
         {
@@ -106,7 +98,7 @@ namespace UnityEngine.SceneManagement
             return asyncOp;
         }
 
-        internal static void Reset() { pending = null; asyncOp = null; active = default(Scene); sceneLoaded = null; }
+        internal static void Reset() { pending = null; asyncOp = null; active = default(Scene); }
 
         internal static void LoadPending()
         {
@@ -129,11 +121,9 @@ namespace UnityEngine.SceneManagement
                 if (go.transform.parent == null && !go.keptOnLoad) Engine.DestroyNow(go);
             Engine.pendingDestroys.RemoveAll(d => d.obj.destroyed);
             active = new Scene { name = scenes[index].name, buildIndex = index };
-            Time.levelLoadTime = Time.time;
             Engine.loading = true;
             try { scenes[index].build(); }
             finally { Engine.AwakenAll(); }
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
     }
 }

@@ -8,16 +8,13 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Collider collider;
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public struct Bounds
@@ -28,15 +25,11 @@ namespace UnityEngine
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
         public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 
     public class Collision
     {
         public Collider collider;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public abstract class Collider : Component
@@ -78,7 +71,7 @@ namespace UnityEngine
             Vector3 p = transform.TransformPoint(o + d * t);
             float dist = Vector3.Distance(ray.origin, p);
             if (dist > maxDistance) return false;
-            hit = new RaycastHit { point = p, distance = dist, collider = this, normal = -ray.direction };
+            hit = new RaycastHit { point = p, distance = dist, collider = this };
             return true;
         }
 
@@ -172,18 +165,15 @@ namespace UnityEngine
         public Vector3 velocity, angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1, drag, angularDrag = 0.05f;
+        public float mass = 1, drag;
         public bool detectCollisions = true, freezeRotation;
-        public RigidbodyConstraints constraints;
         Vector3 force;
         internal readonly HashSet<Collider> touching = new HashSet<Collider>();
         internal Vector3 lastPosition;
         internal bool placed;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion q) { transform.rotation = q; }
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -192,12 +182,11 @@ namespace UnityEngine
             else if (mode == ForceMode.Impulse) velocity += f / mass;
             else velocity += f;
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += t / mass; }
 
         internal void Integrate(float dt)
         {
-            if (isKinematic || constraints == RigidbodyConstraints.FreezeAll) { force = Vector3.zero; return; }
+            if (isKinematic) { force = Vector3.zero; return; }
             if (useGravity) velocity += Physics.gravity * dt;
             velocity += force * dt;
             velocity *= Math.Max(0, 1 - drag * dt);
@@ -210,7 +199,6 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
 
         static IEnumerable<Collider> Colliders() => Engine.objects.Where(g => g.activeInHierarchy)
             .SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
@@ -222,8 +210,6 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out RaycastHit h, maxDistance)) hits.Add(h);
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -233,8 +219,6 @@ namespace UnityEngine
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
             => Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask);
 
         /// <summary>One fixed step: bodies move, and each collider of a moved body that comes to
         /// overlap another, or passed through it, sends OnTriggerEnter or OnCollisionEnter to both;
