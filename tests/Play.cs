@@ -35,8 +35,9 @@ public abstract class Play : Fresh
         Tap("PlayButton");
         Tap("StartButton");
         // The starting gun meets the first secondary mission only; the others ask for an upgrade.
-        Assert.Equal(mission > 0 || tab > 0, Shown("StartAnywayButton"));
-        if (mission > 0 || tab > 0) Tap("StartAnywayButton");
+        bool upgrade = mission > 0 || tab > 0;
+        Assert.Equal(upgrade, Shown("StartAnywayButton"));
+        if (upgrade) Tap("StartAnywayButton");
         host.Wait(1);
         PlayerPrefs.SetInt("Player_Energy", energy);
         Tap("StartMissionButton");
