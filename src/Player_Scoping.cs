@@ -274,6 +274,7 @@ public class Player_Scoping : MonoBehaviour
             hits = Physics.RaycastAll(ray, 500f, shootDetectionLayer);
             if (hits.Length > 0)
             {
+                doubleShot = false;
                 int enemy = 0;
                 int objectCount = 0;
                 int enemFirstLastNum = 0;

@@ -43,6 +43,22 @@ public class SpecialShotTests : Play
     }
 
     [Fact]
+    public void After_the_crosshair_passes_over_two_in_line_a_shot_at_the_ground_misses_and_the_next_is_taken()
+    {
+        FromMenu(3);
+        ScopeIn();
+        AimAt("Enemy_1", null);
+        Assert.True(Find<Player_Scoping>().doubleShot);
+        host.Drag("MovePad", 20, -15);
+        host.Wait(0.5f);
+        Fire();
+        Assert.False(Find<Player_Fire>().takingShot);
+        Assert.False(Dead("Enemy_1") || Dead("Enemy_2"));
+        Shoot("Enemy_3");
+        Assert.True(Dead("Enemy_3"));
+    }
+
+    [Fact]
     public void Drones_are_shot_down_the_last_in_slow_motion()
     {
         FromMenu(4);
