@@ -58,15 +58,15 @@ public class Host
     {
         GameObject go = Find(name);
         if (go == null) return false;
-        var e = new PointerEventData { position = Centre(go), pressPosition = Centre(go), pointerPress = go };
+        var e = new PointerEventData { position = Centre(go) };
         Input.mousePosition = e.position;
         Input.mouseDown[0] = Input.mouseHeld[0] = true;
-        Input.touches = new[] { new Touch { fingerId = 0, position = e.position, phase = TouchPhase.Began, tapCount = 1 } };
+        Input.touches = new[] { new Touch { fingerId = 0, position = e.position, phase = TouchPhase.Began } };
         Send<IPointerDownHandler>(go, h => h.OnPointerDown(e));
         Step();
         Input.mouseHeld[0] = false;
         Input.mouseUp[0] = true;
-        Input.touches = new[] { new Touch { fingerId = 0, position = e.position, phase = TouchPhase.Ended, tapCount = 1 } };
+        Input.touches = new[] { new Touch { fingerId = 0, position = e.position, phase = TouchPhase.Ended } };
         Send<IPointerUpHandler>(go, h => h.OnPointerUp(e));
         Send<IPointerClickHandler>(go, h => h.OnPointerClick(e));
         Step();
@@ -92,7 +92,7 @@ public class Host
         pressed = Find(name);
         if (pressed == null) return false;
         Vector2 start = Centre(pressed);
-        pointer = new PointerEventData { position = start, pressPosition = start, pointerPress = pressed, pointerDrag = pressed };
+        pointer = new PointerEventData { position = start };
         Input.mousePosition = start;
         Input.mouseDown[0] = Input.mouseHeld[0] = true;
         Input.touches = new[] { new Touch { fingerId = 0, position = start, phase = TouchPhase.Began } };
@@ -106,9 +106,10 @@ public class Host
     public void Move(float dx, float dy)
     {
         Vector2 step = new Vector2(dx, dy);
-        pointer.position += step; pointer.delta = step; pointer.dragging = true;
+        pointer.position += step;
+        pointer.delta = step;
         Input.mousePosition = pointer.position;
-        Input.touches = new[] { new Touch { fingerId = 0, position = pointer.position, deltaPosition = step, phase = TouchPhase.Moved } };
+        Input.touches = new[] { new Touch { fingerId = 0, position = pointer.position, phase = TouchPhase.Moved } };
         Send<IDragHandler>(pressed, h => h.OnDrag(pointer));
         Step();
     }
@@ -116,7 +117,7 @@ public class Host
     /// <summary>The pressed touch lifts, and a frame runs.</summary>
     public void Release()
     {
-        pointer.delta = Vector2.zero; pointer.dragging = false;
+        pointer.delta = Vector2.zero;
         Input.mouseHeld[0] = false;
         Input.mouseUp[0] = true;
         Input.touches = new[] { new Touch { fingerId = 0, position = pointer.position, phase = TouchPhase.Ended } };

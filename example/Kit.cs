@@ -72,7 +72,7 @@ public static class Kit
 
     static void Fill(Component c, Dictionary<Type, List<Component>> byType)
     {
-        for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+        for (Type t = c.GetType(); t.Assembly == game; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (!(f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) || f.IsInitOnly || runTime.Contains(f.Name)) continue;
@@ -93,15 +93,10 @@ public static class Kit
                 var found = byType.Where(kv => type.IsAssignableFrom(kv.Key)).SelectMany(kv => kv.Value).ToList();
                 return found.Count == 1 ? found[0] : null;
             }
-            if (type == typeof(Collider)) type = typeof(BoxCollider);
             return Obj(name, parent).AddComponent(type);
         }
-        if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
-        {
-            var asset = (UnityEngine.Object)Activator.CreateInstance(type);
-            asset.name = name;
-            return asset;
-        }
-        return null;
+        var asset = (UnityEngine.Object)Activator.CreateInstance(type);
+        asset.name = name;
+        return asset;
     }
 }

@@ -25,8 +25,12 @@ public static partial class Scenes
         Player_Level_Manager plm = managers.AddComponent<Player_Level_Manager>();
         Resource_Manager rm = managers.AddComponent<Resource_Manager>();
         Task_Manager tm = managers.AddComponent<Task_Manager>();
-        rm.PP_Energy = "Player_Energy"; rm.PP_Diamonds = "Player_Diamonds"; rm.PP_Gold = "Player_Gold";
-        rm.PP_Cash = "Player_Cash"; rm.PP_Exp = "Player_Exp"; rm.PP_Level = "Player_Level";
+        rm.PP_Energy = "Player_Energy";
+        rm.PP_Diamonds = "Player_Diamonds";
+        rm.PP_Gold = "Player_Gold";
+        rm.PP_Cash = "Player_Cash";
+        rm.PP_Exp = "Player_Exp";
+        rm.PP_Level = "Player_Level";
         plm.ranks = new[] { "Beginner", "Amateur", "Rookie", "Scout", "Recruit", "Apprentice", "Gun For Hire", "Professional", "Guardian", "Adept", "Sharpshooter",
             "Marksman", "Skilled Marksman", "Expert Marksman", "Veteran Marksman", "Elite Marksman", "Global Marksman", "Master Marksman", "Ace Sniper", "Legendary Sniper" };
         plm.experiencePerLevel = Enumerable.Range(1, 20).Select(l => 100 * l * (l + 1) / 2).ToArray();
@@ -253,9 +257,19 @@ public static partial class Scenes
                 Label("Level_Desc_Text", desc.transform);
                 lsm.allSprites[c] = (RectTransform)card.transform;
             }
-            lsm.l3XPos = -900; lsm.l2XPos = -600; lsm.l1XPos = -300; lsm.mXPos = 0; lsm.r1XPos = 300; lsm.r2XPos = 600; lsm.r3XPos = 900;
-            lsm.l2YPos = -40; lsm.l1YPos = -20; lsm.mYPos = 0;
-            lsm.primarySize = new Vector2(300, 400); lsm.secondarySize = new Vector2(240, 320); lsm.tertiarySize = new Vector2(180, 240);
+            lsm.l3XPos = -900;
+            lsm.l2XPos = -600;
+            lsm.l1XPos = -300;
+            lsm.mXPos = 0;
+            lsm.r1XPos = 300;
+            lsm.r2XPos = 600;
+            lsm.r3XPos = 900;
+            lsm.l2YPos = -40;
+            lsm.l1YPos = -20;
+            lsm.mYPos = 0;
+            lsm.primarySize = new Vector2(300, 400);
+            lsm.secondarySize = new Vector2(240, 320);
+            lsm.tertiarySize = new Vector2(180, 240);
         }
 
         // The globe.

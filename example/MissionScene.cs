@@ -18,8 +18,10 @@ public static partial class Scenes
         Game_Time_Manager gtm = Obj("Game_Time_Manager").AddComponent<Game_Time_Manager>();
         Music_Manager music = Obj("Music_Manager").AddComponent<Music_Manager>();
         music.gtm = gtm;
-        Transform musics = Obj("BG_Musics", music.transform).transform, sounds = Obj("Sound_Effects", music.transform).transform, timeless = Obj("Time_Indi_Sounds", music.transform).transform;
-        Sound("BG_1", musics).loop = true;
+        Transform musics = Obj("BG_Musics", music.transform).transform;
+        Transform sounds = Obj("Sound_Effects", music.transform).transform;
+        Transform timeless = Obj("Time_Indi_Sounds", music.transform).transform;
+        Sound("BG_1", musics);
         foreach (string s in new[] { "Gun_Fire", "Explosion", "Thunder" }) Sound(s, sounds);
         foreach (string s in new[] { "Level_Failed", "Level_Complete", "Before_Hit" }) Sound(s, timeless);
         music.ReInitialize();
@@ -148,9 +150,12 @@ public static partial class Scenes
         Btn("TagShootButton", pui.taggingUI.transform, pf.StartTaggedShooting);
         psm.allowAimJizziness = true;
         psm.scopeJizzStrength = 0.02f;
-        pui.sliderPosRight = new Vector2(560, 0); pui.sliderPosLeft = new Vector2(-560, 0);
-        pui.shootBtnPosRight = new Vector2(520, -250); pui.shootBtnPosLeft = new Vector2(-520, -250);
-        pui.reloadBtnPosRight = new Vector2(400, -250); pui.reloadBtnPosLeft = new Vector2(-400, -250);
+        pui.sliderPosRight = new Vector2(560, 0);
+        pui.sliderPosLeft = new Vector2(-560, 0);
+        pui.shootBtnPosRight = new Vector2(520, -250);
+        pui.shootBtnPosLeft = new Vector2(-520, -250);
+        pui.reloadBtnPosRight = new Vector2(400, -250);
+        pui.reloadBtnPosLeft = new Vector2(-400, -250);
         pui.theMB = new[] { pf.iEs };
         Btn("PauseButton", hud, pui.Pause);
         Btn("QualityButton", hud, pui.ChangeQualitySettings);

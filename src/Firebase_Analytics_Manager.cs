@@ -9,7 +9,7 @@ public class Firebase_Analytics_Manager : MonoBehaviour {
 
     private void Awake()
     {
-        if (_instance != null && _instance != this)
+        if (_instance != null)
         {
             Destroy(gameObject);
             return;

@@ -21,7 +21,7 @@ public class Info_Prompter : MonoBehaviour {
 
     private void Awake()
     {
-        if (Instance != null && Instance != this)
+        if (Instance != null)
         {
             Destroy(gameObject);
             return;

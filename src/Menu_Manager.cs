@@ -186,7 +186,6 @@ public class Menu_Manager : MonoBehaviour {
     /// </summary>
     public void Next()
     {
-        weaponScreenUI.SetActive(false);
         ShowMissionsScreen();
     }
 
@@ -203,7 +202,6 @@ public class Menu_Manager : MonoBehaviour {
     public void LevelUpUI(int level)
     {
         levelUpLevelText.text = level.ToString();
-        thePLM.FindCurrentRank();
         levelUpRankText.text = thePLM.currentRank;
     }
 
@@ -218,13 +216,10 @@ public class Menu_Manager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called every frame while its dialogue line shows, so it only switches the pointer on.
+    /// Called every frame while its dialogue line shows; it switches the pointer on.
     /// </summary>
     public void ShowWeaponShopTutorial()
     {
-        if (!weaponShopTutorialHand.activeSelf)
-        {
-            weaponShopTutorialHand.SetActive(true);
-        }
+        weaponShopTutorialHand.SetActive(true);
     }
 }

@@ -25,7 +25,7 @@ public class Reloading_Script : MonoBehaviour {
     {
         readyForSlider = false;
         StopAllCoroutines();
-        StartCoroutine(FinishReload(Mathf.Max(0f, reloadAnimationDuration + reloadWaitTime)));
+        StartCoroutine(FinishReload(reloadAnimationDuration + reloadWaitTime));
     }
 
     IEnumerator FinishReload(float f)

@@ -552,8 +552,6 @@ namespace Gun_Selection
                 // and nothing is charged.
                 if (theGC.currentGun.GetComponent<Upgradation_Current>().currentGripLevel < 3)
                 {
-                    // A price whose currency is neither Gold nor Diamonds matches no branch, and
-                    // the press does nothing.
                     if (theGC.currentGunUpgrades.currentGripPrice.amountType == Currency.currencyType.Gold)
                     {
                         // The balance may reach exactly zero: the check passes when the amount

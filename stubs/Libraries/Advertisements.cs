@@ -20,7 +20,7 @@ namespace UnityEngine.Advertisements
         public static bool IsReady(string placementId) => !notReady.Contains(placementId);
         public static void Show(string placementId, ShowOptions options)
         {
-            options?.resultCallback?.Invoke(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
+            options.resultCallback(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
         }
     }
 }

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 public class BestFit : MonoBehaviour
 {
-    public Text text;
     Vector2 original;
     bool measured;
 
@@ -15,8 +14,7 @@ public class BestFit : MonoBehaviour
     public void ApplyMaxPossibleDimensions(string content)
     {
         Measure();
-        Text t = text ?? GetComponentInChildren<Text>();
-        int fontSize = t != null ? t.fontSize : 14;
+        int fontSize = GetComponentInChildren<Text>().fontSize;
         float width = Mathf.Min(original.x, content.Length * fontSize * 0.5f + fontSize);
         int lines = Mathf.CeilToInt(content.Length * fontSize * 0.5f / Mathf.Max(1f, width - fontSize));
         Bubble.sizeDelta = new Vector2(width, Mathf.Min(original.y, lines * fontSize * 1.2f + fontSize));
@@ -26,7 +24,7 @@ public class BestFit : MonoBehaviour
 
     public void ResetText()
     {
-        Text t = text ?? GetComponentInChildren<Text>();
+        Text t = GetComponentInChildren<Text>();
         if (t != null) t.text = "";
     }
 }

@@ -2,9 +2,8 @@
 // settings, as there is no renderer here.
 namespace UnityStandardAssets.ImageEffects
 {
-    public class PostEffectsBase : UnityEngine.MonoBehaviour { }
-    public class ScreenOverlay : PostEffectsBase { public float intensity = 1f; }
-    public class NoiseAndScratches : PostEffectsBase { }
-    public class MotionBlur : PostEffectsBase { public float blurAmount = 0.8f; }
-    public class VignetteAndChromaticAberration : PostEffectsBase { }
+    public class ScreenOverlay : UnityEngine.MonoBehaviour { public float intensity = 1f; }
+    public class NoiseAndScratches : UnityEngine.MonoBehaviour { }
+    public class MotionBlur : UnityEngine.MonoBehaviour { public float blurAmount = 0.8f; }
+    public class VignetteAndChromaticAberration : UnityEngine.MonoBehaviour { }
 }

@@ -23,48 +23,40 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
-        public Vector2 position, delta, pressPosition;
-        public GameObject pointerPress, pointerDrag;
-        public bool dragging;
+        public Vector2 position, delta;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData e); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData e); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData e); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData e); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData e); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData e); }
-
-    public class UIBehaviour : MonoBehaviour { }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData e); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData e); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData e); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData e); }
+    public interface IDragHandler { void OnDrag(PointerEventData e); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData e); }
 }
 
 namespace UnityEngine.UI
 {
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         public RectTransform rectTransform => (RectTransform)transform;
     }
-    public class MaskableGraphic : Graphic { }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public bool interactable = true;
         public Graphic targetGraphic;
@@ -80,27 +72,16 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData e) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
     }
 
-    /// <summary>The value is kept within minValue..maxValue, whole when wholeNumbers.</summary>
+    /// <summary>The value is kept within minValue..maxValue.</summary>
     public class Slider : Selectable, IDragHandler
     {
         public float minValue, maxValue = 1;
-        public bool wholeNumbers;
         public RectTransform handleRect;
         float m_Value;
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
-                m_Value = v;
-            }
-        }
+        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
         /// <summary>A drag along the slider moves the value by its share of the slider's length.</summary>
         public virtual void OnDrag(PointerEventData e)
         {
-            if (!interactable) return;
             float length = ((RectTransform)transform).sizeDelta.x;
             if (length > 0) value += e.delta.x / length * (maxValue - minValue);
         }
@@ -112,7 +93,7 @@ namespace UnityEngine.UI
         public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
         public Scrollbar horizontalScrollbar;
     }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's rendering, sound and animation components and assets: they
 // keep the values the game's scripts set and read. Animator keeps parameters and its state, with
-// the transitions a scene gives it; AudioSource and ParticleSystem keep whether they play.
+// the transitions a scene gives it; AudioSource keeps whether it plays.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,15 +22,15 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object { public float length = 1f; }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, playOnAwake = true;
+        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
-        /// <summary>Sounds this source started, for the host to show.</summary>
+        /// <summary>How many sounds this source started.</summary>
         public int timesPlayed;
         public void Play() { isPlaying = true; timesPlayed++; }
         public void Stop() { isPlaying = false; }
@@ -39,10 +39,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public bool playOnAwake = true;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
         public void Emit(int count) { }
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
@@ -51,21 +49,15 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public float rateOverTime { get { return ps.rateOverTime; } set { ps.rateOverTime = value; } }
-            public bool enabled { get { return ps.emissionEnabled; } set { ps.emissionEnabled = value; } }
         }
         internal float rateOverTime = 10;
-        internal bool emissionEnabled = true;
         public struct MainModule
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public float simulationSpeed { get { return ps.simulationSpeed; } set { ps.simulationSpeed = value; } }
-            public Color startColor { get { return ps.startColor; } set { ps.startColor = value; } }
-            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
         }
         internal float simulationSpeed = 1;
-        internal Color startColor = Color.white;
-        internal bool loop;
     }
 
     public class Texture : Object { public int width = 1, height = 1; }
@@ -76,23 +68,18 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
         public void Apply() { }
     }
-    public enum TextureFormat { RGB24, ARGB32, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     /// <summary>A blank placeholder for the game's art.</summary>
     public class Sprite : Object
     {
-        public Texture2D texture = new Texture2D(1, 1);
-        public Rect rect => new Rect(0, 0, texture.width, texture.height);
-        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) => new Sprite { texture = t };
+        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) => new Sprite();
     }
 
     public class Material : Object
     {
-        public Color color = Color.white;
         public Texture mainTexture;
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Material() { }
-        public Material(Material m) { color = m.color; mainTexture = m.mainTexture; }
         public void SetFloat(string n, float f) { props[n] = f; }
     }
 
@@ -100,8 +87,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         Material m_Material;
-        public Material sharedMaterial;
-        public Material material { get { return m_Material ?? (m_Material = sharedMaterial == null ? new Material() : new Material(sharedMaterial)); } set { m_Material = value; } }
+        public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
     }
     public class SkinnedMeshRenderer : Renderer
     {
@@ -125,9 +111,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string state;
-        public float normalizedTime;
-        public float length;
-        public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name));
+        public bool IsName(string name) => state == name;
     }
 
     /// <summary>Parameters and the current state; the start state and the transitions a job needs
@@ -149,8 +133,8 @@ namespace UnityEngine
         float stateTime;
 
         string State => state ?? (state = startState);
-        public void Play(string name, int layer = -1, float normalizedTime = 0) { state = name; stateTime = 0; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { Advance(); return new AnimatorStateInfo { state = State, normalizedTime = stateTime, length = 1 }; }
+        public void Play(string name) { state = name; stateTime = 0; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { Advance(); return new AnimatorStateInfo { state = State }; }
         public void SetBool(string n, bool v) { parameters[n] = v; Advance(); }
         public void SetFloat(string n, float v) { parameters[n] = v; Advance(); }
         public void SetInteger(string n, int v) { parameters[n] = v; Advance(); }

@@ -45,7 +45,7 @@ namespace UnityEngine
         {
             Time.BeginFrame(step);
             CallStarts();
-            if (Time.fixedDeltaTime > 0 && Time.timeScale > 0)
+            if (Time.timeScale > 0)
             {
                 fixedAccumulator += Time.deltaTime;
                 int guard = 0;
@@ -109,24 +109,19 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj is null || obj.destroyed) return;
-            if (obj is GameObject go)
+            GameObject go = (GameObject)obj;
+            foreach (Transform t in go.transform.SelfAndDescendants().Reverse())
             {
-                foreach (Transform t in go.transform.SelfAndDescendants().Reverse())
-                {
-                    bool wasActive = t.gameObject.activeInHierarchy;
-                    foreach (Component c in t.gameObject.components.ToArray()) DestroyComponent(c, wasActive);
-                    t.gameObject.destroyed = true;
-                    objects.Remove(t.gameObject);
-                }
-                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+                bool wasActive = t.gameObject.activeInHierarchy;
+                foreach (Component c in t.gameObject.components.ToArray()) DestroyComponent(c, wasActive);
+                t.gameObject.destroyed = true;
+                objects.Remove(t.gameObject);
             }
-            else if (obj is Component c) DestroyComponent(c, c.gameObject.activeInHierarchy);
-            else obj.destroyed = true;
+            if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
         }
 
         static void DestroyComponent(Component c, bool wasActive)
         {
-            if (c.destroyed) return;
             if (c is MonoBehaviour m && m.awoken)
             {
                 if (wasActive && m.enabled) m.Call("OnDisable");
@@ -200,7 +195,6 @@ namespace UnityEngine
         /// <summary>Unset strings become "", arrays and lists empty, serializable classes created.</summary>
         internal static void SetSerializedDefaults(object target, int depth = 0)
         {
-            if (target == null || depth > 6) return;
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 Type t = f.FieldType;
@@ -221,7 +215,7 @@ namespace UnityEngine
         // ---- Instantiate: the hierarchy with its components and their serialized values ----
         internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject src = original as GameObject ?? ((Component)original).gameObject;
+            GameObject src = (GameObject)original;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(src, map);
             copy.name = src.name + "(Clone)";
@@ -230,7 +224,7 @@ namespace UnityEngine
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
             Activate(copy);
-            return original is GameObject ? copy : (Object)map[original];
+            return copy;
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
@@ -297,7 +291,6 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             var c = new Coroutine { owner = owner, routine = routine };
-            if (routine == null) { c.done = true; return c; }
             coroutines.Add(c);
             Advance(c);
             return c;
@@ -308,13 +301,10 @@ namespace UnityEngine
             bool more;
             try { more = !c.stopped && c.routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); more = false; }
-            if (!more) { c.done = true; coroutines.Remove(c); return; }
+            if (!more) { coroutines.Remove(c); return; }
             object y = c.routine.Current;
             if (y is WaitForSeconds w) { float until = Time.time + w.seconds; c.waiting = () => Time.time >= until; }
             else if (y is WaitForSecondsRealtime r) { float until = Time.realtimeSinceStartup + r.seconds; c.waiting = () => Time.realtimeSinceStartup >= until; }
-            else if (y is Coroutine inner) c.waiting = () => inner.done;
-            else if (y is IEnumerator nested) { Coroutine n = StartCoroutine(c.owner, nested); c.waiting = () => n.done; }
-            else if (y is AsyncOperation op) c.waiting = () => op.isDone;
             else { int frame = Time.frameCount; c.waiting = () => Time.frameCount > frame; }
         }
 
@@ -322,7 +312,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
-                if (c.stopped || c.owner.destroyed) { c.done = true; coroutines.Remove(c); continue; }
+                if (c.stopped) { coroutines.Remove(c); continue; }
                 if (c.waiting == null || c.waiting()) Advance(c);
             }
         }
@@ -331,9 +321,9 @@ namespace UnityEngine
         {
             foreach (Invocation i in invokes.OrderBy(i => i.due).ToArray())
             {
-                if (i.due > Time.time || !invokes.Contains(i)) continue;
+                if (i.due > Time.time) continue;
                 invokes.Remove(i);
-                if (!i.owner.destroyed) i.owner.Call(i.method);
+                i.owner.Call(i.method);
             }
         }
     }
@@ -371,7 +361,7 @@ namespace UnityEngine
         /// <summary>Exceptions that scripts threw, logged and passed over as the engine does.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
         public static void LogException(Exception e) { exceptions.Add(e); Log(e.ToString()); }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default) { }
     }
 
     /// <summary>Kept in a file between runs: the path comes from the UNITY_PLAYERPREFS setting
@@ -393,10 +383,8 @@ namespace UnityEngine
                     foreach (string line in File.ReadAllLines(path))
                     {
                         string[] p = line.Split('\t');
-                        if (p.Length < 3) continue;
                         string v = Uri.UnescapeDataString(p[2]);
-                        values[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                            : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                        values[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                     }
                 return values;
             }
@@ -405,15 +393,15 @@ namespace UnityEngine
         static void Set(string key, object v) { Values[key] = v; dirty = true; }
         public static void SetInt(string key, int v) => Set(key, v);
         public static void SetString(string key, string v) => Set(key, v);
-        public static int GetInt(string key, int d = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : d;
-        public static string GetString(string key, string d = "") => Values.TryGetValue(key, out object v) && v is string s ? s : d;
+        public static int GetInt(string key) => Values.TryGetValue(key, out object v) && v is int i ? i : 0;
+        public static string GetString(string key) => Values.TryGetValue(key, out object v) && v is string s ? s : "";
         public static void Save() { dirty = true; Flush(); }
 
         internal static void Flush()
         {
             if (!dirty || values == null) return;
             dirty = false;
-            File.WriteAllLines(path, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"
+            File.WriteAllLines(path, values.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"
                 + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
         }
     }

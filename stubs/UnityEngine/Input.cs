@@ -6,39 +6,36 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, Space, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape, LeftArrow, RightArrow, UpArrow, DownArrow, A, D, K, L, O, P, Q, S, W, F1, F2, F3, F5, F6, F9, F10 }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
         public int fingerId;
-        public Vector2 position, deltaPosition;
+        public Vector2 position;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
     {
         /// <summary>Set by the host for the coming frame.</summary>
-        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
+        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         public static Vector3 mousePosition;
         public static Vector3 acceleration;
         public static Touch[] touches = new Touch[0];
-        public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int i) => touches[i];
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
-        public static bool GetKey(KeyCode k) => keysHeld.Contains(k) || keysDown.Contains(k);
+        public static bool GetKey(KeyCode k) => keysDown.Contains(k);
         public static bool GetMouseButton(int b) => mouseHeld[b];
         public static bool GetMouseButtonDown(int b) => mouseDown[b];
         public static bool GetMouseButtonUp(int b) => mouseUp[b];
         /// <summary>The engine's default axes: Horizontal from the left and right arrows (A, D),
-        /// Vertical from the up and down arrows (W, S); others as the host sets them.</summary>
+        /// Vertical from the up and down arrows (W, S).</summary>
         public static float GetAxis(string name)
         {
-            if (axes.TryGetValue(name, out float v)) return v;
             if (name == "Horizontal") return Pressed(KeyCode.RightArrow, KeyCode.D) - Pressed(KeyCode.LeftArrow, KeyCode.A);
             if (name == "Vertical") return Pressed(KeyCode.UpArrow, KeyCode.W) - Pressed(KeyCode.DownArrow, KeyCode.S);
             return 0;
@@ -53,7 +50,7 @@ namespace UnityEngine
         }
         internal static void Clear()
         {
-            EndFrame(); keysHeld.Clear(); Array.Clear(mouseHeld, 0, 3); touches = new Touch[0]; axes.Clear();
+            EndFrame(); Array.Clear(mouseHeld, 0, 3); touches = new Touch[0];
             acceleration = Vector3.zero;
         }
     }
@@ -64,7 +61,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public static class SceneManager
@@ -78,12 +74,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => active;
 
-        static int IndexOf(string name)
-        {
-            int i = scenes.FindIndex(s => s.name == name);
-            if (i < 0) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
-            return i;
-        }
+        static int IndexOf(string name) => scenes.FindIndex(s => s.name == name);
 
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void LoadScene(string name) => LoadScene(IndexOf(name));
@@ -120,7 +111,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in Engine.objects.ToArray())
                 if (go.transform.parent == null && !go.keptOnLoad) Engine.DestroyNow(go);
             Engine.pendingDestroys.RemoveAll(d => d.obj.destroyed);
-            active = new Scene { name = scenes[index].name, buildIndex = index };
+            active = new Scene { name = scenes[index].name };
             Engine.loading = true;
             try { scenes[index].build(); }
             finally { Engine.AwakenAll(); }

@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         /// <summary>The shape in its own space: local points that the collider holds.</summary>
         internal abstract Bounds LocalBounds { get; }
@@ -166,7 +165,7 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1, drag;
-        public bool detectCollisions = true, freezeRotation;
+        public bool freezeRotation;
         Vector3 force;
         internal readonly HashSet<Collider> touching = new HashSet<Collider>();
         internal Vector3 lastPosition;
@@ -180,7 +179,6 @@ namespace UnityEngine
             if (mode == ForceMode.Force) force += f / mass;
             else if (mode == ForceMode.Acceleration) force += f;
             else if (mode == ForceMode.Impulse) velocity += f / mass;
-            else velocity += f;
         }
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += t / mass; }
 
@@ -217,8 +215,7 @@ namespace UnityEngine
             hit = all.FirstOrDefault();
             return all.Length > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(new Ray(origin, direction), out hit);
 
         /// <summary>One fixed step: bodies move, and each collider of a moved body that comes to
         /// overlap another, or passed through it, sends OnTriggerEnter or OnCollisionEnter to both;
@@ -229,13 +226,12 @@ namespace UnityEngine
             Collider[] all = Colliders().ToArray();
             foreach (Rigidbody rb in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToArray())
             {
-                if (rb.destroyed) continue;
                 if (!rb.placed) { rb.placed = true; rb.lastPosition = rb.position; }
                 Vector3 from = rb.lastPosition;
                 rb.Integrate(dt);
                 Vector3 to = rb.position;
                 rb.lastPosition = to;
-                if (!rb.detectCollisions || (rb.isKinematic && from == to)) continue;
+                if (rb.isKinematic && from == to) continue;
                 Collider[] own = rb.GetComponentsInChildren<Collider>().Where(c => c.enabled).ToArray();
                 var now = new HashSet<Collider>();
                 foreach (Collider mine in own)
@@ -244,7 +240,7 @@ namespace UnityEngine
                     Vector3 move = to - from;
                     foreach (Collider other in all)
                     {
-                        if (own.Contains(other) || other.destroyed || other.transform.root == mine.transform.root) continue;
+                        if (own.Contains(other) || other.transform.root == mine.transform.root) continue;
                         bool hit = b.Intersects(other.bounds);
                         if (!hit && move.magnitude > 1e-4f)
                             hit = other.Raycast(new Ray(b.center - move, move), out RaycastHit _, move.magnitude);
@@ -272,8 +268,7 @@ namespace UnityEngine
 
         static void Send(GameObject go, string message, object arg)
         {
-            if (go == null) return;
-            foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>()) if (m.enabled && !m.destroyed) m.Call(message, arg);
+            foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>()) if (m.enabled) m.Call(message, arg);
         }
     }
 }

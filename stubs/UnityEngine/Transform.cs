@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component
     {
         internal Transform m_Parent;
@@ -81,13 +79,7 @@ namespace UnityEngine
             Vector3 d = point - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
         }
-        public void Rotate(Vector3 euler, Space space = Space.Self) => Rotate(euler.x, euler.y, euler.z, space);
-        public void Rotate(float x, float y, float z, Space space = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(x, y, z);
-            if (space == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 
         /// <summary>A child by name, or a path of names below this.</summary>
         public Transform Find(string path)
