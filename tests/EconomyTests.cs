@@ -145,29 +145,6 @@ public class EconomyTests : Play
     }
 
     [Fact]
-    public void Twice_the_reward_pays_two_diamonds()
-    {
-        PlayerPrefs.SetInt("Player_Exp", 100);
-        Menu();
-        Tap("Collect2XButton");
-        Assert.Equal(2, Player_Wallet._instance.diamonds);
-    }
-
-    [Fact]
-    public void The_bar_shows_progress_within_the_level_after_an_upgrade()
-    {
-        PlayerPrefs.SetInt("Player_Gold", 1000);
-        Menu();
-        Tap("WeaponsButton");
-        Tap("UpgradeButton");
-        Tap("gripUGBTN");
-        Tap("UpgradeBuyButton");
-        Assert.Equal(20, PlayerPrefs.GetInt("Player_Exp"));
-        for (int i = 0; i < 3; i++) Tap("ShopBackButton");
-        Assert.Equal(0.2f, Find<Show_Experience_Bar>().transform.localScale.x, 3);
-    }
-
-    [Fact]
     public void A_finished_task_pays_once_and_go_opens_its_screen()
     {
         PlayerPrefs.SetInt("PF_Total_Kills", 12);

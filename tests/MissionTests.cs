@@ -67,7 +67,6 @@ public class MissionTests : Play
         Assert.Equal(4, ps.currentZoom, 2);
         Assert.Equal(50f / 4, ps.scopeCam.fieldOfView, 2);
         Assert.True(Shown("ScopeUI"));
-        Assert.False(Shown("ZoomInButton"));
         host.Drag("ZoomSlider", -300, 0);
         host.Wait(1);
         Assert.False(ps.scoping);

@@ -111,22 +111,6 @@ public class PresentationTests : Play
     }
 
     [Fact]
-    public void A_purchase_shakes_the_shop_camera_and_puts_it_back()
-    {
-        PlayerPrefs.SetInt("Player_Gold", 5000);
-        Start();
-        Tap("CloseDailyButton");
-        Tap("WeaponsButton");
-        Transform cam = Find<Gun_Selection.Camera_Shake>().transform;
-        Vector3 rest = cam.localPosition;
-        Tap("NextGunButton");
-        Tap("BuyGunButton");
-        Assert.NotEqual(rest, cam.localPosition);
-        host.Wait(1);
-        Assert.Equal(rest, cam.localPosition);
-    }
-
-    [Fact]
     public void The_loading_bar_fills_while_the_mission_loads()
     {
         TutorialDone();

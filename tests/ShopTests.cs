@@ -38,9 +38,14 @@ public class ShopTests : Play
     public void A_bought_gun_is_paid_for_and_owned_after_a_restart()
     {
         Shop(gold: 5000);
+        Transform cam = Find<Gun_Selection.Camera_Shake>().transform;
+        Vector3 rest = cam.localPosition;
         Tap("NextGunButton");
         Tap("BuyGunButton");
         Assert.Equal(500, Player_Wallet._instance.gold);
+        Assert.NotEqual(rest, cam.localPosition);
+        host.Wait(1);
+        Assert.Equal(rest, cam.localPosition);
         Restart();
         Shop();
         Tap("NextGunButton");
@@ -103,6 +108,8 @@ public class ShopTests : Play
         Assert.Equal(3, PlayerPrefs.GetInt("G0_Grip"));
         Assert.True(Shown("MaxedOutButton"));
         Assert.False(Shown("UpgradeBuyButton"));
+        for (int i = 0; i < 3; i++) Tap("ShopBackButton");
+        Assert.Equal(0.6f, Find<Show_Experience_Bar>().transform.localScale.x, 3);
     }
 
     [Fact]

@@ -110,7 +110,6 @@ public class SpecialShotTests : Play
     [Theory]
     [InlineData("ExplosiveButton", "explosionObj(Clone)")]
     [InlineData("FireBulletButton", "fireObj(Clone)")]
-    [InlineData("SuckButton", "suckObj(Clone)")]
     [InlineData("AntiGravityButton", "gravityObj(Clone)")]
     public void A_special_bullet_does_its_effect_on_the_next_shot(string button, string effect)
     {

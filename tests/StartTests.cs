@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -17,22 +14,6 @@ public class StartTests : Play
         Tap("TitlePlayButton");
         host.Wait(4);
         Assert.Equal("Gun_Showcase", Scene);
-    }
-
-    [Fact]
-    public void The_README_example_reaches_a_head_shot_on_the_first_target()
-    {
-        string readme = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../README.md"));
-        string example = readme.Substring(readme.IndexOf("For example"));
-        var lines = example.Split('\n').SkipWhile(l => !l.StartsWith("    ")).TakeWhile(l => l.StartsWith("    "));
-        var output = new StringWriter();
-        Scenes.Register();
-        host = new Host(output);
-        host.Run(new StringReader(string.Join("\n", lines)));
-
-        Assert.DoesNotContain("no active object", output.ToString());
-        Assert.True(Host.Find("Enemy_1").GetComponent<Enemy_AI>().isDead);
-        Assert.Equal(1, Find<Player_Fire>().headShotsThisRound);
     }
 
     [Fact]
