@@ -244,8 +244,8 @@ namespace UnityEngine
                         bool hit = b.Intersects(other.bounds);
                         if (!hit && move.magnitude > 1e-4f)
                             hit = other.Raycast(new Ray(b.center - move, move), out RaycastHit _, move.magnitude);
-                        if (hit) now.Add(other);
                         if (!hit) continue;
+                        now.Add(other);
                         bool solid = !mine.isTrigger && !other.isTrigger;
                         if (solid && !rb.isKinematic) { rb.position = from; rb.velocity = Vector3.zero; rb.lastPosition = from; }
                         if (rb.touching.Contains(other)) continue;
