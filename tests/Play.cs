@@ -68,8 +68,14 @@ public abstract class Play : Fresh
     protected void Fire()
     {
         Tap("ShootButton");
-        for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
+        ShotOver();
         host.Wait(1);
+    }
+
+    /// <summary>Waits until the shot being taken is over.</summary>
+    protected void ShotOver()
+    {
+        for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
     }
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();

@@ -31,7 +31,7 @@ public class PresentationTests : Play
         Tap("ShootButton");
         host.Wait(1);
         Assert.True(rain.lightingAnime.speed < 1);
-        for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
+        ShotOver();
         host.Wait(2);
         Assert.Equal(1, rain.lightingAnime.speed);
     }

@@ -21,7 +21,7 @@ public class SpecialShotTests : Play
         Assert.True(Time.timeScale < 1);
         Assert.True(pf.bulletCam.enabled);
         Assert.NotNull(pf.lastBullet);
-        for (int wait = 0; wait < 60 && pf.takingShot; wait++) host.Wait(0.5f);
+        ShotOver();
         host.Wait(8);
         Assert.True(Host.Find("Enemy_2").GetComponent<Enemy_AI>().isDead);
         Assert.True(Shown("MissionCompleteScreen"));
@@ -72,7 +72,7 @@ public class SpecialShotTests : Play
         Tap("ShootButton");
         host.Wait(1);
         Assert.True(Time.timeScale < 1);
-        for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
+        ShotOver();
         Assert.True(special.isDestroyed);
         Assert.Equal(1, Time.timeScale);
     }
@@ -161,7 +161,7 @@ public class SpecialShotTests : Play
         }
         Assert.Equal(2, Find<Player_Fire>().taggedEnemies.Count);
         Tap("TagShootButton");
-        for (int wait = 0; wait < 60 && Find<Player_Fire>().takingShot; wait++) host.Wait(0.5f);
+        ShotOver();
         host.Wait(3);
         Assert.True(Dead("Enemy_3"));
         Assert.True(Dead("Enemy_1"));
