@@ -187,10 +187,10 @@ public static partial class Scenes
                 heli.player = pui.transform;
                 heli.heliInterior = Point(level, "HeliInterior", new Vector3(0, 15, 0));
                 heli.heliRotor = Obj("HeliRotor", heli.heliInterior).transform;
-                heli.heliInteriorPath = new[] { Point(level, "HeliPath1", new Vector3(0, 15, 10)), Point(level, "HeliPath2", new Vector3(10, 15, 20)) };
+                heli.heliInteriorPath = new[] { Point(level, "HeliPath1", new Vector3(0, 15, 10)), Point(level, "HeliPath2", new Vector3(10, 15, 20)), Point(level, "HeliPath3", new Vector3(20, 15, 20)) };
                 heli.heliLookPoints = new[] { Point(level, "HeliLook1", new Vector3(0, 0, 40)), Point(level, "HeliLook2", new Vector3(20, 0, 40)) };
                 heli.heliLookPointIndices = new[] { 0, 1 };
-                heli.heliSpeed = 2;
+                heli.heliSpeed = 5;
                 break;
             case 17:
                 // The player rides in a car.

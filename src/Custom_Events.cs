@@ -118,13 +118,13 @@ public class Custom_Events : MonoBehaviour
     {
         if (levelUse == "Bank Fuse")
         {
-            // Counts down once; after reaching or passing zero the timer is clamped to 0 so the
-            // smoke is switched on a single time.
+            // Counts down once; on reaching or passing zero the timer is clamped to 0 and the
+            // smoke is switched on.
             if (timer > 0f)
                 timer -= Time.deltaTime;
             else
             {
-                if (timer < 0f)
+                if (timer <= 0f)
                 {
                     timer = 0f;
                     theFuseSmoke.gameObject.SetActive(true);
@@ -167,9 +167,8 @@ public class Custom_Events : MonoBehaviour
                     index++;
 
                     // heliLookPointIndices[k] is the path index at which look point k becomes the
-                    // target, so it needs one more entry than the number of switches; reading
-                    // currentHeliLookIndex + 1 past its end throws.
-                    if (index == heliLookPointIndices[currentHeliLookIndex + 1])
+                    // target; after the last switch the current look point is kept.
+                    if (currentHeliLookIndex + 1 < heliLookPointIndices.Length && index == heliLookPointIndices[currentHeliLookIndex + 1])
                     {
                         currentHeliLookIndex++;
                         currentHeliLookPoint = heliLookPoints[currentHeliLookIndex];

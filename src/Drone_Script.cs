@@ -383,8 +383,7 @@ public class Drone_Script : MonoBehaviour
                 GetComponent<AudioSource> ().Stop ();
             }
 
-            // Smoke is turned off after 5 seconds. StopSmoke dereferences
-            // droneDestructionParticles without a null check.
+            // Smoke is turned off after 5 seconds.
             Invoke ("StopSmoke", 5);
 
             if (bombLED != null)
@@ -398,9 +397,9 @@ public class Drone_Script : MonoBehaviour
                 rb.useGravity = true;
 
                 rb.GetComponent<Collider> ().enabled = true;
-                // Each part is pushed along the line between the root and that part, with strength
+                // Each part is pushed away from the root along the line between them, with strength
                 // 90. The root itself, whose offset is zero, gets no push.
-                rb.AddForce ((transform.position - rb.transform.position).normalized * 90, ForceMode.Impulse);
+                rb.AddForce ((rb.transform.position - transform.position).normalized * 90, ForceMode.Impulse);
                 rb.AddTorque ((transform.position - rb.transform.position).normalized * 90, ForceMode.VelocityChange);
             }
 
@@ -491,7 +490,8 @@ public class Drone_Script : MonoBehaviour
 
     void StopSmoke ()
     {
-        droneDestructionParticles.gameObject.SetActive (false);
+        if (droneDestructionParticles != null)
+            droneDestructionParticles.gameObject.SetActive (false);
     }
     #endregion
 

@@ -939,8 +939,8 @@ public class Enemy_AI : MonoBehaviour {
 					transform.position = new Vector3(Mathf.MoveTowards(transform.position.x , checkPoint.position.x , Time.deltaTime * walkSpeed * 3) , startPosition.y , Mathf.MoveTowards(transform.position.z , checkPoint.position.z , Time.deltaTime * walkSpeed * 3));
 					//making sure npc looks where its going!
 					if(Vector3.Distance(transform.position , checkPoint.position) >= 1){
-						Vector3 dir = checkPoint.position - transform.position.normalized;
-						transform.LookAt(dir);
+						Vector3 dir = (checkPoint.position - transform.position).normalized;
+						transform.LookAt(transform.position + dir);
 					}
 					enemyAnime.Play("Run");
 				}else if(!startedMoving){
@@ -1203,7 +1203,7 @@ public class Enemy_AI : MonoBehaviour {
 							Quaternion desiredRot = Quaternion.LookRotation(shootOffset);
 							transform.rotation = desiredRot;
 							aimOffsetBody.localEulerAngles = new Vector3(aimOffsetBody.localEulerAngles.x , shootRotYOffset , aimOffsetBody.localEulerAngles.z);
-							Vector3 dir = Vector3.Normalize(attackTarget.position - (transform.position + new Vector3(0,0.9f,0) + transform.forward*1));
+							Vector3 dir = Vector3.Normalize(attackTarget.position - (transform.position + new Vector3(0,0.9f,0) + transform.forward*0.4f));
 							Ray shootRay = new Ray(transform.position + new Vector3(0,0.9f,0) + transform.forward*0.4f, dir);//gun 
 							Debug.DrawRay(shootRay.origin , shootRay.direction * 400f , Color.red);//gun
 							readyToAttack = true;

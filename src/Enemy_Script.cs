@@ -16,10 +16,11 @@ public class Enemy_Script : MonoBehaviour {
     public GameObject bloodPoolProjector;
     private Projector bloodP;
     /// <summary>
-    /// Spawns a marker that follows this enemy. Only the newest marker is kept in lastTag, so
-    /// RemoveTag can't reach one from an earlier call.
+    /// Spawns a marker that follows this enemy, in place of any earlier one, so RemoveTag
+    /// reaches the only marker.
     /// </summary>
     public void TagEnemy(Transform target) {
+        RemoveTag();
         lastTag = (GameObject)Instantiate(taggedSkull, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
         lastTag.GetComponent<Look_At_Exact>().target = target;
         lastTag.GetComponent<Look_At_Exact>().thePUI = target.GetComponent<Player_UI>();

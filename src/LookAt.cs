@@ -19,6 +19,9 @@ public class LookAt : MonoBehaviour {
     public scalingTechs scalingMode;
 
 	void Start () {
+        if (autoScaling) {
+            initScale = transform.localScale;
+        }
         // A marker with no parent skips the enemy lookup, so it never destroys itself.
         if (transform.parent == null) {
             return;
@@ -26,9 +29,6 @@ public class LookAt : MonoBehaviour {
         if (transform.parent.GetComponent<Enemy_AI>() != null) {
             thisAI = transform.parent.GetComponent<Enemy_AI>();
             thisES = transform.parent.GetComponent<Enemy_Script>();
-        }
-        if (autoScaling) {
-            initScale = transform.localScale;
         }
     }
 
@@ -39,7 +39,7 @@ public class LookAt : MonoBehaviour {
             if (scalingMode == scalingTechs.Smooth) {
                 // At a target distance of 20 the lerp aims at the Absolute size. Farther targets
                 // get a larger marker.
-                transform.localScale = Vector3.Lerp(initScale, initScale * thePUI.scopeFactor * (thePUI.targetDistance / 20), Time.deltaTime * 10);
+                transform.localScale = Vector3.Lerp(transform.localScale, initScale * thePUI.scopeFactor * (thePUI.targetDistance / 20), Time.deltaTime * 10);
             } else {
                 transform.localScale = initScale * thePUI.scopeFactor;
             }

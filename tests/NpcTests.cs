@@ -207,6 +207,9 @@ public class NpcTests : Play
         Vector3 flying = player.position;
         host.Wait(2);
         Assert.True(Vector3.Distance(player.position, flying) > 2);
+        host.Wait(6);
+        Assert.True(Vector3.Distance(player.parent.position, Host.Find("HeliPath3").transform.position) < 0.2f);
+        Assert.Empty(UnityEngine.Debug.exceptions);
 
         Restart();
         FromMenu(17);

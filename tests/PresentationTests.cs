@@ -56,8 +56,19 @@ public class PresentationTests : Play
         Vector3 plain = marker.localScale;
         ScopeIn();
         Assert.True(marker.localScale.x < plain.x);
+        marker.GetComponent<LookAt>().scalingMode = LookAt.scalingTechs.Smooth;
+        host.Wait(1);
+        Player_UI pui = Find<Player_UI>();
+        Assert.Equal(plain.x * pui.scopeFactor * pui.targetDistance / 20, marker.localScale.x, 2);
         Shoot("Enemy_1");
         Assert.Null(Host.Find("Marker"));
+        // A marker with no parent scales too.
+        LookAt loose = new GameObject("LooseMarker").AddComponent<LookAt>();
+        loose.target = pui.transform;
+        loose.autoScaling = true;
+        loose.thePUI = pui;
+        host.Step();
+        Assert.True(loose.transform.localScale.x > 0);
     }
 
     [Fact]
