@@ -351,10 +351,12 @@ public static partial class Scenes
         gu.weaponNameHeading = Obj("WeaponNameHeading", gu.nonUpgradeUI.transform).transform;
         gc.gunNameText = Label("GunNameText", gu.weaponNameHeading);
         gc.weaponGradeText = Label("WeaponGradeText", gu.weaponNameHeading);
+        float row = 0;
         foreach (string stat in new[] { "damage", "range", "stability", "zoom", "mag", "reload" })
         {
             Transform bar = Obj(stat + "Bar", gu.statsWindow.transform).transform;
             Text value = Label(stat + "Text", gu.statsWindow.transform);
+            value.transform.localPosition = new Vector3(0, row -= 40, 0);
             Text inc = Label(stat + "IncText", gu.statsWindow.transform);
             Image incImage = Make<Image>(stat + "IncreamentIMG", gu.statsWindow.transform);
             typeof(Gun_Change).GetField(stat + "Bar").SetValue(gc, bar);

@@ -39,6 +39,7 @@ public static partial class Scenes
         fly.lerpPoints = new[] { Obj("FlyPoint1", fly.transform).transform, Obj("FlyPoint2", fly.transform).transform };
         fly.lerpPoints[0].position = new Vector3(-15, 2, 5);
         fly.lerpPoints[1].position = new Vector3(15, 2, 5);
+        fly.lerpPoints[1].eulerAngles = new Vector3(20, 0, 0);
         fly.BlackMask = Make<Image>("BlackMask", ui);
         fly.BlackMask.gameObject.AddComponent<Animator>();
         fly.bulletObj = Obj("ShowBullet", fly.transform);

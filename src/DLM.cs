@@ -104,6 +104,7 @@ public class DLM : MonoBehaviour
 				dailyPanel.SetActive (true);
 				ResetDLM ();
 			}
+			SetPanels ();
 		}
 	}
 

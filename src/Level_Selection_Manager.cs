@@ -47,8 +47,7 @@ public class Level_Selection_Manager : MonoBehaviour
         // entry starts on the first card.
         currentlySelectedLevelIndex = PlayerPrefs.GetInt(currentMissionMod.playerPrefStorageName);
         currentLevelIndex = currentlySelectedLevelIndex;
-        // Bounds for the side cards come from the mission count, while swiping is bounded by
-        // allSprites.Length, so the two sizes should agree.
+        // Bounds for the side cards and for swiping come from the mission count.
         totalLevels = currentMissionMod.Missions.Count;
         PlaceSpritesAbsolute();
     }
@@ -74,7 +73,7 @@ public class Level_Selection_Manager : MonoBehaviour
             if(diffMouseX > 100f && currentLevelIndex > 0){
                 currentLevelIndex -= 1;
             }
-            if(diffMouseX < -100f && currentLevelIndex < allSprites.Length - 1){
+            if(diffMouseX < -100f && currentLevelIndex < totalLevels - 1){
                 currentLevelIndex += 1;
             }
             initMouseX = 0f;

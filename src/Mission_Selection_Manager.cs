@@ -188,8 +188,7 @@ public class Mission_Selection_Manager : MonoBehaviour {
 		allTabs[currentlySelectedTab].image.sprite = selectedTabSprite;
 		allTabs[currentlySelectedTab].GetComponentInChildren<Text> ().color = Color.black;
 
-		// Resets every stored mission index and the saved tab to 0. The shown mission is not
-		// redrawn until the next fill.
+		// Resets every stored mission index and the saved tab to 0, and shows tab 0 again.
 		if (Input.GetKeyDown (KeyCode.F6)) {
 			Debug.Log ("Clearing levels progress !");
 			foreach (typesOfMissions misn in allMissionsPossible) {
@@ -198,6 +197,7 @@ public class Mission_Selection_Manager : MonoBehaviour {
 				PlayerPrefs.SetInt (misn.playerPrefStorageName, 0);
 				PlayerPrefs.SetInt (tabPPf, 0);
 			}
+			ChangeTab (0);
 		}
 	}
 

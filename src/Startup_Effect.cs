@@ -64,7 +64,7 @@ public class Startup_Effect : MonoBehaviour {
 
 		theCamera.position = Vector3.MoveTowards (theCamera.position, curDes.position, Time.deltaTime * lerpSpeed);
 		theCamera.eulerAngles = new Vector3 (
-				Mathf.LerpAngle(lastRot.x, 
+				Mathf.LerpAngle(theCamera.eulerAngles.x, 
 				        curDes.eulerAngles.x,
 				        Time.deltaTime*rotationSpeed),
 				        Mathf.LerpAngle (theCamera.eulerAngles.y, 

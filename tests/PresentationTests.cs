@@ -118,6 +118,7 @@ public class PresentationTests : Play
         Assert.True(Vector3.Distance(cam.position, fly.lerpPoints[1].position) > 1);
         host.Wait(1.6f);
         Assert.True(Vector3.Distance(cam.position, fly.lerpPoints[1].position) < 0.2f);
+        Assert.Equal(20, cam.eulerAngles.x, 1);
         Assert.True(mask.GetCurrentAnimatorStateInfo(0).IsName("Black_Mask_Apply"));
     }
 

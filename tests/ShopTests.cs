@@ -21,6 +21,11 @@ public class ShopTests : Play
         Shop();
         Assert.True(Shown("EquippedUI"));
         Tap("NextGunButton");
+        Tap("PrevGunButton");
+        host.Wait(3);
+        Assert.Equal("Ranger 308", Text("GunNameText"));
+        Assert.Equal(-40, Host.Find("damageText").transform.localPosition.y);
+        Tap("NextGunButton");
         host.Wait(2);
         Assert.Equal("Falcon X2", Text("GunNameText"));
         Assert.Equal("GRADE - 2", Text("WeaponGradeText"));

@@ -238,9 +238,10 @@ namespace Gun_Selection
             // set by JumpDirectlyToGunNoLerp.
             curGunT = currentGun.transform;
             // At either end of the list the missing neighbour falls back to the current gun
-            // itself, and the != curGunT checks below then skip it.
+            // itself, and the != curGunT checks below then skip it, leaving its flag clear.
             gunToRight = curGunT;
             gunToLeft = curGunT;
+            stillLerpingR = stillLerpingL = false;
             if (currentGunIndex < allGuns.Length - 1)
                 gunToRight = allGuns [currentGunIndex + 1].transform;
             if (currentGunIndex > 0)
@@ -622,8 +623,7 @@ namespace Gun_Selection
                 upgradeBuyBTN.gameObject.SetActive (false);
                 //No customisation - revert to actual values
                 damageIncreamentIMG.transform.localScale = damageBar.transform.localScale;
-                // This line takes its y from rangeText rather than damageText.
-                damageText.transform.localPosition = new Vector3 (Mathf.Lerp (damageText.transform.localPosition.x, textsInitX, Time.deltaTime * 10), rangeText.transform.localPosition.y, 0);
+                damageText.transform.localPosition = new Vector3 (Mathf.Lerp (damageText.transform.localPosition.x, textsInitX, Time.deltaTime * 10), damageText.transform.localPosition.y, 0);
                 damageIncText.gameObject.SetActive (false);
                 rangeIncreamentIMG.transform.localScale = rangeBar.transform.localScale;
                 rangeText.transform.localPosition = new Vector3 (Mathf.Lerp (rangeText.transform.localPosition.x, textsInitX, Time.deltaTime * 10), rangeText.transform.localPosition.y, 0);
@@ -1041,6 +1041,7 @@ namespace Gun_Selection
             if (damageUpgradeRequired) {
                 if (currentGunUpgrades.currentBodyLevel < 3) {
                     bodyRequired.SetActive (true);
+                    muzzleRequired.SetActive (false);
                 } else if (currentGunUpgrades.currentMuzzleLevel < 3) {
                     muzzleRequired.SetActive (true);
                 } else {
@@ -1067,6 +1068,7 @@ namespace Gun_Selection
             if (stabilityUpgradeRequired) {
                 if (currentGunUpgrades.currentBodyLevel < 3) {
                     bodyRequired.SetActive (true);
+                    gripRequired.SetActive (false);
                 } else if (currentGunUpgrades.currentGripLevel < 3) {
                     gripRequired.SetActive (true);
                 } else {
