@@ -88,6 +88,7 @@ public class Gun_Script : MonoBehaviour {
         maxZoom = currentUpgradeInfo.currentZoom;
         gunStats.damage = currentUpgradeInfo.currentDamage;
         gunStats.stability = currentUpgradeInfo.currentStability;
+        thePSM.UpdateStability(gunStats.stability);
         theRS.ChangeReloadWaitTime(currentUpgradeInfo.currentReloadTime - gunStats.reloadAnimationDuration);
         purchasedAbilities.Remove(buffName);
 
@@ -150,6 +151,7 @@ public class Gun_Script : MonoBehaviour {
             gunStats.damage = buffedDamage;
             this.buffedStability = currentUpgradeInfo.currentStability + ((float)buffName.stabilityIncreament / 100) * currentUpgradeInfo.currentStability;
             gunStats.stability = buffedStability;
+            thePSM.UpdateStability(gunStats.stability);
             // For example, a 5 s reload with a 20% decrease gives 4 s.
             this.buffedReloadTime = currentUpgradeInfo.currentReloadTime - ((float)buffName.reloadTimeDecreament / 100) * currentUpgradeInfo.currentReloadTime;
             theRS.ChangeReloadWaitTime(buffedReloadTime - gunStats.reloadAnimationDuration);

@@ -108,6 +108,7 @@ public class Movement_Pad : MonoBehaviour , IPointerDownHandler , IPointerUpHand
 						currentTouchPos.x = t.position.x - initTouchPos.x;
 						currentTouchPos.y = t.position.y - initTouchPos.y;
 						initTouchPos = t.position;
+						lastDragDistance = Vector2.Distance(t.position , startTouchPos);
 					}
 				}
 				xVal = currentTouchPos.x;

@@ -36,10 +36,10 @@ public class Non_Scope_Pad : MonoBehaviour , IPointerDownHandler , IPointerUpHan
 			lastTouchID = theSMP.lastTouchID;
 			continuedTouchFromBefore = true;
 			dragStarted = true;
+			initTouchPos = theSMP.initTouchPos;
 			if(!onDevice){
 				xVal = 0;
 				yVal = 0;
-				initTouchPos = theSMP.initTouchPos;
 			}
 		}
 	}
@@ -64,9 +64,8 @@ public class Non_Scope_Pad : MonoBehaviour , IPointerDownHandler , IPointerUpHan
 
 	public void OnPointerUp(PointerEventData ped){
 		if(onDevice){
-			// Only the tracked finger ends the drag; touches[lastTouch] throws if the index is now
-			// out of range.
-			if(lastTouchID == Input.touches[lastTouch].fingerId){
+			// Only the tracked finger ends the drag.
+			if(lastTouchID == ped.pointerId){
 				dragStarted = false;
 			}
 		}
@@ -98,8 +97,9 @@ public class Non_Scope_Pad : MonoBehaviour , IPointerDownHandler , IPointerUpHan
 				}
 			}
 			else{
-				// The index must be in range and still hold the same fingerId, or the frame is
-				// skipped and xVal/yVal keep last frame's value.
+				// Indices shift when other fingers lift, so the tracked finger is found again by its
+				// id; while it is not down the frame is skipped and xVal/yVal keep last frame's value.
+				lastTouch = System.Array.FindIndex(Input.touches, t => t.fingerId == lastTouchID);
 				if(lastTouch >= 0 && lastTouch < Input.touchCount && lastTouchID == Input.touches[lastTouch].fingerId){
 					touchPos.x = Input.touches[lastTouch].position.x - initTouchPos.x;
 					touchPos.y = Input.touches[lastTouch].position.y - initTouchPos.y;

@@ -206,6 +206,11 @@ public class Player_Fire : MonoBehaviour {
 				if(doubleShot && thePES.aliveEnemies == 2)
 				{
 					Debug.Log("Killing last 2 enemies with a double shot !");
+					lastTargetEnemyAI = thePS.aimedEnemy.GetComponent<Enemy_AI>();
+					if(lastTargetEnemyAI == null)
+						lastTargetEnemyAI = FindParentWithAI(thePS.aimedEnemy.gameObject).GetComponent<Enemy_AI>();
+					lastTargetEnemy = lastTargetEnemyAI.transform;
+					lastTargetBodyPart = thePS.aimedBody;
 
 					thePUI.canGameOver = false;
 
@@ -257,6 +262,7 @@ public class Player_Fire : MonoBehaviour {
 
 					
 					lastTargetEnemy=thePS.aimedEnemy;
+					lastTargetEnemyAI = null;
 
 					playerMesh.SetActive(true);
 					lastTargetEnemy.GetComponent<Drone_Script>().FreezeDrone();
@@ -424,8 +430,7 @@ public class Player_Fire : MonoBehaviour {
 			if(markedForForcefulKilling && dist > 1.3f)
 			{
 				markedForForcefulKilling = false;
-				// A null lastTargetEnemyAI marks a drone shot, since the drone branch never sets
-				// it. That only holds while nothing else has assigned it earlier in the session.
+				// A null lastTargetEnemyAI marks a drone shot, since the drone branch clears it.
 				if(lastTargetEnemyAI!=null)
 					lastTargetEnemyAI.KillEnemy();
 				else
@@ -1603,7 +1608,7 @@ public class Player_Fire : MonoBehaviour {
 
 		GameObject EB = Instantiate(enemyBlood,lastTaggedTarget.GetComponent<Enemy_Script>().head.position,Quaternion.identity);
 
-		GameObject stain = Instantiate(bloodDecal,thePS.aimedPoint, Quaternion.Euler(thePS.aimedDirection));
+		GameObject stain = Instantiate(bloodDecal,thePS.aimedPoint, Quaternion.LookRotation(thePS.aimedDirection));
 
 		if(lastTargetBodyPart != null)
 			stain.transform.parent = lastTargetBodyPart.transform;
@@ -1803,6 +1808,7 @@ public class Player_Fire : MonoBehaviour {
 		yield return new WaitForSeconds(f);
 		if(swoosh.isPlaying==true)
 		swoosh.Stop();
+		swoosh.pitch = 1;
 		yield return new WaitForSeconds(0.1f);
 		Time.timeScale = 0.2f;
 		Time.fixedDeltaTime = 0.2f*initFDT;
@@ -1883,7 +1889,7 @@ public class Player_Fire : MonoBehaviour {
 
 			GameObject EB = Instantiate(enemyBlood,t,Quaternion.identity);
 
-			GameObject stain = Instantiate(bloodDecal,thePS.aimedPoint, Quaternion.Euler(thePS.aimedDirection));
+			GameObject stain = Instantiate(bloodDecal,thePS.aimedPoint, Quaternion.LookRotation(thePS.aimedDirection));
 
 			if(lastTargetBodyPart != null)
 				stain.transform.parent = lastTargetBodyPart.transform;

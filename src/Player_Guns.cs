@@ -50,7 +50,7 @@ public class Player_Guns : MonoBehaviour
     public Transform RandomInitPoint()
     {
         int r = Random.Range(0, bulletCamInitPoints.Length);
-        return bulletCamInitPoints[0];
+        return bulletCamInitPoints[r];
     }
 
     IEnumerator CheckAbilitiesAfter(float f)

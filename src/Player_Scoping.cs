@@ -87,6 +87,7 @@ public class Player_Scoping : MonoBehaviour
     public LayerMask antiBullet;
 
     bool forceHidden;
+    Coroutine applyScopeRoutine;
     public Image crosshairIMG;
 
     public LayerMask enemBodyPartLayer;
@@ -152,11 +153,11 @@ public class Player_Scoping : MonoBehaviour
         {
             // Scope movement is allowed at once, but the scope camera and UI switch in only after
             // the delay.
-            StartCoroutine(ApplyScope(0.20f));
+            applyScopeRoutine = StartCoroutine(ApplyScope(0.20f));
         }
         else
         {            
-            StopCoroutine(ApplyScope(0));
+            StopCoroutine(applyScopeRoutine);
             scopeCam.enabled = false;
             thirdPersonCam.enabled = true;
             Debug.Log("Handling Cameras!");
@@ -270,8 +271,9 @@ public class Player_Scoping : MonoBehaviour
             RaycastHit hit;
             bool needsBodyPart = false;
             // Two enemy hits that come one right after the other in the hit list count as a double
-            // shot. RaycastAll gives no ordering, so this relies on the order returned.
+            // shot. RaycastAll gives no ordering, so the hits are sorted nearest first.
             hits = Physics.RaycastAll(ray, 500f, shootDetectionLayer);
+            System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
             if (hits.Length > 0)
             {
                 doubleShot = false;
@@ -552,8 +554,8 @@ public class Player_Scoping : MonoBehaviour
     /// </summary>
     public void HideUI(bool flag)
     {
-        scopeUI.SetActive(!flag);
-        nonScopeUI.SetActive(!flag);
+        scopeUI.SetActive(!flag && scoping);
+        nonScopeUI.SetActive(!flag && !scoping);
         forceHidden = flag;
     }
 

@@ -150,9 +150,10 @@ public class Scope_Movement_Pad : MonoBehaviour , IPointerDownHandler , IPointer
 
 			}else { // ON DEVICE
 
-				// Touch indices shift when other fingers lift, so the delta is only read while the
-				// stored index still holds the same finger.
-				if (lastTouchID == Input.touches[lastTouch].fingerId){
+				// Touch indices shift when other fingers lift, so the tracked finger is found again
+				// by its id, and the delta is only read while it is down.
+				lastTouch = System.Array.FindIndex (Input.touches, t => t.fingerId == lastTouchID);
+				if (lastTouch >= 0){
 
 				touchPos.x = Input.touches [lastTouch].position.x - initTouchPos.x;
 				touchPos.y = Input.touches [lastTouch].position.y - initTouchPos.y ;
@@ -194,7 +195,7 @@ public class Scope_Movement_Pad : MonoBehaviour , IPointerDownHandler , IPointer
 		if (onDevice) {
 			// Only the tracked finger ends the drag; lifting another finger on the pad leaves it
 			// running.
-			if (lastTouchID == Input.touches[lastTouch].fingerId){
+			if (lastTouchID == ped.pointerId){
 				dragStarted = false;
 				startTouchPos = Vector2.zero;
 				willContinueTouch = false;

@@ -97,7 +97,8 @@ public class MissionTests : Play
         Enemy_AI first = Host.Find("Enemy_1").GetComponent<Enemy_AI>();
         ScopeIn();
         AimAt("Enemy_1", "spine");
-        Tap("ShootButton");
+        // A tap on the pad shoots as the button does.
+        Tap("MovePad");
         host.Wait(3);
         Assert.False(first.isDead);
         Assert.Equal(2, pui.bulletsRemaining);

@@ -173,9 +173,15 @@ public class SpecialShotTests : Play
     public void A_boost_changes_the_gun_spends_a_charge_a_shot_and_runs_out()
     {
         PlayerPrefs.SetInt("PP_AG_BuffUp", 21);
+        PlayerPrefs.SetInt("PP_CU_BuffUp", 21);
         Mission(start: false);
         host.Wait(0.6f);
+        Player_Scope_Movement scope = Find<Player_Scope_Movement>();
+        float sway = scope.scopeJizzStrength;
+        Tap("Boost_ACLClean-Up");
+        Assert.True(scope.scopeJizzStrength < sway);
         Tap("Boost_ACLGreen");
+        Assert.Equal(sway, scope.scopeJizzStrength);
         Gun_Script gun = Find<Player_Guns>().currentGun;
         Assert.Equal(56, gun.gunStats.damage);
         Tap("StartMissionButton");

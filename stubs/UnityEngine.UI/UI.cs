@@ -26,6 +26,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position, delta;
+        public int pointerId;
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData e); }
