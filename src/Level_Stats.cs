@@ -117,9 +117,12 @@ public class Level_Stats : MonoBehaviour {
     }
 
     public void IncreaseLevelByOne() {
-        // selectedLevel advances first, since the cinematic restarted below reads the level from
-        // it. At the last level of the last class, only selectedLevel advances.
+        // selectedLevel and the prompter advance first, since the cinematic restarted below reads
+        // the level from them. At the last level of the last class, only they advance.
         this.selectedLevel++;
+        if (Info_Prompter.Instance != null) {
+            Info_Prompter.Instance.currentlySelectedMissionIndex = this.selectedLevel - 1;
+        }
         if (currentLevel == allClasses[currentClass].allLevels.Length - 1) {
             if (currentClass == allClasses.Length - 1) {
                 Debug.Log("Completed all classes");
@@ -130,9 +133,6 @@ public class Level_Stats : MonoBehaviour {
             }
         } else {
             currentLevel++;
-            if (Info_Prompter.Instance != null) {
-                Info_Prompter.Instance.currentlySelectedMissionIndex = this.selectedLevel - 1;
-            }
             GetComponent<Start_Cinematics>().RestartCinematics();
         }
     }

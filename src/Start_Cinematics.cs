@@ -61,8 +61,9 @@ public class Start_Cinematics : MonoBehaviour {
 			else{
 				thirdPersonCam.gameObject.SetActive (true);
 				cinematicsCamera.gameObject.SetActive (false);
-				// With no sweep to show, the mission timer runs at once.
+				// With no sweep to show, the mission timer runs at once and there is nothing to skip.
 				thePF.stopTimer = false;
+				skipButton.SetActive (false);
 			}
 		}
 	}

@@ -40,6 +40,7 @@ public class MissionTests : Play
         Assert.Equal("Bank Escape", Text("CurrentMissionText"));
         Assert.False(Find<Player_Fire>().stopTimer);
         Assert.True(Find<Player_Fire>().timerTime > 2);
+        Assert.False(Shown("SkipButton"));
     }
 
     [Fact]
