@@ -50,11 +50,10 @@ public class Non_Scope_Pad : MonoBehaviour , IPointerDownHandler , IPointerUpHan
 			continueTouch = true;
 			continuedTouchFromBefore = false;
 			if(onDevice){
-				// The newest touch is assumed to be the one that hit this pad; its index is stored
-				// and checked against the fingerId later because indices can shift.
+				// The newest touch is assumed to be the one that hit this pad; its fingerId is
+				// stored, and Update finds it by that id because indices can shift.
 				initTouchPos = Input.touches[Input.touchCount - 1].position;
 				lastTouchID = Input.touches[Input.touchCount - 1].fingerId;
-				lastTouch = Input.touchCount-1;
 			}
 			else{
 				initTouchPos = Input.mousePosition;
@@ -100,7 +99,7 @@ public class Non_Scope_Pad : MonoBehaviour , IPointerDownHandler , IPointerUpHan
 				// Indices shift when other fingers lift, so the tracked finger is found again by its
 				// id; while it is not down the frame is skipped and xVal/yVal keep last frame's value.
 				lastTouch = System.Array.FindIndex(Input.touches, t => t.fingerId == lastTouchID);
-				if(lastTouch >= 0 && lastTouch < Input.touchCount && lastTouchID == Input.touches[lastTouch].fingerId){
+				if(lastTouch >= 0){
 					touchPos.x = Input.touches[lastTouch].position.x - initTouchPos.x;
 					touchPos.y = Input.touches[lastTouch].position.y - initTouchPos.y;
 					initTouchPos = Input.touches[lastTouch].position;

@@ -53,7 +53,6 @@ public class Scope_Movement_Pad : MonoBehaviour , IPointerDownHandler , IPointer
 					// this index is -1 and throws.
 					initTouchPos = Input.touches [Input.touchCount - 1].position;
 					lastTouchID = theNSP.lastTouchID;
-					lastTouch = theNSP.lastTouch;
 				} else {
 					initTouchPos = Input.mousePosition;
 				}
@@ -81,10 +80,8 @@ public class Scope_Movement_Pad : MonoBehaviour , IPointerDownHandler , IPointer
 				// continuedTouchFromBefore was just set false, so this branch always runs.
 				if (!continuedTouchFromBefore) {
 					initTouchPos = Input.touches [Input.touchCount - 1].position;
+					// Only the finger id is kept; Update finds the touch's index from it.
 					lastTouchID = Input.touches [Input.touchCount - 1].fingerId;
-					// Stores the touch's index as well as its finger id; Update checks that the id
-					// still sits at that index.
-					lastTouch = Input.touchCount - 1;
 				}
 			} else {
 				initTouchPos = Input.mousePosition;
