@@ -139,7 +139,7 @@ public class Custom_Events : MonoBehaviour
 
             // The interior moves toward one path point at a time and only advances once it is
             // within 0.1 units of that point.
-            destinationPos = (Vector3)heliInteriorPath[index].position;
+            destinationPos = heliInteriorPath[index].position;
             direction = Vector3.Normalize(currentHeliLookPoint.position - heliInterior.position);
             destinationRotation = Quaternion.LookRotation(direction);
 
@@ -199,7 +199,7 @@ public class Custom_Events : MonoBehaviour
                 int randomIndex = Random.Range (0,zombieSpawnPositions.Length);
                 Transform spawnPoint = zombieSpawnPositions [randomIndex].spawnPoint;
 
-                GameObject spawnedZombie = (GameObject)Instantiate (zombiePFB, spawnPoint.position, spawnPoint.rotation);
+                GameObject spawnedZombie = Instantiate (zombiePFB, spawnPoint.position, spawnPoint.rotation);
                 Enemy_AI eai = spawnedZombie.GetComponent<Enemy_AI> ();
 
                 // Random.Range with ints excludes the upper bound, so this picks 0, 1 or 2 with

@@ -21,7 +21,7 @@ public class Enemy_Script : MonoBehaviour {
     /// </summary>
     public void TagEnemy(Transform target) {
         RemoveTag();
-        lastTag = (GameObject)Instantiate(taggedSkull, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
+        lastTag = Instantiate(taggedSkull, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
         lastTag.GetComponent<Look_At_Exact>().target = target;
         lastTag.GetComponent<Look_At_Exact>().thePUI = target.GetComponent<Player_UI>();
         // The marker is parented first, then placed at local (0,1,0), so it sits one unit up in
@@ -68,7 +68,7 @@ public class Enemy_Script : MonoBehaviour {
     /// </summary>
     public void CreateBloodPool(bool front) {
         if (bloodPoolProjector != null) {
-            bloodP = ((GameObject)Instantiate(bloodPoolProjector, attachableBody.transform.position, Quaternion.identity)).GetComponent<Projector>();
+            bloodP = Instantiate(bloodPoolProjector, attachableBody.transform.position, Quaternion.identity).GetComponent<Projector>();
             bloodP.transform.parent = attachableBody.transform;
             if (front) {
                 bloodP.transform.localPosition = new Vector3(0, 0, 0.2f);

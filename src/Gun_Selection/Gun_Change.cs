@@ -277,19 +277,19 @@ namespace Gun_Selection
             }
             // Each bar's x scale is the stat divided by its max. For example, 75 damage against
             // maxPossibleDamage 150 gives a half bar. Values above the max draw past full width.
-            damageBar.localScale = new Vector3 (Mathf.Lerp (damageBar.localScale.x, (float)currentGunUpgrades.currentDamage / (float)maxPossibleDamage, Time.deltaTime * 10), 1, 1);
+            damageBar.localScale = new Vector3 (Mathf.Lerp (damageBar.localScale.x, (float)currentGunUpgrades.currentDamage / maxPossibleDamage, Time.deltaTime * 10), 1, 1);
             damageText.text = currentGunUpgrades.currentDamage.ToString ();
 
-            rangeBar.localScale = new Vector3 (Mathf.Lerp (rangeBar.localScale.x, (float)currentGunUpgrades.currentRange / (float)maxPossibleRange, Time.deltaTime * 10), 1, 1);
+            rangeBar.localScale = new Vector3 (Mathf.Lerp (rangeBar.localScale.x, (float)currentGunUpgrades.currentRange / maxPossibleRange, Time.deltaTime * 10), 1, 1);
             rangeText.text = currentGunUpgrades.currentRange.ToString () + "ft";
 
             stabilityBar.localScale = new Vector3 (Mathf.Lerp (stabilityBar.localScale.x, currentGunUpgrades.currentStability / maxPossibleStability, Time.deltaTime * 10), 1, 1);
             stabilityText.text = currentGunUpgrades.currentStability.ToString () + "%";
 
-            zoomBar.localScale = new Vector3 (Mathf.Lerp (zoomBar.localScale.x, (float)currentGunUpgrades.currentZoom / (float)maxPossibleZoom, Time.deltaTime * 10), 1, 1);
+            zoomBar.localScale = new Vector3 (Mathf.Lerp (zoomBar.localScale.x, (float)currentGunUpgrades.currentZoom / maxPossibleZoom, Time.deltaTime * 10), 1, 1);
             zoomText.text = currentGunUpgrades.currentZoom.ToString () + "x";
 
-            magBar.localScale = new Vector3 (Mathf.Lerp (magBar.localScale.x, (float)currentGunUpgrades.currentMagazineSize / (float)maxPossibleClipSize, Time.deltaTime * 10), 1, 1);
+            magBar.localScale = new Vector3 (Mathf.Lerp (magBar.localScale.x, (float)currentGunUpgrades.currentMagazineSize / maxPossibleClipSize, Time.deltaTime * 10), 1, 1);
             magText.text = currentGunUpgrades.currentMagazineSize.ToString ();
 
             // Reload is inverted, so a shorter reload gives a longer bar. For example, (7 - 3.5) /
@@ -364,14 +364,14 @@ namespace Gun_Selection
 
                         // The increment image under each bar previews the stat after the next body
                         // level, using the same value/max scaling as the live bar.
-                        damageIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextDamageFromBody () / (float)maxPossibleDamage, 1, 1);
+                        damageIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextDamageFromBody () / maxPossibleDamage, 1, 1);
                         // Stat texts slide right to x 5.4 to make room for the increment text next
                         // to them. Stats the part does not change slide back to textsInitX.
                         damageText.transform.localPosition = new Vector3 (Mathf.Lerp (damageText.transform.localPosition.x, 5.4f, Time.deltaTime * 10), damageText.transform.localPosition.y, 0);
                         damageIncText.gameObject.SetActive (true);
                         damageIncText.text = currentGunUpgrades.GetNextDamageFromBody ().ToString ();
 
-                        rangeIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextRangeFromBody () / (float)maxPossibleRange, 1, 1);
+                        rangeIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextRangeFromBody () / maxPossibleRange, 1, 1);
                         rangeText.transform.localPosition = new Vector3 (Mathf.Lerp (rangeText.transform.localPosition.x, 5.4f, Time.deltaTime * 10), rangeText.transform.localPosition.y, 0);
                         rangeIncText.gameObject.SetActive (true);
                         rangeIncText.text = currentGunUpgrades.GetNextRangeFromBody ().ToString ();
@@ -424,12 +424,12 @@ namespace Gun_Selection
                         maxedOutButton.SetActive (false);
                         upgradeBuyBTN.gameObject.SetActive (true);
                         
-                        damageIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextDamageFromMuzzle () / (float)maxPossibleDamage, 1, 1);
+                        damageIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextDamageFromMuzzle () / maxPossibleDamage, 1, 1);
                         damageIncText.gameObject.SetActive (true);
                         damageText.transform.localPosition = new Vector3 (Mathf.Lerp (damageText.transform.localPosition.x, 5.4f, Time.deltaTime * 10), damageText.transform.localPosition.y, 0);
                         damageIncText.text = currentGunUpgrades.GetNextDamageFromMuzzle ().ToString ();
 
-                        rangeIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextRangeFromMuzzle () / (float)maxPossibleRange, 1, 1);
+                        rangeIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextRangeFromMuzzle () / maxPossibleRange, 1, 1);
                         rangeIncText.gameObject.SetActive (true);
                         rangeText.transform.localPosition = new Vector3 (Mathf.Lerp (rangeText.transform.localPosition.x, 5.4f, Time.deltaTime * 10), rangeText.transform.localPosition.y, 0);
                         // Only the muzzle branch adds "ft" to the range increment. The body branch
@@ -475,7 +475,7 @@ namespace Gun_Selection
                         maxedOutButton.SetActive (false);
                         upgradeBuyBTN.gameObject.SetActive (true);
 
-                        zoomIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextZoom () / (float)maxPossibleZoom, 1, 1);
+                        zoomIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextZoom () / maxPossibleZoom, 1, 1);
                         zoomIncText.gameObject.SetActive (true);
                         zoomText.transform.localPosition = new Vector3 (Mathf.Lerp (zoomText.transform.localPosition.x, 5.4f, Time.deltaTime * 10), zoomText.transform.localPosition.y, 0);
                         zoomIncText.text = currentGunUpgrades.GetNextZoom ().ToString () + "x";
@@ -574,7 +574,7 @@ namespace Gun_Selection
                         maxedOutButton.SetActive (false);
                         upgradeBuyBTN.gameObject.SetActive (true);
                         
-                        magIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextMagazineSize () / (float)maxPossibleClipSize, 1, 1);
+                        magIncreamentIMG.transform.localScale = new Vector3 ((float)currentGunUpgrades.GetNextMagazineSize () / maxPossibleClipSize, 1, 1);
                         magText.transform.localPosition = new Vector3 (Mathf.Lerp (magText.transform.localPosition.x, 5.4f, Time.deltaTime * 10), magText.transform.localPosition.y, 0);
                         magIncText.gameObject.SetActive (true);
                         magIncText.text = currentGunUpgrades.GetNextMagazineSize ().ToString ();
@@ -661,7 +661,7 @@ namespace Gun_Selection
                 
                 // The scroll value is index / 5, so index 5 maps to the full 1.0. For example,
                 // index 2 gives 0.4. Indices above 5 give values over 1.
-                riflesScrollbar.horizontalScrollbar.value = (float)currentGunIndex / 5f;
+                riflesScrollbar.horizontalScrollbar.value = currentGunIndex / 5f;
 
                 NonUpdateUIChanges ();
             }
@@ -689,7 +689,7 @@ namespace Gun_Selection
                 currentGunIndex -= 1;
                 currentGunName = allGuns [currentGunIndex].weaponName;
 
-                riflesScrollbar.horizontalScrollbar.value = (float)currentGunIndex / 5f;
+                riflesScrollbar.horizontalScrollbar.value = currentGunIndex / 5f;
 
                 NonUpdateUIChanges ();
             }
@@ -829,7 +829,7 @@ namespace Gun_Selection
             currentGunName = allGuns [currentGunIndex].weaponName;
             currentGun = allGuns [currentGunIndex];
             // The same index / 5 scroll mapping as in NextGun.
-            riflesScrollbar.horizontalScrollbar.value = (float)currentGunIndex / 5f;
+            riflesScrollbar.horizontalScrollbar.value = currentGunIndex / 5f;
             curGunT = currentGun.transform;
             curGunT.localPosition = new Vector3 (currentGunPosX, curGunT.localPosition.y, curGunT.localPosition.z);
             NonUpdateUIChanges ();
