@@ -727,8 +727,6 @@ public class Player_Fire : MonoBehaviour {
 		theFollower.StartFollowing(lastBullet.transform);
 		bulletReleased = true;
 
-		Transform followTransform = lastTargetEnemyAI.GetComponent<Enemy_Script>().attachableBody.transform;
-
 		slightMoveFollower=false;
 	}
 
@@ -853,8 +851,6 @@ public class Player_Fire : MonoBehaviour {
 		theFollower.StartFollowing(lastBullet.transform);
 		bulletReleased = true;
 
-		Transform lastTargetEnemy = thePS.aimedEnemy;
-
 		slightMoveFollower=false;
 	}
 
@@ -931,7 +927,6 @@ public class Player_Fire : MonoBehaviour {
 			StopCoroutine(BulletSpecialEffect(0));
 
 			theFollower.StopFollowing();
-			Vector3 lastPoint = lastBullet.transform.position;
 			Destroy(lastBullet.gameObject);
 			// bulletReleased must be cleared once the bullet is destroyed, or Update's follow
 			// block would run against a destroyed bullet.
@@ -1013,10 +1008,10 @@ public class Player_Fire : MonoBehaviour {
 						enemyBlood = nullBloods[Random.Range(0,nullBloods.Length)];
 					}
 
-					GameObject EB = Instantiate(enemyBlood,thePS.aimedPoint,Quaternion.identity);
+					Instantiate(enemyBlood,thePS.aimedPoint,Quaternion.identity);
 					if(doubleShot)
 					{
-						GameObject EB2 = Instantiate(enemyBlood,thePS.aimedEnemyDouble.GetComponent<Enemy_Script>().attachableBody.transform.position,Quaternion.identity);
+						Instantiate(enemyBlood,thePS.aimedEnemyDouble.GetComponent<Enemy_Script>().attachableBody.transform.position,Quaternion.identity);
 					}
 
 					GameObject stain = Instantiate(bloodDecal,thePS.aimedPoint, Quaternion.LookRotation(thePS.aimedDirection));
@@ -1246,7 +1241,7 @@ public class Player_Fire : MonoBehaviour {
 								enemyBlood = nullBloods[Random.Range(0,nullBloods.Length)];
 							}
 
-							GameObject EB = Instantiate(enemyBlood,thePS.aimedPoint,Quaternion.identity);
+							Instantiate(enemyBlood,thePS.aimedPoint,Quaternion.identity);
 
 							GameObject stain = Instantiate(bloodDecal,thePS.aimedPoint, Quaternion.LookRotation(thePS.aimedDirection));
 
@@ -1426,7 +1421,7 @@ public class Player_Fire : MonoBehaviour {
 								enemyBlood = nullBloods[Random.Range(0,nullBloods.Length)];
 							}
 
-							GameObject EB = Instantiate(enemyBlood,thePS.aimedPoint,Quaternion.identity);
+							Instantiate(enemyBlood,thePS.aimedPoint,Quaternion.identity);
 							}
 							// Health is reduced only after the effects. The next WillShotKill
 							// compares against this lower value.
@@ -1740,7 +1735,7 @@ public class Player_Fire : MonoBehaviour {
 			}
 			else
 			{
-				GameObject EB = Instantiate(bulletMark,thePS.aimedPoint+Vector3.up*0.1f,Quaternion.Euler(Vector3.up));
+				Instantiate(bulletMark,thePS.aimedPoint+Vector3.up*0.1f,Quaternion.Euler(Vector3.up));
 			
 			}
 			// The decoy has already set nearby enemies to checking, so the general alert is
@@ -1887,7 +1882,7 @@ public class Player_Fire : MonoBehaviour {
 				enemyBlood = nullBloods[Random.Range(0,nullBloods.Length)];
 			}
 
-			GameObject EB = Instantiate(enemyBlood,t,Quaternion.identity);
+			Instantiate(enemyBlood,t,Quaternion.identity);
 
 			GameObject stain = Instantiate(bloodDecal,thePS.aimedPoint, Quaternion.LookRotation(thePS.aimedDirection));
 

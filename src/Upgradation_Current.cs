@@ -201,10 +201,7 @@ public class Upgradation_Current : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < 5; i++)
-            {
-                returnValue = theUI.maxZoom;
-            }
+            returnValue = theUI.maxZoom;
         }
         return returnValue;
     }
