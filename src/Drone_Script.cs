@@ -306,11 +306,11 @@ public class Drone_Script : MonoBehaviour
                                 {
                                     transform.position = Vector3.MoveTowards (transform.position, lastScoutPoint.position, chopperSpeed * Time.deltaTime * 10);
 
-                                    Vector3 relativePos12 = Vector3.Normalize (lastScoutPoint.position - transform.position);
+                                    Vector3 relativePos = Vector3.Normalize (lastScoutPoint.position - transform.position);
                                     // Flattening y keeps the chopper level, turning it only around
                                     // the vertical axis.
-                                    relativePos12.y = 0;
-                                    Quaternion targetRotation = Quaternion.LookRotation (relativePos12);
+                                    relativePos.y = 0;
+                                    Quaternion targetRotation = Quaternion.LookRotation (relativePos);
                                     transform.rotation = Quaternion.Slerp (transform.rotation, targetRotation, Time.deltaTime * 10);
                                 }
                             }
@@ -337,17 +337,17 @@ public class Drone_Script : MonoBehaviour
 
             // Counts live drones, this one included. isSpecial marks the last drone left; a count
             // of 0 or 1 both set it.
-            int n1 = 0;
+            int liveDrones = 0;
 
             foreach (Drone_Script d in allOtherDrones)
             {
                 if (!d.isDestroyed)
                 {
-                    n1++;
+                    liveDrones++;
                 }
             }
 
-            if (n1 <= 1)
+            if (liveDrones <= 1)
             {
                 isSpecial = true;
             }

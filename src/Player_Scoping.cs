@@ -426,7 +426,6 @@ public class Player_Scoping : MonoBehaviour
                         // rigidbody for hit effects; none found clears it.
                         if (needsBodyPart)
                         {
-                            Ray ray2 = new Ray(scopeCam.transform.position, scopeCam.transform.forward);
                             aimedDirection = ray.direction;
 
                             RaycastHit hit2;
