@@ -124,11 +124,8 @@ public class Custom_Events : MonoBehaviour
                 timer -= Time.deltaTime;
             else
             {
-                if (timer <= 0f)
-                {
-                    timer = 0f;
-                    theFuseSmoke.gameObject.SetActive(true);
-                }
+                timer = 0f;
+                theFuseSmoke.gameObject.SetActive(true);
             }
         }
 
